@@ -1,0 +1,13 @@
+using Belrilin.HealthCoach.Core.Entity;
+using Belrilin.HealthCoach.Data;
+
+namespace Belrilin.HealthCoach.Service
+{
+    /// <summary>
+    /// Holds a DataMigrationRepository but exposes no members.
+    /// </summary>
+    public class MigrationService
+    {  
+        DataMigrationRepository oDataMigrationRepository = new DataMigrationRepository();
+    }
+}
