@@ -2,7 +2,7 @@ using System;
 
 namespace Belrilin.HealthCoach.Core
 {
-    public class Enums
+    namespace Enums
     {
         #region Public Enums
 

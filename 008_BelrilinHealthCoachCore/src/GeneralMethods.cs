@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using System.Resources;
 using System.Windows.Forms;
-using Belrilin.HealthCoach.Core.Dal;
 using Belrilin.HealthCoach.Core.Entity;
 using System.Runtime.CompilerServices;
 using System.CodeDom.Compiler;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Belrilin.HealthCoach.Core.GeneralInfoCore;
 
 namespace Belrilin.HealthCoach.Core.Entity
 {

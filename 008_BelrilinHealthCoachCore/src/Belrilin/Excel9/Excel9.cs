@@ -431,4 +431,29 @@ namespace Belrilin.Excel9
             get;
         }
     }
+
+    [ComImport, Guid("00020855-0000-0000-C000-000000000046"), TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Borders : IEnumerable
+    {
+    }
+
+    [ComImport, Guid("0002084D-0000-0000-C000-000000000046"), TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Font
+    {
+    }
+
+    [ComImport, Guid("00020870-0000-0000-C000-000000000046"), TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface Interior
+    {
+    }
+
+    [ComImport, Guid("00024402-0000-0000-C000-000000000046"), TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface VPageBreak
+    {
+    }
+
+    [ComImport, Guid("00020819-0000-0000-C000-000000000046"), CompilerGenerated, TypeIdentifier]
+    public interface Workbook : _Workbook
+    {
+    }
 }

@@ -1,0 +1,8 @@
+using System;
+
+namespace Belrilin.HealthCoach.Core.Entity
+{
+    public class AllUsersScaleTransferedData
+    {
+    }
+}
