@@ -532,20 +532,23 @@ namespace Belrilin.HealthCoach.Core
             BC58,
             AS50,
             BM47Connect,
-            BM70
+            BM70,
+            PBM77_Plus_BP
 
         }
 
         public enum DeviceClassName
         {
             /// <summary>
-            /// Listed out of numeric order: BloodGlucoseMonitor is 2 and DiagnosticScaleMonitor is
+            /// Listed out of numeric order: Glucose is 2 and Scale is
             /// 3.
             /// </summary>
-            BloodPressureMonitor=1,
-            DiagnosticScaleMonitor = 3,
-            BloodGlucoseMonitor = 2,
-            ActivitySensor = 4
+            BloodPressure=1,
+            Scale = 3,
+            Glucose = 2,
+            ActivitySensor = 4,
+            ThermometerEar = 5,
+            ThermometerForeHead = 6
         }
 
         public enum DataTransferDeviceClass

@@ -93,6 +93,8 @@ namespace Belrilin.HealthCoach.Core
         public static string deviceImagePath = "/Images\\Devices\\";
         public static Enums.TabControlCatagory currentSelectedTabCategory;
         public static bool alreadySavedPassword = false;
+        public static string TEXTBLOCK_FULLNAME = "System.Windows.Controls.TextBlock";
+        public static string CHANGES_DISCARD = string.Empty;
         #region Breakfast Time
         /// <summary>
         /// Each meal boundary is stored in config as "hours,minutes,seconds". For example, "6,30,0"

@@ -549,28 +549,28 @@ namespace Belrilin.HealthCoach.Core
             {
                 //Morning
                 deviceDurationSettings = new DeviceClassDurationSettings();
-                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodPressureMonitor);
+                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodPressure);
                 deviceDurationSettings.Duration = Enums.TimePeriod.Morning.ToString();
                 deviceDurationSettings.StartTime = new DateTime().Add(GeneralDeclaration.morningStartTime);
                 deviceDurationSettings.EndTime = new DateTime().Add(GeneralDeclaration.morningEndTime);
                 lstDeviceDurationSettings.Add(deviceDurationSettings);
 
                 deviceDurationSettings = new DeviceClassDurationSettings();
-                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodPressureMonitor);
+                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodPressure);
                 deviceDurationSettings.Duration = Enums.TimePeriod.Daytime.ToString();
                 deviceDurationSettings.StartTime = new DateTime().Add(GeneralDeclaration.dayTimeStartTime);
                 deviceDurationSettings.EndTime = new DateTime().Add(GeneralDeclaration.dayTimeEndTime);
                 lstDeviceDurationSettings.Add(deviceDurationSettings);
 
                 deviceDurationSettings = new DeviceClassDurationSettings();
-                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodPressureMonitor);
+                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodPressure);
                 deviceDurationSettings.Duration = Enums.TimePeriod.Evening.ToString();
                 deviceDurationSettings.StartTime = new DateTime().Add(GeneralDeclaration.eveningStartTime);
                 deviceDurationSettings.EndTime = new DateTime().Add(GeneralDeclaration.eveningEndTime);
                 lstDeviceDurationSettings.Add(deviceDurationSettings);
 
                 deviceDurationSettings = new DeviceClassDurationSettings();
-                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodPressureMonitor);
+                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodPressure);
                 deviceDurationSettings.Duration = Enums.TimePeriod.Night.ToString();
                 deviceDurationSettings.StartTime = new DateTime().Add(GeneralDeclaration.nightStartTime);
                 deviceDurationSettings.EndTime = new DateTime().Add(GeneralDeclaration.nightEndTime);
@@ -623,28 +623,28 @@ namespace Belrilin.HealthCoach.Core
             else
             {
                 deviceDurationSettings = new DeviceClassDurationSettings();
-                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodGlucoseMonitor);
+                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.Glucose);
                 deviceDurationSettings.Duration = Enums.SettingsGlucoseTimeBlocks.Breakfast.ToString();
                 deviceDurationSettings.StartTime = new DateTime().Add(GeneralDeclaration.PreBreakfastStartTime);
                 deviceDurationSettings.EndTime = new DateTime().Add(GeneralDeclaration.PostBreakfastEndTime);
                 lstDeviceDurationSettings.Add(deviceDurationSettings);
 
                 deviceDurationSettings = new DeviceClassDurationSettings();
-                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodGlucoseMonitor);
+                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.Glucose);
                 deviceDurationSettings.Duration = Enums.SettingsGlucoseTimeBlocks.Lunch.ToString();
                 deviceDurationSettings.StartTime = new DateTime().Add(GeneralDeclaration.PreLunchStartTime);
                 deviceDurationSettings.EndTime = new DateTime().Add(GeneralDeclaration.PostLunchEndTime);
                 lstDeviceDurationSettings.Add(deviceDurationSettings);
 
                 deviceDurationSettings = new DeviceClassDurationSettings();
-                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodGlucoseMonitor);
+                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.Glucose);
                 deviceDurationSettings.Duration = Enums.SettingsGlucoseTimeBlocks.Dinner.ToString();
                 deviceDurationSettings.StartTime = new DateTime().Add(GeneralDeclaration.PreDinnerStartTime);
                 deviceDurationSettings.EndTime = new DateTime().Add(GeneralDeclaration.PostDinnerEndTime);
                 lstDeviceDurationSettings.Add(deviceDurationSettings);
 
                 deviceDurationSettings = new DeviceClassDurationSettings();
-                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.BloodGlucoseMonitor);
+                deviceDurationSettings.DeviceClassId = Convert.ToInt32(Enums.DeviceClassName.Glucose);
                 deviceDurationSettings.Duration = Enums.SettingsGlucoseTimeBlocks.Bedtime.ToString();
                 deviceDurationSettings.StartTime = new DateTime().Add(GeneralDeclaration.BedTimeStartTime);
                 deviceDurationSettings.EndTime = new DateTime().Add(GeneralDeclaration.BedTimeEndTime);
@@ -866,15 +866,15 @@ namespace Belrilin.HealthCoach.Core
             if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Enums.UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 List<string> medicationList = new List<string>();
-                if (GeneralDeclaration.CurrentSelectedDeviceClassName == Enums.DeviceClassName.BloodPressureMonitor)
+                if (GeneralDeclaration.CurrentSelectedDeviceClassName == Enums.DeviceClassName.BloodPressure)
                 {
                     medicationList = GeneralDeclaration.measurementMedicationRefForCurrentUser.Where(t => t.BPMeasurementId == measurementId).Select(t => t.MedicationName).ToList();
                 }
-                else if (GeneralDeclaration.CurrentSelectedDeviceClassName == Enums.DeviceClassName.DiagnosticScaleMonitor)
+                else if (GeneralDeclaration.CurrentSelectedDeviceClassName == Enums.DeviceClassName.Scale)
                 {
                     medicationList = GeneralDeclaration.measurementMedicationRefForCurrentUser.Where(t => t.ScaleMeasurementId == measurementId).Select(t => t.MedicationName).ToList();
                 }
-                else if (GeneralDeclaration.CurrentSelectedDeviceClassName == Enums.DeviceClassName.BloodGlucoseMonitor)
+                else if (GeneralDeclaration.CurrentSelectedDeviceClassName == Enums.DeviceClassName.Glucose)
                 {
                     medicationList = GeneralDeclaration.measurementMedicationRefForCurrentUser.Where(t => t.GlucoseMeasurementId == measurementId).Select(t => t.MedicationName).ToList();
                 }

@@ -9,7 +9,7 @@ using System.ComponentModel;
 
 namespace Belrilin.HealthCoach.Core
 {
-    public class HelperMethods
+    public static class HelperMethods
     {
         #region Convert and Validate objects
 
@@ -204,7 +204,7 @@ namespace Belrilin.HealthCoach.Core
         /// </summary>
         /// <param name="objValue">Object that checked for null or empty.</param>
         /// <returns>Returns a GUID or Guid.Empty (Guid.Empty is the value of the object is null or empty)</returns>
-        public static Guid GetEmptyGUIDIfNull(object objValue)
+        public static Guid GetEmptyGUIDIfNull(this object objValue)
         {
             try
             {
@@ -348,7 +348,7 @@ namespace Belrilin.HealthCoach.Core
         /// </summary>
         /// <param name="sourceData">Measurements that need to be filtered</param>
         /// <returns>List of Filtered Measurements</returns>
-        public static List<Measurements> SelectMeasurementsByFilterCriteria(List<Measurements> sourceData, Enums.TimePeriod timePeriod)
+        public static List<Measurements> SelectMeasurementsByFilterCriteria(this List<Measurements> sourceData, Enums.TimePeriod timePeriod)
         {
             List<Measurements> SelectedMeasurements = sourceData;
 
@@ -427,7 +427,7 @@ namespace Belrilin.HealthCoach.Core
         /// </summary>
         /// <param name="sourceData">Measurements that need to be filtered</param>
         /// <returns>List of Filtered Measurements</returns>
-        public static List<Measurements> GetAverageDataByTime(List<Measurements> sourceData, List<DateTime> allDates, Enums.TimePeriod timePeriod)
+        public static List<Measurements> GetAverageDataByTime(this List<Measurements> sourceData, List<DateTime> allDates, Enums.TimePeriod timePeriod)
         {
             // Readings are grouped per patient and calendar day, so the time of day is dropped.
             // MeasurementDate, Systolic, Diastolic and Pulse must all have values, otherwise
@@ -457,7 +457,7 @@ namespace Belrilin.HealthCoach.Core
         /// </summary>
         /// <param name="sourceData">List of Measurements</param>
         /// <returns>List of Average Measurements</returns>
-        public static List<ChartData> GetAverageMeasurementsByDay(List<Measurements> sourceData)
+        public static List<ChartData> GetAverageMeasurementsByDay(this List<Measurements> sourceData)
         {
             var groupedReadings = new List<Measurements>();
             // Grouping also includes TimePeriod, so one day can produce up to one point per
@@ -537,7 +537,7 @@ namespace Belrilin.HealthCoach.Core
         /// </summary>
         /// <param name="sourceData">List of Measurements</param>
         /// <returns>List of Average Measurements</returns>
-        public static List<ChartData> GetAverageMeasurementsByDayForDistributedAnalysis(List<Measurements> sourceData, Enums.TimePeriod timePeriod)
+        public static List<ChartData> GetAverageMeasurementsByDayForDistributedAnalysis(this List<Measurements> sourceData, Enums.TimePeriod timePeriod)
         {
             var groupedReadings = new List<Measurements>();
             groupedReadings = (from m in sourceData

@@ -32,8 +32,8 @@ namespace Belrilin.HealthCoach.Data
             // After any write made while a BGM, BPM or thermometer device is selected, a flag is
             // raised that a record changed. Writes made while any other device is selected leave
             // the flag untouched.
-            if (GeneralDeclaration.CurrentSelectedDeviceClassName.Equals(DeviceClassName.BGM) ||
-                GeneralDeclaration.CurrentSelectedDeviceClassName.Equals(DeviceClassName.BPM) ||
+            if (GeneralDeclaration.CurrentSelectedDeviceClassName.Equals(DeviceClassName.Glucose) ||
+                GeneralDeclaration.CurrentSelectedDeviceClassName.Equals(DeviceClassName.BloodPressure) ||
                 GeneralDeclaration.CurrentSelectedDeviceClassName.Equals(DeviceClassName.ThermometerEar) ||
                 GeneralDeclaration.CurrentSelectedDeviceClassName.Equals(DeviceClassName.ThermometerForeHead))
             { GeneralDeclaration.IsRecordInsertedOrUpdated = true; }

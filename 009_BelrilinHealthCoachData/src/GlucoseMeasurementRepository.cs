@@ -67,7 +67,7 @@ namespace Belrilin.HealthCoach.Data
                 {
                     // The invalid flag is always worked out from the mg/dL value, whatever Unit
                     // the reading carries.
-                    bool isInvalidData = HelperMethods.CheckForInvalidSugerLevel(GlucoseMeasurement.SugarLevelMgDL, GlucoseUnit.mgdl);
+                    bool isInvalidData = HelperMethods.CheckForInvalidSugerLevel(GlucoseMeasurement.SugarLevelMgDL, GlucoseUnit.mg_dL);
 
                     StringBuilder sbInsertglucoseMeasurement = new StringBuilder();
                     sbInsertglucoseMeasurement.Append("Insert Into GlucoseMeasurement(PatientId,MeasurementDate,MeasurementTime,SugarLevel_mgdl,SugarLevel_mmol,Comment,IncludeInGraph,StressLevel,IsAddedManually,IsUpdatedManually,DeviceId,Unit,DeviceClassDurationSettingId, Marking, IsInvalidData, CreatedDate) ");
@@ -189,7 +189,7 @@ namespace Belrilin.HealthCoach.Data
                 else
                 {
                     // As in the batch insert, the invalid flag is judged on the mg/dL value only.
-                    bool isInvalidData = HelperMethods.CheckForInvalidSugerLevel(ManualGlucoseMeasurement.SugarLevelMgDL, GlucoseUnit.mgdl);
+                    bool isInvalidData = HelperMethods.CheckForInvalidSugerLevel(ManualGlucoseMeasurement.SugarLevelMgDL, GlucoseUnit.mg_dL);
                     StringBuilder sbUpdate = new StringBuilder();
                     sbUpdate.Append("Insert Into GlucoseMeasurement(PatientId,MeasurementDate,MeasurementTime,SugarLevel_mgdl, SugarLevel_mmol ,Comment,IncludeInGraph,StressLevel,IsAddedManually,IsUpdatedManually,DeviceId,Unit, DeviceClassDurationSettingId, Marking, IsInvalidData, CreatedDate) ");
                     sbUpdate.Append("values( ");
@@ -233,9 +233,9 @@ namespace Belrilin.HealthCoach.Data
                             item.GlucoseMeasurementId = glucoseMeasurementId;
                         }
                         MedicationRepository medicationRepository = new MedicationRepository();
-                        // The id is passed again along with the links, and DeviceClassName.Stand
+                        // The id is passed again along with the links, and DeviceClassName.Glucose
                         // is passed as the device class for this measurement type.
-                        medicationRepository.InsertSingleMeasurementMedicationRef(ManualGlucoseMeasurement.MeasurementMedicationRefToInsert,DeviceClassName.Stand,glucoseMeasurementId);
+                        medicationRepository.InsertSingleMeasurementMedicationRef(ManualGlucoseMeasurement.MeasurementMedicationRefToInsert,DeviceClassName.Glucose,glucoseMeasurementId);
                         
                     }
                     // On success this is the affected row count as text, normally "1".
@@ -285,7 +285,7 @@ namespace Belrilin.HealthCoach.Data
                 {
                     // The invalid flag is worked out again from the edited mg/dL value, so editing
                     // a level can set or clear it.
-                    bool isInvalidData = HelperMethods.CheckForInvalidSugerLevel(GlucoseMeasurement.SugarLevelMgDL, GlucoseUnit.mgdl);
+                    bool isInvalidData = HelperMethods.CheckForInvalidSugerLevel(GlucoseMeasurement.SugarLevelMgDL, GlucoseUnit.mg_dL);
                     StringBuilder sbUpdate = new StringBuilder();
                     // PatientId and CreatedDate are not in the SET list, so an edit keeps the
                     // original owner and creation time.
@@ -402,7 +402,7 @@ namespace Belrilin.HealthCoach.Data
                 // The medication links of the same ids are removed after the measurements are
                 // marked. If that call fails, the measurements stay marked as deleted but 0 is
                 // still returned.
-                medicationRepository.DeleteMultipleMeasurementMedicationRef(lstGlucoseMeasurementID, DeviceClassName.Stand);
+                medicationRepository.DeleteMultipleMeasurementMedicationRef(lstGlucoseMeasurementID, DeviceClassName.Glucose);
                 return result;
             }
             catch (Exception ex)

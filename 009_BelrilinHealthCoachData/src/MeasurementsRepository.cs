@@ -246,7 +246,7 @@ namespace Belrilin.HealthCoach.Data
                     MedicationRepository medicationRepository = new MedicationRepository();
                     // The links are passed with the device class and the new id. That lets the
                     // medication repository tie them to this blood-pressure reading.
-                    medicationRepository.InsertSingleMeasurementMedicationRef(measurements.MeasurementMedicationRefToInsert, DeviceClassName.BloodPressureMonitor, lastInsertedMeasurementId);
+                    medicationRepository.InsertSingleMeasurementMedicationRef(measurements.MeasurementMedicationRefToInsert, DeviceClassName.BloodPressure, lastInsertedMeasurementId);
                 }
                 // The count, 0 or 1, is returned as text so that it shares a return type with the
                 // message strings.
@@ -368,7 +368,7 @@ namespace Belrilin.HealthCoach.Data
                 MedicationRepository medicationRepository = new MedicationRepository();
                 // Medication links are removed only after the readings are marked. An exception in
                 // between leaves the readings deleted while the links remain.
-                medicationRepository.DeleteMultipleMeasurementMedicationRef(measurementsId, DeviceClassName.BloodPressureMonitor);
+                medicationRepository.DeleteMultipleMeasurementMedicationRef(measurementsId, DeviceClassName.BloodPressure);
 
                 return count;
             }

@@ -213,7 +213,7 @@ namespace Belrilin.HealthCoach.Data
 
                 // The dose-unit lookup for the current application culture is loaded once and
                 // attached to every returned medication as lstDoseUnit.
-                var lookup = obj.GetLookupDetailsByLookupName(Lookup.MedicationDoseUnitsForLookDetails.ToString(), GeneralDeclaration.CurrentAppCulture);
+                var lookup = obj.GetLookupDetailsByLookupName(Lookup.DoseUnit.ToString(), GeneralDeclaration.CurrentAppCulture);
                 // This first projection builds display values from the raw stored unit codes. When
                 // at least one row exists, the join below replaces them with lookup text.
                 List<Medication> medicationLst = dt.AsEnumerable()
@@ -244,13 +244,13 @@ namespace Belrilin.HealthCoach.Data
                     // If several lookup entries share a value, one Medication is returned for each
                     // match.
                     List<Medication> mainList = (from data in medicationLst
-                                                 join ld in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.MedicationDoseUnitsForLookDetails.ToString())
+                                                 join ld in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.DoseUnit.ToString())
                                                      on data.DoseUnit equals ld.Value into j
                                                  from ld in j.DefaultIfEmpty()
-                                                 join ld1 in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.StrengthUnitForLookupDetails.ToString())
+                                                 join ld1 in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.StrengthUnit.ToString())
                                                      on data.StrengthUnit equals ld1.Value into lookuplist
                                                  from ld1 in lookuplist.DefaultIfEmpty()
-                                                 join ld2 in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.HowTakenForLookupDetails.ToString())
+                                                 join ld2 in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.HowTaken.ToString())
                                                      on data.HowTaken equals ld2.Value into lookuplist1
                                                  from ld2 in lookuplist1.DefaultIfEmpty()
                                                  select new Medication()
@@ -308,7 +308,7 @@ namespace Belrilin.HealthCoach.Data
                 DataTable dt = new DataTable();
                 dt = oConnectionClass.ExecuteQuery(query).Tables[0];
                 CommonRepository obj = new CommonRepository();
-                var lookup = obj.GetLookupDetailsByLookupName(Lookup.MedicationDoseUnitsForLookDetails.ToString(), GeneralDeclaration.CurrentAppCulture);
+                var lookup = obj.GetLookupDetailsByLookupName(Lookup.DoseUnit.ToString(), GeneralDeclaration.CurrentAppCulture);
 
                 List<Medication> medicationLst = dt.AsEnumerable()
                     .Select(data => new Medication()
@@ -331,13 +331,13 @@ namespace Belrilin.HealthCoach.Data
                 if (medicationLst != null && medicationLst.Count > 0)
                 {
                     List<Medication> mainList = (from data in medicationLst
-                                                 join ld in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.MedicationDoseUnitsForLookDetails.ToString())
+                                                 join ld in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.DoseUnit.ToString())
                                                      on data.DoseUnit equals ld.Value into j
                                                  from ld in j.DefaultIfEmpty()
-                                                 join ld1 in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.StrengthUnitForLookupDetails.ToString())
+                                                 join ld1 in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.StrengthUnit.ToString())
                                                      on data.StrengthUnit equals ld1.Value into lookuplist
                                                  from ld1 in lookuplist.DefaultIfEmpty()
-                                                 join ld2 in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.HowTakenForLookupDetails.ToString())
+                                                 join ld2 in GeneralDeclaration.lstLookupDetails.Where(l => l.Name == Lookup.HowTaken.ToString())
                                                      on data.HowTaken equals ld2.Value into lookuplist1
                                                  from ld2 in lookuplist1.DefaultIfEmpty()
                                                  select new Medication()
@@ -527,14 +527,14 @@ namespace Belrilin.HealthCoach.Data
                 // update mark the new rows deleted as well. Passing a null list therefore just
                 // clears the measurement's medications.
                 query.Append("Update MeasurementMedicationRef SET IsDeleted = 1 WHERE ");
-                // The tab chooses the id column: Glucose uses GlucoseMeasurementId, Health uses
-                // MeasurementID, Activity uses ScaleMeasurementID, and ActivitySensor uses
+                // The tab chooses the id column: Glucose uses GlucoseMeasurementId, BloodPressure uses
+                // MeasurementID, Scale uses ScaleMeasurementID, and ActivitySensor uses
                 // ASMeasurementDetailID. The same mapping is used in every method below.
                 if(currentTab == DeviceClassName.Glucose)
                     query.Append("GlucoseMeasurementId = " + MeasurementID);
-                else if (currentTab == DeviceClassName.Health)
+                else if (currentTab == DeviceClassName.BloodPressure)
                     query.Append("MeasurementID = " + MeasurementID);
-                else if (currentTab == DeviceClassName.Activity)
+                else if (currentTab == DeviceClassName.Scale)
                     query.Append("ScaleMeasurementID = " + MeasurementID);
                 else if (currentTab == DeviceClassName.ActivitySensor)
                     query.Append("ASMeasurementDetailID = " + MeasurementID);
@@ -553,8 +553,8 @@ namespace Belrilin.HealthCoach.Data
                         // three are NULL. The measurement ids stored on the passed objects are
                         // ignored.
                         query.Append((currentTab.Equals(DeviceClassName.Glucose) ? MeasurementID.ToString() : "NULL") + ",");
-                        query.Append((currentTab.Equals(DeviceClassName.Health) ? MeasurementID.ToString() : "NULL") + ",");
-                        query.Append((currentTab.Equals(DeviceClassName.Activity) ? MeasurementID.ToString() : "NULL") + ",");
+                        query.Append((currentTab.Equals(DeviceClassName.BloodPressure) ? MeasurementID.ToString() : "NULL") + ",");
+                        query.Append((currentTab.Equals(DeviceClassName.Scale) ? MeasurementID.ToString() : "NULL") + ",");
                         query.Append((currentTab.Equals(DeviceClassName.ActivitySensor) ? MeasurementID.ToString() : "NULL") + ",");
                         query.Append(obj.PatientId + ",");
                         query.Append("'" + obj.Dose.ToString(GeneralDeclaration.UserMachineCultureInfo) + "',");
@@ -611,9 +611,9 @@ namespace Belrilin.HealthCoach.Data
                 query.Append("Update MeasurementMedicationRef SET IsDeleted = 1 WHERE ");
                 if (currentTab == DeviceClassName.Glucose)
                     query.Append("GlucoseMeasurementId IN(" + listOfMeasurementID + ")");
-                else if (currentTab == DeviceClassName.Health)
+                else if (currentTab == DeviceClassName.BloodPressure)
                     query.Append("MeasurementID IN(" + listOfMeasurementID + ")");
-                else if (currentTab == DeviceClassName.Activity)
+                else if (currentTab == DeviceClassName.Scale)
                     query.Append("ScaleMeasurementID IN(" + listOfMeasurementID + ")");
                 else if (currentTab == DeviceClassName.ActivitySensor)
                     query.Append("ASMeasurementDetailID IN(" + listOfMeasurementID + ")");
@@ -634,8 +634,8 @@ namespace Belrilin.HealthCoach.Data
                             query.Append("VALUES(");
                             query.Append(obj.MedicationId.ToString() + ",");
                             query.Append((currentTab.Equals(DeviceClassName.Glucose) ? id.ToString() : "NULL") + ",");
-                            query.Append((currentTab.Equals(DeviceClassName.Health) ? id.ToString() : "NULL") + ",");
-                            query.Append((currentTab.Equals(DeviceClassName.Activity) ? id.ToString() : "NULL") + ",");
+                            query.Append((currentTab.Equals(DeviceClassName.BloodPressure) ? id.ToString() : "NULL") + ",");
+                            query.Append((currentTab.Equals(DeviceClassName.Scale) ? id.ToString() : "NULL") + ",");
                             query.Append((currentTab.Equals(DeviceClassName.ActivitySensor) ? id.ToString() : "NULL") + ",");
                             query.Append(obj.PatientId + ",");
                             query.Append("'" + obj.Dose.ToString(GeneralDeclaration.UserMachineCultureInfo) + "',");
@@ -735,9 +735,9 @@ namespace Belrilin.HealthCoach.Data
                 query.Append("Update MeasurementMedicationRef SET IsDeleted = 1 WHERE ");
                 if (deviceClassName == DeviceClassName.Glucose)
                     query.Append("GlucoseMeasurementId IN( " + listOfID + ")");
-                else if (deviceClassName == DeviceClassName.Health)
+                else if (deviceClassName == DeviceClassName.BloodPressure)
                     query.Append("MeasurementID IN( " + listOfID + ")");
-                else if (deviceClassName == DeviceClassName.Activity)
+                else if (deviceClassName == DeviceClassName.Scale)
                     query.Append("ScaleMeasurementID IN( " + listOfID + ")");
                 else if (deviceClassName == DeviceClassName.ActivitySensor)
                     query.Append("ASMeasurementDetailID IN( " + listOfID + ")");
@@ -765,11 +765,11 @@ namespace Belrilin.HealthCoach.Data
                 {
                     query = query + " and GlucoseMeasurementId Is Not Null";
                 }
-                else if (deviceClassName == DeviceClassName.Health)
+                else if (deviceClassName == DeviceClassName.BloodPressure)
                 {
                     query = query + " and MeasurementID Is Not Null";
                 }
-                else if (deviceClassName == DeviceClassName.Activity)
+                else if (deviceClassName == DeviceClassName.Scale)
                 {
                     query = query + " and ScaleMeasurementID Is Not Null";
                 }
@@ -825,11 +825,11 @@ namespace Belrilin.HealthCoach.Data
                 {
                     query = query + " and GlucoseMeasurementId = " + MeasurementId;
                 }
-                else if (deviceClassName == DeviceClassName.Health)
+                else if (deviceClassName == DeviceClassName.BloodPressure)
                 {
                     query = query + " and MeasurementID = " + MeasurementId;
                 }
-                else if (deviceClassName == DeviceClassName.Activity)
+                else if (deviceClassName == DeviceClassName.Scale)
                 {
                     query = query + " and ScaleMeasurementID = " + MeasurementId;
                 }

@@ -279,8 +279,8 @@ namespace Belrilin.HealthCoach.Data
                     foreach (MeasurementMedicationRef measureMedRef in scaleMeasurement.MeasurementMedicationRefToInsert)
                         measureMedRef.ScaleMeasurementId = insertedScaleMeasurementId;
                     MedicationRepository medicationRepository = new MedicationRepository();
-                    // The refs are passed with DeviceClassName.ActivityMonitor and the new id.
-                    medicationRepository.InsertSingleMeasurementMedicationRef(scaleMeasurement.MeasurementMedicationRefToInsert, DeviceClassName.ActivityMonitor, insertedScaleMeasurementId);
+                    // The refs are passed with DeviceClassName.Scale and the new id.
+                    medicationRepository.InsertSingleMeasurementMedicationRef(scaleMeasurement.MeasurementMedicationRefToInsert, DeviceClassName.Scale, insertedScaleMeasurementId);
 
                 }
 
@@ -544,9 +544,9 @@ namespace Belrilin.HealthCoach.Data
                 // readings deleted with their refs still present.
                 recordDeleted = oConnectionClass.ExecuteNonQuery(strQuery.ToString());
                 MedicationRepository medicationRepository = new MedicationRepository();
-                // The refs are removed under DeviceClassName.ActivityMonitor, matching how
+                // The refs are removed under DeviceClassName.Scale, matching how
                 // InsertManualScaleMeasurement stores them.
-                medicationRepository.DeleteMultipleMeasurementMedicationRef(lstScaleMeasurementID, DeviceClassName.ActivityMonitor);
+                medicationRepository.DeleteMultipleMeasurementMedicationRef(lstScaleMeasurementID, DeviceClassName.Scale);
                 return recordDeleted;
             }
             catch (Exception ex)

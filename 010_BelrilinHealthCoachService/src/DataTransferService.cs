@@ -68,7 +68,7 @@ namespace Belrilin.HealthCoach.Service
                 objBp.tempMeasurementID = tempId;
 
                 //IHB & Invalid Sitting Needs To changed when Loading Data from Devices
-                if (deviceId == Convert.ToInt32(Devices.BP5250_Smart_BP))
+                if (deviceId == Convert.ToInt32(Devices.BM70))
                 {
                     objBp.IsIrregularHeartbitDetected = !bp.IsRegularHeartbitDetacted;
                     objBp.HeartRhythmDisturbance = !bp.IsRegularHeartbitDetacted;
@@ -167,7 +167,7 @@ namespace Belrilin.HealthCoach.Service
                 {
                     //Calculate BMI
 
-                    if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, InputMeasurements.Imperial.ToString()))
+                    if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, Core.Enums.Unit.Imperial.ToString()))
                     {
                         // Converting feet and inches to int drops any fractional part before the
                         // calculation.
@@ -211,7 +211,7 @@ namespace Belrilin.HealthCoach.Service
                 objGlucose.MeasurementDate = bgResult.Date.Add(bgResult.Time.TimeOfDay);
                 objGlucose.MeasurementTime = bgResult.Time;
 
-                objGlucose.DeviceClassDurationSettingId = HelperMethods.GetDeviceClassDurationSettingId(objGlucose.MeasurementTime, Convert.ToInt32(DeviceClassName.BloodGlucose), GeneralDeclaration.currentSelectedPatientId);
+                objGlucose.DeviceClassDurationSettingId = HelperMethods.GetDeviceClassDurationSettingId(objGlucose.MeasurementTime, Convert.ToInt32(DeviceClassName.Glucose), GeneralDeclaration.currentSelectedPatientId);
                 objGlucose.SugarLevelMgDL = Convert.ToDecimal(bgResult.SugarInmgdL);
                 // The mmol/L value is rounded to one decimal place. The mg/dL value is converted
                 // unrounded.
@@ -245,15 +245,15 @@ namespace Belrilin.HealthCoach.Service
                 // formatted with an empty unit.
                 objGlucose.SugarLevelStringForDeviceUnit = GeneralMethods.GetSugarLevelDisplayValue(objGlucose.SugarLevelForDeviceUnit, unit);
 
-                // Meal states beyond the three handled here are stored as Unmarked.
+                // Meal states beyond the three handled here are stored as None.
                 if (bgResult.MeasurementType == MeasurementType.Before_Meal)
-                { objGlucose.Marking = Convert.ToInt16(GlucoseMealTiming.Before_Meal); }
+                { objGlucose.Marking = Convert.ToInt16(GlucoseMealTiming.Pre); }
                 else if (bgResult.MeasurementType == MeasurementType.After_Meal)
-                { objGlucose.Marking = Convert.ToInt16(GlucoseMealTiming.After_Meal); }
+                { objGlucose.Marking = Convert.ToInt16(GlucoseMealTiming.Post); }
                 else if (bgResult.MeasurementType == MeasurementType.Empty_Stomach)
-                { objGlucose.Marking = Convert.ToInt16(GlucoseMealTiming.Empty_Stomach); }
+                { objGlucose.Marking = Convert.ToInt16(GlucoseMealTiming.GeneralMark); }
                 else
-                { objGlucose.Marking = Convert.ToInt16(GlucoseMealTiming.Unmarked); }
+                { objGlucose.Marking = Convert.ToInt16(GlucoseMealTiming.None); }
 
                 objGlucose.StressLevel = 5;
                 objGlucose.IncludeInGraph = true;

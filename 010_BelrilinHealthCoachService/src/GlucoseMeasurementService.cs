@@ -67,7 +67,7 @@ namespace Belrilin.HealthCoach.Service
             UserDevices primaryUserDevice = new UserDevices();
             // Writes the patient's unit into the shared GeneralDeclaration.GlucoseMeasurementUnit,
             // so later callers reading it see this patient's setting.
-            primaryUserDevice = patientService.GetDefaultUserDeviceByPatientIDForDeviceClasses(patientId, Convert.ToInt32(DeviceClassName.Glucometer));
+            primaryUserDevice = patientService.GetDefaultUserDeviceByPatientIDForDeviceClasses(patientId, Convert.ToInt32(DeviceClassName.Glucose));
             // Falls back to the GlucoseMeasurementUnit app setting when there is no default
             // glucometer or its device name is blank. ToString throws if that setting is absent.
             if (primaryUserDevice != null)
@@ -87,9 +87,9 @@ namespace Belrilin.HealthCoach.Service
                 // stored unit.
                 if (!gm.Unit.Equals(GeneralDeclaration.GlucoseMeasurementUnit, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    if (gm.Unit.Equals(GlucoseUnit.MG_DL.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                    if (gm.Unit.Equals(GlucoseUnit.mg_dL.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         gm.SugarLevelForSettingsUnit = GeneralMethods.ConvertMGDLtoMMOL(gm.SugarLevelMgDL);
-                    else if (gm.Unit.Equals(GlucoseUnit.MM_OL_L.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                    else if (gm.Unit.Equals(GlucoseUnit.mmol_L.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         gm.SugarLevelForSettingsUnit = GeneralMethods.ConvertMMOLtoMGDL(gm.SugarLevelMMOLL);
                 }
                 else
@@ -123,14 +123,14 @@ namespace Belrilin.HealthCoach.Service
             {
                 foreach (GlucoseMeasurement gm in glucoseMeasurements)
                 {
-                    // GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit = Unit e.g MG_DL/MM_OL_L
+                    // GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit = Unit e.g mg_dL/mmol_L
                     gm.UnitDisplayText = GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit;
                     // These checks match the enum names exactly and are case-sensitive. A display
                     // unit matching neither leaves SugarLevelForSettingsUnit as loaded.
-                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.MG_DL.ToString()))
+                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mg_dL.ToString()))
                         gm.SugarLevelForSettingsUnit = gm.SugarLevelMgDL;
 
-                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.MM_OL_L.ToString()))
+                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mmol_L.ToString()))
                         gm.SugarLevelForSettingsUnit = gm.SugarLevelMMOLL;
 
                     gm.GlucoseTargetImage = GeneralMethods.GetGlucoseTargetImage(gm.SugarLevelForSettingsUnit, GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit);
@@ -226,29 +226,28 @@ namespace Belrilin.HealthCoach.Service
 
                     var date = item.MeasurementDate;
                     // Moves the point from midnight to the end hour of its block. For example,
-                    // P06T09 on a given day is plotted at 09:00 that day. Any other block,
-                    // including the last one of the day, stays at 00:00 of the same day.
+                    // Pre_Lunch on a given day is plotted at 09:00 that day.
                     switch (item.GlucoseTimeBlock)
                     {
-                        case GlucoseTimeBlocks.P00T03:
+                        case GlucoseTimeBlocks.Pre_Breakfast:
                             item.MeasurementDate = (new DateTime(date.Year, date.Month, date.Day, 03, 00, 00));
                             break;
-                        case GlucoseTimeBlocks.P03T06:
+                        case GlucoseTimeBlocks.Post_Breakfast:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 06, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P06T09:
+                        case GlucoseTimeBlocks.Pre_Lunch:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 09, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P09T12:
+                        case GlucoseTimeBlocks.Post_Lunch:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 12, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P12T15:
+                        case GlucoseTimeBlocks.Pre_Dinner:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 15, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P15T18:
+                        case GlucoseTimeBlocks.Post_Dinner:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 18, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P18T21:
+                        case GlucoseTimeBlocks.Bedtime:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 21, 00, 00);
                             break;
                         default:
@@ -318,25 +317,25 @@ namespace Belrilin.HealthCoach.Service
                     var date = item.MeasurementDate;
                     switch (item.GlucoseTimeBlock)
                     {
-                        case GlucoseTimeBlocks.P00T03:
+                        case GlucoseTimeBlocks.Pre_Breakfast:
                             item.MeasurementDate = (new DateTime(date.Year, date.Month, date.Day, 03, 00, 00));
                             break;
-                        case GlucoseTimeBlocks.P03T06:
+                        case GlucoseTimeBlocks.Post_Breakfast:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 06, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P06T09:
+                        case GlucoseTimeBlocks.Pre_Lunch:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 09, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P09T12:
+                        case GlucoseTimeBlocks.Post_Lunch:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 12, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P12T15:
+                        case GlucoseTimeBlocks.Pre_Dinner:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 15, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P15T18:
+                        case GlucoseTimeBlocks.Post_Dinner:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 18, 00, 00);
                             break;
-                        case GlucoseTimeBlocks.P18T21:
+                        case GlucoseTimeBlocks.Bedtime:
                             item.MeasurementDate = new DateTime(date.Year, date.Month, date.Day, 21, 00, 00);
                             break;
                         default:
@@ -351,17 +350,17 @@ namespace Belrilin.HealthCoach.Service
                 List<GlucoseChartData> normalAbnormalGlucoseData = new List<GlucoseChartData>();
                 normalAbnormalGlucoseData.Add(new GlucoseChartData
                 {
-                    GlucoseTargetsGrade = GlucoseTargetsGrade.Abnormal_BELOW_TARGET
+                    GlucoseTargetsGrade = GlucoseTargetsGrade.BelowTarget
                     ,SeriesColor = "Orange"
                 });
                 normalAbnormalGlucoseData.Add(new GlucoseChartData
                 {
-                    GlucoseTargetsGrade = GlucoseTargetsGrade.Normal_IN_RANGE
+                    GlucoseTargetsGrade = GlucoseTargetsGrade.WithinTarget
                     ,SeriesColor = "#55ca8a"
                 });
                 normalAbnormalGlucoseData.Add(new GlucoseChartData
                 {
-                    GlucoseTargetsGrade = GlucoseTargetsGrade.Abnormal_ABOVE_TARGET
+                    GlucoseTargetsGrade = GlucoseTargetsGrade.AboveTarget
                     ,SeriesColor = "#ff5555"
                 });
 

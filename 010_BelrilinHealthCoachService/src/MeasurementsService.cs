@@ -209,9 +209,9 @@ namespace Belrilin.HealthCoach.Service
             // distinct colours.
             chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade2, SeriesColor = "#aaffc000" }); //orange
             chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade3, SeriesColor = "#aaffff00" }); //yellow
-            chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade4, SeriesColor = "#aa00b050" });//green
-            chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade5, SeriesColor = "#aa00b050" });
-            chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade6, SeriesColor = "#aa00b050" });
+            chartAreaData.Add(new ChartData() { Grade = WHOGrade.HighNormal, SeriesColor = "#aa00b050" });//green
+            chartAreaData.Add(new ChartData() { Grade = WHOGrade.Normal, SeriesColor = "#aa00b050" });
+            chartAreaData.Add(new ChartData() { Grade = WHOGrade.Optimum, SeriesColor = "#aa00b050" });
             foreach (ChartData item in chartAreaData)
             {
                 // Readings with a zero or negative systolic, diastolic or pulse are left out of

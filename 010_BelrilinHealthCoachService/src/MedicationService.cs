@@ -82,9 +82,9 @@ namespace Belrilin.HealthCoach.Service
             medicationRepository.DeleteMultipleMeasurementMedicationRef(measurementMedicationRefObj, deviceClassName);
         }
 
-        public  List<Medication> SelectMedicationByMeasurementId(int MeasurementId, Core.Enums.DeviceClassName deviceClassName = Core.Enums.DeviceClassName.DAR)
+        public  List<Medication> SelectMedicationByMeasurementId(int MeasurementId, Core.Enums.DeviceClassName deviceClassName = Core.Enums.DeviceClassName.BloodPressure)
         {
-            // The device class defaults to DAR when none is passed.
+            // The device class defaults to BloodPressure when none is passed.
             return medicationRepository.SelectMedicationByMeasurementId(MeasurementId, deviceClassName);
         }
 

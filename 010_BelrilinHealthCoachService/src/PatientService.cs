@@ -221,7 +221,7 @@ namespace Belrilin.HealthCoach.Service
             {
                 // The size is appended to the bare image name before the path is built, so a name
                 // "Scale" with a size "Large" becomes "ScaleLarge" under the WPF image location.
-                deviceClass.Image = HelperMethods.GetFullImagePath(deviceClass.Image + imageSize, ImageType.Wpf);
+                deviceClass.Image = HelperMethods.GetFullImagePath(deviceClass.Image + imageSize, ImageType.png);
             }
             return deviceClassses;
         }

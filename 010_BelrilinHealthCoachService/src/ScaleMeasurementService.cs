@@ -144,9 +144,9 @@ namespace Belrilin.HealthCoach.Service
                 #region Upper lower calculation
                 // This sets a shared flag as a side effect of building the chart, so other screens
                 // reading IsUpperLowerShow see the result of the most recent call. The flag is
-                // true only for a Normal-level patient who has at least one manual reading, or one
+                // true only for an Advanced-level patient who has at least one manual reading, or one
                 // whose DeviceId is 5, within the range. It is false for every other level.
-                if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Core.Enums.UserLevel.Normal.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Core.Enums.UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     var checkDataExist = scaleMeasurements.Where(m => (m.IsAddedManually == true) || m.DeviceId == 5).Count();
                     if (checkDataExist > 0)
