@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.IO;
 using Belrilin.DeviceCommunicator.SerialSupportLib.Entity;
 using Belrilin.DeviceCommunicator.SerialSupportLib.Enums;
+using Belrilin.DeviceCommunicator.BM70UsbLibrary;
 
 
 #endregion
@@ -87,6 +88,8 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib.Utility
         public static GL32ActualData Gl32data = new GL32ActualData();
 
         public static string finalPort = string.Empty;
+
+        public static UsbHidPort usb = new UsbHidPort();
 
         //set application base path to the application startup path if the database is found there, otherwise to the local application data folder
         public static string applicationBasePath = File.Exists(Application.StartupPath + @"\Database\Belrilin.mdb") ? Application.StartupPath + @"\" : new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)).FullName + @"\HealthCoach\";
