@@ -62,5 +62,18 @@ namespace Belrilin.HealthCoach.Core.Entity
         public int TempMeasurementID { get; set; }
 
         public List<MeasurementMedicationRef> MeasurementMedicationRefToInsert { get; set; }
+
+        public bool IsChecked { get; set; }
+
+        public int Revision { get; set; }
+
+        public DateTime? UpdatedDate { get; set; }
+
+        public string MedicineIds { get; set; }
+
+        public string Time
+        {
+            get { return MeasurementTime.ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo); }
+        }
     }
 }

@@ -21,5 +21,11 @@ namespace Belrilin.HealthCoach.Core.Entity
         public int Revision { get; set; }
 
         public bool IsDeleted { get; set; }
+
+        public DateTime? CreatedDate { get; set; }
+
+        public DateTime? UpdatedDate { get; set; }
+
+        public DateTime? DeletedDate { get; set; }
     }
 }

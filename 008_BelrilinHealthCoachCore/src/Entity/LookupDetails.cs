@@ -1,5 +1,3 @@
-using System;
-
 namespace Belrilin.HealthCoach.Core.Entity
 {
     public class LookupDetails

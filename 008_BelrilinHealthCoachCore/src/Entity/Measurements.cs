@@ -73,5 +73,39 @@ namespace Belrilin.HealthCoach.Core.Entity
         public int tempMeasurementID { get; set; }
 
         public List<MeasurementMedicationRef> MeasurementMedicationRefToInsert { get; set; }
+
+        public bool IsAddMode { get; set; }
+
+        public string SysDateTime { get; set; }
+
+        public string DiaDateTime { get; set; }
+
+        public string PulDateTime { get; set; }
+
+        public string MaxSystolicComment { get; set; }
+
+        public string MaxDiastolicComment { get; set; }
+
+        public string MaxPulseComment { get; set; }
+
+        public string MinSystolicComment { get; set; }
+
+        public string MinDiastolicComment { get; set; }
+
+        public string MinPulseComment { get; set; }
+
+        public string MedicineIds { get; set; }
+
+        public string TimePeriodCultured { get; set; }
+
+        public string Date
+        {
+            get { return MeasurementDate != null ? MeasurementDate.Value.ToShortDateString() : String.Empty; }
+        }
+
+        public string Time
+        {
+            get { return MeasurementTime != null ? MeasurementTime.Value.ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo) : String.Empty; }
+        }
     }
 }

@@ -44,5 +44,7 @@ namespace Belrilin.HealthCoach.Core.Entity
         public string StrengthUnitLookupText { get; set; }
 
         public List<LookupDetails> lstDoseUnit { get; set; }
+
+        public bool CheckAll { get; set; }
     }
 }

@@ -88,5 +88,62 @@ namespace Belrilin.HealthCoach.Core.Entity
         public int TempScaleMeasurementId { get; set; }
 
         public List<MeasurementMedicationRef> MeasurementMedicationRefToInsert { get; set; }
+
+        public bool IsAddMode { get; set; }
+
+        public bool IsChecked { get; set; }
+
+        public DateTime? UpdatedDate { get; set; }
+
+        public string IdealWeight { get; set; }
+
+        public string MedicineIds { get; set; }
+
+        public string WeightDisplayString { get; set; }
+
+        public string BodyFatPctString { get; set; }
+
+        public string BodyFatPctUpperString { get; set; }
+
+        public string BodyFatPctLowerString { get; set; }
+
+        public string WaterPctString { get; set; }
+
+        public string MusclePctString { get; set; }
+
+        public string MusclePctUpperString { get; set; }
+
+        public string MusclePctLowerString { get; set; }
+
+        public string BoneMassDisplayString { get; set; }
+
+        public string BMIString { get; set; }
+
+        public string AMRKcalString { get; set; }
+
+        public string ActivityGradeString { get; set; }
+
+        public string WaistCircumferenceDisplayString { get; set; }
+
+        public string HipCircumferenceDisplayString { get; set; }
+
+        public string WHRString { get; set; }
+
+        public string TargetWeightDisplayString { get; set; }
+
+        public bool ShowImageForIsManualy
+        {
+            get { return IsUpdatedManually || IsAddedManually; }
+        }
+
+        public string Date
+        {
+            get { return MeasurementDate.ToShortDateString(); }
+        }
+
+        public string Time
+        {
+            get { return MeasurementTime.ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo); }
+        }
     }
 }
