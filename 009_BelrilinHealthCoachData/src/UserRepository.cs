@@ -7,6 +7,8 @@ using System.Text;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
+using Devices = Belrilin.HealthCoach.Core.Entity.Devices;
+using UserInRole = Belrilin.HealthCoach.Core.Entity.UserInRole;
 
 namespace Belrilin.HealthCoach.Data
 {
