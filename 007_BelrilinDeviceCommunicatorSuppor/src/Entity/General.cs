@@ -54,9 +54,10 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Entity
         public enum MeasurementType
         {
             None = 0,
-            Pre = 1,
-            Post = 2,
-            Sports = 3
+            Before_Meal = 1,
+            After_Meal = 2,
+            Sports = 3,
+            Empty_Stomach = 4
         }
         
         /// <summary>

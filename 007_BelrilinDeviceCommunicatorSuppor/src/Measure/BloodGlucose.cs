@@ -1,5 +1,4 @@
 using static Belrilin.DeviceCommunicator.SupportLib.Entity.General;
-using Belrilin.DeviceCommunicator.SupportLib.Exceptions;
 using Belrilin.DeviceCommunicator.SupportLib.HelperMethods;
 using System;
 

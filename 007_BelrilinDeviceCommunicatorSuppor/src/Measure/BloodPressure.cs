@@ -2,7 +2,6 @@
 
 using System;
 using static Belrilin.DeviceCommunicator.SupportLib.Entity.General;
-using Belrilin.DeviceCommunicator.SupportLib.Exceptions;
 using Belrilin.DeviceCommunicator.SupportLib.HelperMethods;
 
 #endregion

@@ -5,6 +5,8 @@ using System.Text;
 
 namespace Belrilin.DeviceCommunicator.SupportLib.Measure
 {
+    using HelperMethods = Belrilin.DeviceCommunicator.SerialSupportLib.Utility.HelperMethods;
+
     /// <summary>
     /// Decodes the fixed 256-byte recorder header into typed fields. RawData keeps the original
     /// bytes alongside them.

@@ -17,6 +17,14 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodGlucose
 		}
 
 		/// <summary>
+		/// Always throws NotSupportedException. Callers must use ReadData.
+		/// </summary>
+		public BloodGlucoseObservation ReadDecimalData()
+		{
+			throw new System.NotSupportedException();
+		}
+
+		/// <summary>
 		/// The check takes neither a device name nor a port.
 		/// </summary>
 		public bool CheckIfDeviceIsConnected()

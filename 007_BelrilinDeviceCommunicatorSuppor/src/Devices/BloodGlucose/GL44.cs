@@ -419,10 +419,10 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodGlucose
         /// <returns></returns>
         private General.MeasurementType GetMeasurementType(int p)
         {
-            // Below 40 is None, 40-69 Pre, 70-99 Post, and 100 or more Sports.
+            // Below 40 is None, 40-69 Before_Meal, 70-99 After_Meal, and 100 or more Sports.
             if (p < 40) return General.MeasurementType.None;
-            else if (p < 70) return General.MeasurementType.Pre;
-            else if (p < 100) return General.MeasurementType.Post;
+            else if (p < 70) return General.MeasurementType.Before_Meal;
+            else if (p < 100) return General.MeasurementType.After_Meal;
             else return General.MeasurementType.Sports;
         }
     }

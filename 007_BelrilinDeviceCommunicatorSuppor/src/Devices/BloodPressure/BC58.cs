@@ -1,6 +1,5 @@
 using Belrilin.DeviceCommunicator.SerialSupportLib;
 using Belrilin.DeviceCommunicator.SupportLib.Entity;
-using Belrilin.DeviceCommunicator.SupportLib.Exceptions;
 using Belrilin.DeviceCommunicator.SupportLib.HelperMethods;
 using System;
 using System.IO.Ports;

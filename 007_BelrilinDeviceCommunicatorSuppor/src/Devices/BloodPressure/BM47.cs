@@ -24,7 +24,15 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure
         /// <returns></returns>
         public BloodPressureObservation ReadData(string lastPortName = "")
         {
-            return CommonMethods.ReadDataFromSerialSupportLib(deviceIdentifierName, DeviceNames.BM47, lastPortName);
+            return CommonMethods.ReadDataFromSerialSupportLib(deviceIdentifierName, DeviceNames.BM47.ToString(), lastPortName);
+        }
+
+        /// <summary>
+        /// Always throws NotSupportedException. Callers must use ReadData.
+        /// </summary>
+        public BloodPressureObservation ReadDecimalData()
+        {
+            throw new System.NotSupportedException();
         }
 
         public bool CheckIfDeviceIsConnected(string lastPortName = "")

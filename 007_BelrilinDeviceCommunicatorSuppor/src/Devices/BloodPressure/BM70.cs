@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Belrilin.DeviceCommunicator.SerialSupportLib.Utility;
 using Belrilin.DeviceCommunicator.SupportLib.Entity;
-using Belrilin.DeviceCommunicator.SupportLib.Entity.General;
+using static Belrilin.DeviceCommunicator.SupportLib.Entity.General;
 using Belrilin.DeviceCommunicator.SupportLib.Measure;
 using Belrilin.DeviceCommunicator.BM70UsbLibrary;
 using System.Threading;
@@ -10,6 +10,7 @@ using System.Threading;
 namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure
 {
     using BloodPressure = Belrilin.DeviceCommunicator.SupportLib.Measure.BloodPressure;
+    using HelperMethods = Belrilin.DeviceCommunicator.SerialSupportLib.Utility.HelperMethods;
 
     /// <summary>
     /// Implementation for BM70

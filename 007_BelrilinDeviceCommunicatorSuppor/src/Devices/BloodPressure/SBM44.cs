@@ -18,6 +18,14 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure
 		}
 
 		/// <summary>
+		/// Always throws NotSupportedException. Callers must use ReadData.
+		/// </summary>
+		public BloodPressureObservation ReadDecimalData()
+		{
+			throw new System.NotSupportedException();
+		}
+
+		/// <summary>
 		/// Same call as SBM45, so both models report alike.
 		/// </summary>
 		public bool CheckIfDeviceIsConnected(string lastPortName = "")

@@ -17,6 +17,14 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure
 		}
 
 		/// <summary>
+		/// Always throws NotSupportedException. Callers must use ReadData.
+		/// </summary>
+		public BloodPressureObservation ReadDecimalData()
+		{
+			throw new System.NotSupportedException();
+		}
+
+		/// <summary>
 		/// lastPortName is ignored; the search always starts with an empty port.
 		/// </summary>
 		public bool CheckIfDeviceIsConnected(string lastPortName = "")

@@ -7,7 +7,6 @@ using System.Linq;
 using Belrilin.DeviceCommunicator.SerialSupportLib.Utility;
 using Belrilin.DeviceCommunicator.SupportLib.Entity;
 using static Belrilin.DeviceCommunicator.SupportLib.Entity.General;
-using Belrilin.DeviceCommunicator.SupportLib.Exceptions;
 using Belrilin.DeviceCommunicator.SupportLib.HelperMethods;
 using Belrilin.DeviceCommunicator.SupportLib.Measure;
 using Belrilin.DeviceCommunicator.UsbSupportLib;

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using Belrilin.DeviceCommunicator.SerialSupportLib.Enums.Structures;
+using static Belrilin.DeviceCommunicator.SerialSupportLib.Enums.Structures;
 using Belrilin.DeviceCommunicator.SupportLib.Entity;
 using Belrilin.DeviceCommunicator.SupportLib.Measure;
 using Belrilin.DeviceCommunicator.UsbSupportLib;
@@ -13,6 +13,8 @@ using General = Belrilin.DeviceCommunicator.SupportLib.Entity.General;
 
 namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
 {
+    using HelperMethods = Belrilin.DeviceCommunicator.SerialSupportLib.Utility.HelperMethods;
+
     /// <summary>
     /// Class to handle the ECG models 
     /// </summary>

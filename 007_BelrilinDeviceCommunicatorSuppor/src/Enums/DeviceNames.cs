@@ -1,0 +1,7 @@
+namespace SupportLib.Enums
+{
+    public enum DeviceNames
+    {
+        BM47
+    }
+}
