@@ -440,11 +440,47 @@ namespace Belrilin.Excel9
     [ComImport, Guid("0002084D-0000-0000-C000-000000000046"), TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Font
     {
+        object Bold
+        {
+            [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x60)]
+            [return: MarshalAs(UnmanagedType.Struct)]
+            get;
+            [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x60)]
+            [param: In, MarshalAs(UnmanagedType.Struct)]
+            set;
+        }
+        object Name
+        {
+            [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x6e)]
+            [return: MarshalAs(UnmanagedType.Struct)]
+            get;
+            [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x6e)]
+            [param: In, MarshalAs(UnmanagedType.Struct)]
+            set;
+        }
+        object Size
+        {
+            [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x68)]
+            [return: MarshalAs(UnmanagedType.Struct)]
+            get;
+            [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x68)]
+            [param: In, MarshalAs(UnmanagedType.Struct)]
+            set;
+        }
     }
 
     [ComImport, Guid("00020870-0000-0000-C000-000000000046"), TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Interior
     {
+        object Color
+        {
+            [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x63)]
+            [return: MarshalAs(UnmanagedType.Struct)]
+            get;
+            [MethodImpl(MethodImplOptions.PreserveSig), DispId(0x63)]
+            [param: In, MarshalAs(UnmanagedType.Struct)]
+            set;
+        }
     }
 
     [ComImport, Guid("00024402-0000-0000-C000-000000000046"), TypeIdentifier, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
