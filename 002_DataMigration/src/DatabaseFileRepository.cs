@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Win32;
 using System.IO;
+using Belrilin.HealthCoach.Core.Entity;
 
 namespace DataMigration
 {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Data.OleDb;
 using System.Data;
 using System.Globalization;
+using Belrilin.HealthCoach.Core.Entity;
 
 namespace DataMigration
 {
@@ -57,9 +58,9 @@ namespace DataMigration
         /// <summary>
         /// To Update Settings
         /// </summary>
-        private void UpdateSettings(Settings settings)
+        internal void UpdateSettings(Settings settings, string DBPath = null)
         {
-            string DBPath = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)).FullName + "\\HealthCoach\\Database\\Belrilin.mdb";
+            DBPath = DBPath ?? new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)).FullName + "\\HealthCoach\\Database\\Belrilin.mdb";
             // The path is concatenated directly while only the password goes through the format
             // placeholder.
             string connectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DBPath + ";Persist Security Info=True; Jet OLEDB:Database Password={0}", DataMigrationDefaultValues.password);

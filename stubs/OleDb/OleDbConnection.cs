@@ -41,5 +41,11 @@ namespace System.Data.OleDb
         {
             Sqlite.Close();
         }
+
+        // The "Tables" collection names each table in TABLE_NAME, as Jet's does.
+        public DataTable GetSchema(string collectionName)
+        {
+            return Sqlite.GetSchema(collectionName);
+        }
     }
 }
