@@ -154,7 +154,7 @@ namespace Belrilin.HealthCoach.Client
                                 string migrationSourcePath = openFileDialog.FileName;
                                 App.ShowHideBusyIndicator(true);
                                 // Call data migration to restore the content
-                                DoMigration(migrationSourcePath, MigrationMode.Restore.ToString());
+                                DoMigration(migrationSourcePath, MigrationMode.RestoreApplication.ToString());
                             }
                             else
                             {

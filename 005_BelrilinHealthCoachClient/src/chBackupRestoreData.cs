@@ -206,7 +206,7 @@ namespace Belrilin.HealthCoach.Client {
                 {
                     // The mode is stored as the enum's name, and DoMigration compares it against
                     // the same ToString() text.
-                    migrationMode = Enums.MigrationMode.Restore.ToString();
+                    migrationMode = Enums.MigrationMode.RestoreApplication.ToString();
                     // The indicator is shown before the worker starts, and it stays up until
                     // RunWorkerCompleted hides it.
                     if (!this.dataMigrationBusyIndicator.IsBusy)
@@ -230,7 +230,7 @@ namespace Belrilin.HealthCoach.Client {
                 this.sourcePath = this.openFileDialog.FileName;
                 // Merge mode makes DoMigration first delete any existing patient with the stored
                 // first and last name.
-                migrationMode = Enums.MigrationMode.Merge.ToString();
+                migrationMode = Enums.MigrationMode.SingleUserApplication.ToString();
                 PatientService patientService = new PatientService();
                 // The result has three forms. It is the literal "Wrong Database." for a file that
                 // is not a valid backup, empty when the backup holds no named user, and otherwise
@@ -330,7 +330,7 @@ namespace Belrilin.HealthCoach.Client {
             // import below still runs.
             try
             {
-                if (migrationMode == Enums.MigrationMode.Merge.ToString())
+                if (migrationMode == Enums.MigrationMode.SingleUserApplication.ToString())
                 {
                     this.DeleteExistingDataByName(this.firstName, this.lastName);
                 }
