@@ -1,5 +1,6 @@
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Data;
+using DataMigration;
 
 namespace Belrilin.HealthCoach.Service
 {
