@@ -1,5 +1,3 @@
-using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Data;
 using DataMigration;
 
 namespace Belrilin.HealthCoach.Service

@@ -4,10 +4,11 @@ using System.Linq;
 using Belrilin.HealthCoach.Data;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
+using Devices = Belrilin.HealthCoach.Core.Entity.Devices;
+using UserInRole = Belrilin.HealthCoach.Core.Entity.UserInRole;
 using Belrilin.HealthCoach.Core;
 using Belrilin.DeviceCommunicator.SupportLib;
 using System.IO;
-using Belrilin.HealthCoach.Core.Resources;
 
 
 namespace Belrilin.HealthCoach.Service
