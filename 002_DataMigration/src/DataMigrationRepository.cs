@@ -82,10 +82,10 @@ namespace DataMigration
             OleDbConnection source = Open(sourceDatabasePath), target = Open(targetPath);
             try
             {
+                List<string> sourceTables = source.GetSchema("Tables").Rows.Cast<DataRow>().Select(row => row["TABLE_NAME"].ToString()).ToList();
                 if (migrationMode == MigrationMode.RestoreApplication.ToString())
                     foreach (ListofTables table in tables.OrderByDescending(t => t.Priority))
                         Command(target, "Delete from [" + table.TableName + "]").ExecuteNonQuery();
-                List<string> sourceTables = source.GetSchema("Tables").Rows.Cast<DataRow>().Select(row => row["TABLE_NAME"].ToString()).ToList();
                 foreach (ListofTables table in tables.OrderBy(t => t.Priority))
                 {
                     if (sourceTables.Contains(table.TableName, StringComparer.OrdinalIgnoreCase))
