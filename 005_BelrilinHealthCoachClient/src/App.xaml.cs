@@ -23,18 +23,14 @@ using System.Linq;
 using System.Net;
 using System.ServiceModel;
 using Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure;
-using Belrilin.HealthCoach.Core.CommonClass;
 using Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale;
 using Belrilin.HealthCoach.Core.Enums;
 using System.ServiceModel.Activation;
 using Belrilin.DeviceCommunicator.SupportLib.Devices.BloodGlucose;
 using Telerik.Windows.Controls.Charting;
-using Telerik.Windows.Controls.GridView;
 using Belrilin.HealthCoach.Client.HelperClasses;
 using System.Xml.Serialization;
 using Belrilin;
-using DataMigration.LicenseFile;
-using DataMigration.LicenseFile.Classes;
 using Belrilin.HealthCoach.ServiceRef.UpdateCheckService;
 
 namespace Belrilin.HealthCoach.Client

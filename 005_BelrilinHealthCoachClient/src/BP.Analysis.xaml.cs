@@ -13,7 +13,6 @@ using System.Windows.Media;
 using Belrilin.HealthCoach.Client.HelperClasses;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Core.IBusinessInterface;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Service;
 #endregion

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.IO;
 using Telerik.Windows.Media.Imaging;
 using Telerik.Windows.Media.Imaging.Commands;
-using Telerik.Windows.Media.Imaging.FormatProviders;
 
 namespace Belrilin.HealthCoach.Client
 {

@@ -14,7 +14,6 @@ namespace Belrilin.HealthCoach.Client
     using Belrilin.HealthCoach.Core.Entity;
     using Belrilin.HealthCoach.Core.Enums;
     using Belrilin.HealthCoach.Service;
-    using Telerik.Windows.Controls.RadWindowInterop;
 
     #endregion
 

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using Belrilin.HealthCoach.Service;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core;
-using Belrilin.HealthCoach.Service.Client;
 using Belrilin.HealthCoach.Core.Enums;
 using Telerik.Windows;
 using Telerik.Windows.Controls;

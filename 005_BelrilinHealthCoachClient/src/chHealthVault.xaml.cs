@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Belrilin.HealthCoach.Core;
-using ViewModel = Belrilin.HealthCoach.Core.AppControlLibrary.ViewModel;
 
 namespace Belrilin.HealthCoach.Client
 {

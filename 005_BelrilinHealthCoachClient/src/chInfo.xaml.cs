@@ -63,7 +63,7 @@ namespace Belrilin.HealthCoach.Client
             // blank and untitled.
             switch (currentPage)
             {
-                case ScaleToolTip.ACTIVITYLEVEL:
+                case ScaleToolTip.ActivityLevel:
                     this.ucActivityLevelTooltip.Visibility = this.Visibility;
                     this.Title = Application.Current.Resources["ActivityLevel_LBL_ActivityLevelHeader"].ToString();
                     break;
@@ -83,22 +83,22 @@ namespace Belrilin.HealthCoach.Client
                     this.Title = Application.Current.Resources["BMI_LBL_BMIHeader"].ToString();
                     break;
 
-                case ScaleToolTip.IDEALWEIGHT:
+                case ScaleToolTip.IdealWeight:
                     this.ucIdealWeightTooltip.Visibility = this.Visibility;
                     this.Title = Application.Current.Resources["IdealWeight_LBL_IdealWeightHeader"].ToString();
                     break;
                     
-	        	case ScaleToolTip.BODYFAT:
+	        	case ScaleToolTip.Bodyfat:
                     ucBodyFatTooltip.Visibility = Visibility.Visible;
                     this.Title = Application.Current.Resources["BodyFat_LBL_BodyFatHeader"].ToString();
                     break;
 
-                case ScaleToolTip.MUSCLE:
+                case ScaleToolTip.MuscleMass:
                     this.ucMuscleTooltip.Visibility = Visibility.Visible;
                     this.Title = Application.Current.Resources["Muscle_LBL_ProportionOfMuscleHeader"].ToString();
                     break;
 
-                case ScaleToolTip.WATER:
+                case ScaleToolTip.WaterPct:
                     this.ucWaterTooltip.Visibility = Visibility.Visible;
                     this.Title = Application.Current.Resources["Water_LBL_BodyWaterHeader1"].ToString();
                     break;

@@ -15,8 +15,6 @@ using Belrilin.HealthCoach.Service;
 using Belrilin.HealthCoach.Client.HelperClasses;
 using Belrilin.HealthCoach.Core.Enums;
 using System.Threading;
-using Belrilin.HealthCoach.Core.Collections;
-using Belrilin.HealthCoach.Core.ExportLogData;
 #endregion
 
 namespace Belrilin.HealthCoach.Client

@@ -9,7 +9,6 @@ using System.ComponentModel;
 
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Client.EntityWrapper;
 using Belrilin.HealthCoach.Service;
 using Belrilin.HealthCoach.Core.Enums;
 using Telerik.Windows.Controls;

@@ -10,7 +10,6 @@ using Belrilin.HealthCoach.Client;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Service;
-using Telerik.Windows.Controls.GridView;
 
 namespace Belrilin.HealthCoach.Client
 {

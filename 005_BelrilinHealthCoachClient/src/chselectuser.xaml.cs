@@ -10,11 +10,8 @@ using System.Windows.Media.Imaging;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Service;
-using Belrilin.HealthCoach.Service.Validation;
 using System.Windows.Controls.Primitives;
 using System.Collections;
-using ServiceMeasurement = Belrilin.HealthCoach.Core.Service.Measurement;
-using ServiceMeasurementValue = Belrilin.HealthCoach.Core.Service.MeasurementValue;
 using Belrilin.HealthCoach.Core.Enums;
 
 

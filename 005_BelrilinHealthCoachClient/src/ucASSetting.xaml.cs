@@ -9,10 +9,10 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Core.ExceptionHandling;
 using Belrilin.HealthCoach.Client.HelperClasses;
 using Belrilin.HealthCoach.Service;
 using Belrilin.HealthCoach.Core.Enums;
+using Devices = Belrilin.HealthCoach.Core.Entity.Devices;
 
 namespace Belrilin.HealthCoach.Client
 {

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Belrilin.HealthCoach.CoreBase;
-using Belrilin.HealthCoach.CoreBase.Models;
 
 
 namespace Belrilin.HealthCoach.Client

@@ -15,9 +15,7 @@ using System.Threading;
 using System.Resources;
 using Belrilin.HealthCoach.Core.Enums;
 using Telerik.Windows.Controls;
-using Belrilin.HealthCoach.Client.Reports.Classes;
 using Belrilin.HealthCoach.Service;
-using Belrilin.HealthCoach.Core.ViewModel;
 
 #endregion Using Directives
 

@@ -11,7 +11,6 @@ using Belrilin.HealthCoach.Client.HelperClasses;
 using System.Windows.Media;
 using Belrilin.HealthCoach.Core.Enums;
 using System.Data;
-using Belrilin.HealthCoach.Service.HealthCoachLoginServiceRef;
 using Belrilin.HealthCoach.Service;
 
 namespace Belrilin.HealthCoach.Client

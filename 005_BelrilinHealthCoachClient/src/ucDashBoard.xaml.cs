@@ -14,8 +14,6 @@ using System.Windows.Media.Imaging;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
-using Belrilin.HealthCoach.Core.Model;
-using Belrilin.HealthCoach.Core.SessionObject;
 using Belrilin.HealthCoach.Service;
 
 namespace Belrilin.HealthCoach.Client

@@ -2,7 +2,6 @@ using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Service;
-using Belrilin.HealthCoach.Service.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;

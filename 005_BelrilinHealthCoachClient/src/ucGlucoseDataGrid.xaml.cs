@@ -11,7 +11,6 @@ using Belrilin.HealthCoach.Core.Entity;
 using System.ComponentModel;
 using Belrilin.HealthCoach.Core.Enums;
 using System.Xml.Linq;
-using Belrilin.HealthCoach.Helper;
 
 namespace Belrilin.HealthCoach.Client
 {

@@ -15,7 +15,6 @@ using Belrilin.HealthCoach.Service;
 using Belrilin.DeviceCommunicator.SupportLib;
 using Belrilin.DeviceCommunicator.SupportLib.Measure;
 using Belrilin.DeviceCommunicator.SupportLib.Entity;
-using Belrilin.DeviceCommunicator.SupportLib.Entity.General;
 using Belrilin.HealthCoach.ServiceRef;
 
 namespace Belrilin.HealthCoach.Client

@@ -3,20 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Telerik.Windows.Controls.Navigation;
 using Belrilin.HealthCoach.Core;
 using System.Windows.Threading;
-using Belrilin.HealthCoach.Basecode;
 using System.Windows.Markup;
 using WinForm = System.Windows.Forms;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Service;
 using Belrilin.DeviceCommunicator.SupportLib.Entity;
 using Belrilin.HealthCoach.Core.Enums;
-using Belrilin.HealthCoach.Core.BusinessLogic;
 using Belrilin.DeviceCommunicator.SupportLib.Measure;
-using Belrilin.HealthCoach.Service.Business.Entity;
-using Belrilin.HealthCoach.Service.Data.DataField;
 using System.Diagnostics;
 
 namespace Belrilin.HealthCoach.Client

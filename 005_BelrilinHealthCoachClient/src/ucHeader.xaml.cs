@@ -6,7 +6,6 @@ using System.Windows;
 using Belrilin.HealthCoach.Client.HelperClasses;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Core.Helper;
 using Belrilin.HealthCoach.Service;
 using Belrilin.DeviceCommunicator.SupportLib.HelperMethods;
 
@@ -17,6 +16,61 @@ namespace Belrilin.HealthCoach.Client
     /// </summary>
     public partial class ucHeader
     {
+        PatientService patientService = new PatientService();
+        public Patient patientDetailsObj;
+        DataTransferService dataTransferService;
+        DataTransferDetails dataTransferDetails;
+        chBPShowDataTransfer dataTransferResults;
+        chShowGlucoseDataTransfer glucoseDataTransferResults;
+        chShowASDataTransfer asDataTransferWindow;
+        chDataTransferProgress dataTransferProgressWindow;
+        public BackgroundWorker dataTransferWorker;
+        MeasurementsService measureService;
+        MeasurementsService measurementService;
+        ScaleMeasurementService scaleMeasurementService;
+        GlucoseMeasurementService glucoseMeasurementService;
+        int deviceId;
+        string deviceName;
+        string deviceNameImagePath;
+        Core.Enums.Devices selectedDevice;
+        string unit;
+        int userOnDevice;
+        List<GlucoseMeasurement> newTransferedGlucoseMeasurement;
+        List<Measurements> newTransferedMeasurements;
+        List<ScaleMeasurement> newTransferedScaleMeasurements;
+
+        public ucHeader()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Shows the hover picture in the user combo while nothing is selected there.
+        /// </summary>
+        private void cmbPatientName_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            CheckForDefaultImageInCombox(cmbPatientName, GeneralDeclaration.DefaultUserImagePath);
+        }
+
+        private void cmbPatientName_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        {
+            CheckForDefaultImageInCombox(cmbPatientName, GeneralDeclaration.defaultImagePath + "icon_profile.png");
+        }
+
+        /// <summary>
+        /// Reads the device chosen for the transfer on the worker thread; the result is left in
+        /// dataTransferDetails for dataTransferWorker_RunWorkerCompleted.
+        /// </summary>
+        private void dataTransferWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            StartDataTransfer(deviceName, userOnDevice, unit);
+        }
+
+        private void dataTransferWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        {
+            dataTransferProgressWindow.SetProgressBarValue(e.ProgressPercentage);
+        }
+
         /// <summary>
         /// Runs on the UI thread once the background transfer worker finishes. It closes the
         /// progress window, drops readings already stored and reports read, duplicate and new

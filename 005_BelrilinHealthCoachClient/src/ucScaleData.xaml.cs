@@ -10,7 +10,6 @@ using System.Data;
 using Microsoft.Win32;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Core.Localization.Strings;
 using Belrilin.HealthCoach.Service;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Client.HelperClasses;

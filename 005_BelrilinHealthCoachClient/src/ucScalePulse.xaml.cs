@@ -18,7 +18,6 @@ using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Client.HelperClasses;
 using System.Windows.Controls.Primitives;
-using Belrilin.CustomControlsLib.HelperClasses;
 using System.Windows.Interop;
 using System.Text.RegularExpressions;
 using Telerik.Windows.Media.Imaging;

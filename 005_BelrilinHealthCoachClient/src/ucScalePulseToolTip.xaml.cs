@@ -101,12 +101,12 @@ namespace Belrilin.HealthCoach.Client
                         txtblkAverageValue.Text = (Application.Current.Resources["ScalePulse_GH_Bodyfat"]).ToString() + " " + Convert.ToDecimal(currentItem.BodyFatPct).ToString("N1", GeneralDeclaration.CurrentAppCultureInfo) + " ";
                         break;
 
-                    case ScaleToolTip.Water:
+                    case ScaleToolTip.WaterPct:
                         grdclmWaterPct.Visibility = Visibility.Visible;
                         txtblkAverageValue.Text = (Application.Current.Resources["Scale_DG_Water"]).ToString() + " " + Convert.ToDecimal(currentItem.WaterPct).ToString("N1", GeneralDeclaration.CurrentAppCultureInfo) + " ";
                         break;
 
-                    case ScaleToolTip.Muscle:
+                    case ScaleToolTip.MuscleMass:
                         grdclmMusclePct.Visibility = Visibility.Visible;
 
                         if (GeneralDeclaration.IsUpperLowerShow == true)

@@ -13,7 +13,6 @@ using Belrilin.HealthCoach.Service;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
-using Belrilin.HealthCoach.Client.NonWindowsClasses;
 using Belrilin.HealthCoach.Client.HelperClasses;
 using System.IO;
 using System.Linq.Expressions;

@@ -12,6 +12,7 @@ using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Client.HelperClasses;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Service;
+using Devices = Belrilin.HealthCoach.Core.Entity.Devices;
 
 namespace Belrilin.HealthCoach.Client
 {

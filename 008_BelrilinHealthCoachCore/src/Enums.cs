@@ -156,8 +156,8 @@ namespace Belrilin.HealthCoach.Core
         public enum ASType
         {
             Step = 0, 
-            Distance = 1,
-            Duretion = 2
+            ActivityDistance = 1,
+            ActivityDuration = 2
         }
 
         public enum TimePeriod
@@ -393,7 +393,7 @@ namespace Belrilin.HealthCoach.Core
         #region ActivityTab Enums
         public enum ScaleToolTip
         {
-            BodyFat,Water,Muscle,AMR,BMR,BMI,IdealWeight,ActivityLevel,WHR
+            Bodyfat,WaterPct,MuscleMass,AMR,BMR,BMI,IdealWeight,ActivityLevel,WHR
         }
 
         #endregion

@@ -1,5 +1,4 @@
 using DataMigration;
-using Belrilin.HealthCoach.Client.Windows.UserManagement;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
@@ -17,7 +16,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml.Serialization;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.ImageEditor;
 using Microsoft.Win32;
 
 namespace Belrilin.HealthCoach.Client.HelperClasses

@@ -8,9 +8,6 @@ using Telerik.Windows.Documents.Model;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Client.Common;
-using Belrilin.HealthCoach.Client.Common.UserControls;
-using HealthCoach.Client.BP;
 using Belrilin.HealthCoach.Service;
 
 namespace Belrilin.HealthCoach.Client.HelperClasses

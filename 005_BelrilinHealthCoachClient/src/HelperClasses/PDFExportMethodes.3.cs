@@ -1,26 +1,7 @@
-using CustomControlsLib.CustomValidationRule;
-using Belrilin.HealthCoach.BusinessLogic.Enums;
-using Belrilin.HealthCoach.BusinessLogic.Service;
 using Belrilin.HealthCoach.Core;
-using Belrilin.HealthCoach.Core.Constants;
-using Belrilin.HealthCoach.Core.Database.SupportLib;
 using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Core.Entity.Log;
-using Belrilin.HealthCoach.Core.Entity.SPE;
 using Belrilin.HealthCoach.Core.Enums;
-using Belrilin.HealthCoach.Core.Language;
-using Belrilin.HealthCoach.Core.StaticCollectionLib;
-using Belrilin.HealthCoach.LogOnClient.HelperClasses;
-using Belrilin.HealthCoach.SPE;
-using Belrilin.HealthCoach.SPE.DataProcessor;
-using Belrilin.HealthCoach.SPE.PluginProcessor;
 using Belrilin.HealthCoach.Service;
-using Belrilin.HealthCoach.Client.Device.Views;
-using Belrilin.HealthCoach.Report;
-using Belrilin.HealthCoach.Client.Views;
-using Belrilin.HealthCoach.Service.StaticClasses;
-using Belrilin.HealthCoach.Core.Plugin.Base.V1;
-using Belrilin.HealthCoach.Core.Plugin;
 using System;
 using System.IO;
 using System.Linq;
@@ -28,19 +9,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using DataMigration;
-using Belrilin.HealthCoach.Client.Views.Medication;
-using Telerik.Windows.Documents.Extensibility;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;
-using Telerik.Windows.Documents.Model.Tables;
-using Telerik.Windows.Documents.Spreadsheet.Model;
-using HCR = Belrilin.HealthCoach.RemoveHVCertificate.RemoveHV;
-using Label = Telerik.Windows.Documents.Model.Label;
 using Path = System.IO.Path;
 using Thickness = System.Windows.Thickness;
 using Section = Telerik.Windows.Documents.Model.Section;
-using Belrilin.HealthCoach.Client.Device.Report;
-using Telerik.Windows.Documents.Fixed.Model;
 
 namespace Belrilin.HealthCoach.Client.HelperClasses
 {
@@ -53,7 +26,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         /// analysis.
         /// </summary>
         public static RadDocument CreateScaleDocument(bool showUserData = true, bool showMedicationData = true,
-            bool showDataGrid = true, bool showChart = true, ScaleToolTip scaleType = ScaleToolTip.Weight,
+            bool showDataGrid = true, bool showChart = true, ScaleToolTip scaleType = ScaleToolTip.Bodyfat,
             bool showDistributedAnalysis = true, bool showAnalysis = true, bool showOverview = true)
         {
             RadDocument doc = new RadDocument();

@@ -2,26 +2,20 @@ using System;
 using System.Linq;
 using Telerik.Windows.Documents.Model;
 using System.Windows;
-using Telerik.Windows.Documents.Media;
 using System.Windows.Media;
 using Belrilin.HealthCoach.Core;
 using Belrilin.DeviceCommunicator.SupportLib;
 using System.Runtime.CompilerServices;
 using Belrilin.HealthCoach.Core.Entity;
-using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Documents;
 using System.Windows.Media.Effects;
 using Telerik.Windows.Documents.Layout;
-using Telerik.Windows.Documents.Extensibility;
 using Telerik.Windows.Media;
 using Telerik.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Windows.Controls;
-using Telerik.Windows.Controls.Chart;
-using Line = Telerik.Windows.Documents.Layout.Line;
 using Point = System.Windows.Point;
 using Border = Telerik.Windows.Documents.Model.Border;
-using Belrilin.HealthCoach.Service.ClientImp;
 using Belrilin.HealthCoach.Core.Enums;
 
 namespace Belrilin.HealthCoach.Client.HelperClasses

@@ -6,17 +6,11 @@ using System.Windows.Media;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Service;
 using Belrilin.HealthCoach.Core;
-using Belrilin.HealthCoach.Client.UserControls;
 using Telerik.Windows.Documents.Model;
-using Telerik.Windows.Controls.GridView;
 using System.Windows.Resources;
 using System.Windows.Media.Effects;
-using Belrilin.HealthCoach.Core.Class;
 using Belrilin.HealthCoach.Core.Enums;
-using Telerik.Windows.Data;
-using ExcelExport;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Documents.Model.Styles.Fonts;
 using Telerik.Windows.Documents.Layout;
 using System.Windows.Controls;
 
@@ -42,13 +36,13 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 // whatever series the control selects by default.
                 switch (scaleType)
                 {
-                    case ScaleToolTip.BodyFat:
+                    case ScaleToolTip.Bodyfat:
                         viewScalePulse.rbBF.IsChecked = true;
                         break;
-                    case ScaleToolTip.Water:
+                    case ScaleToolTip.WaterPct:
                         viewScalePulse.rbWaterPct.IsChecked = true;
                         break;
-                    case ScaleToolTip.Muscle:
+                    case ScaleToolTip.MuscleMass:
                         viewScalePulse.rbMuscle.IsChecked = true;
                         break;
                     default:

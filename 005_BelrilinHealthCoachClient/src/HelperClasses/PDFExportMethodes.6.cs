@@ -3,15 +3,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Core.Common;
-using Telerik.Windows.Documents.FormatProviders.Html;
-using Telerik.Windows.Documents.FormatProviders.OpenXml;
 using Telerik.Windows.Documents.FormatProviders.Pdf;
-using Telerik.Windows.Documents.FormatProviders.Rtf;
-using Telerik.Windows.Documents.FormatProviders.Txt;
-using Telerik.Windows.Documents.FormatProviders.Xaml;
 using Telerik.Windows.Documents.Model;
-using Telerik.Windows.Controls.DocumentPreview;
 
 namespace Belrilin.HealthCoach.Client.HelperClasses
 {

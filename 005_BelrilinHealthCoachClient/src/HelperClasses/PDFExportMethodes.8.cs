@@ -223,10 +223,10 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                     case ASType.Step:
                         source.rbStepChart.IsChecked = true;
                         break;
-                    case ASType.Distance:
+                    case ASType.ActivityDistance:
                         source.rbDistanceChart.IsChecked = true;
                         break;
-                    case ASType.Duration:
+                    case ASType.ActivityDuration:
                         source.rbDuretionChart.IsChecked = true;
                         break;
                     default:

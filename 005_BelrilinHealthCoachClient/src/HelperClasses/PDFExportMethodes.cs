@@ -7,9 +7,6 @@ using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Client;
-using Belrilin.HealthCoach.Client.Entity;
-using Belrilin.HealthCoach.Core.Res;
-using Belrilin.HealthCoach.Core.Services;
 
 namespace Belrilin.HealthCoach.Client.HelperClasses
 {

@@ -32,8 +32,8 @@ namespace Belrilin.HealthCoach.Client.Modules.Common
         /// </summary>
         public bool showprintPDFPreviewDialog = false;
         public string deviceName = string.Empty;
-        public ScaleToolTip scaleType = ScaleToolTip.WeightInKG;
-        public ASType asType = ASType.Steps;
+        public ScaleToolTip scaleType = ScaleToolTip.Bodyfat;
+        public ASType asType = ASType.Step;
         public bool showMAD = false;
         public bool showMedication = false;
 
@@ -50,7 +50,7 @@ namespace Belrilin.HealthCoach.Client.Modules.Common
             showChart = false;
             showDistributedAnalysis = false;
             showAnalysis = false;
-            scaleType = ScaleToolTip.WeightInKG;
+            scaleType = ScaleToolTip.Bodyfat;
             showMedication = false;
             this.Loaded += new RoutedEventHandler(chPrintPDFReports_Loaded);
         }
@@ -299,16 +299,16 @@ namespace Belrilin.HealthCoach.Client.Modules.Common
         /// </summary>
         void radioScaleType_Checked(object sender, RoutedEventArgs e)
         {
-            if (((RadioButton)sender).Tag.ToString().Equals(ScaleToolTip.WeightInKG.ToString())) scaleType = ScaleToolTip.WeightInKG;
+            if (((RadioButton)sender).Tag.ToString().Equals(ScaleToolTip.Bodyfat.ToString())) scaleType = ScaleToolTip.Bodyfat;
             else if (((RadioButton)sender).Tag.ToString().Equals(ScaleToolTip.WaterPct.ToString())) scaleType = ScaleToolTip.WaterPct;
-            else if (((RadioButton)sender).Tag.ToString().Equals(ScaleToolTip.MuscleMassPCT.ToString())) scaleType = ScaleToolTip.MuscleMassPCT;
+            else if (((RadioButton)sender).Tag.ToString().Equals(ScaleToolTip.MuscleMass.ToString())) scaleType = ScaleToolTip.MuscleMass;
         }
 
         void radioAsType_Checked(object sender, RoutedEventArgs e)
         {
-            if (((RadioButton)sender).Tag.ToString().Equals(ASType.Distance.ToString())) asType = ASType.Distance;
-            else if (((RadioButton)sender).Tag.ToString().Equals(ASType.Duration.ToString())) asType = ASType.Duration;
-            else if (((RadioButton)sender).Tag.ToString().Equals(ASType.Steps.ToString())) asType = ASType.Steps;
+            if (((RadioButton)sender).Tag.ToString().Equals(ASType.ActivityDistance.ToString())) asType = ASType.ActivityDistance;
+            else if (((RadioButton)sender).Tag.ToString().Equals(ASType.ActivityDuration.ToString())) asType = ASType.ActivityDuration;
+            else if (((RadioButton)sender).Tag.ToString().Equals(ASType.Step.ToString())) asType = ASType.Step;
         }
 
         /// <summary>
