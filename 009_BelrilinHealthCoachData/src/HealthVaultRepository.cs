@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using Belrilin.HealthCoach.Core.Entity;
-using System.Data.SqlTypes;
 using Belrilin.HealthCoach.Core;
 
 namespace Belrilin.HealthCoach.Data
