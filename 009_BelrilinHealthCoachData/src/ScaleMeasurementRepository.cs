@@ -817,8 +817,8 @@ namespace Belrilin.HealthCoach.Data
 
                 ScaleMeasurement scaleMeasurement = dt.AsEnumerable().Select(data => new ScaleMeasurement
                 {
-                    WeightKg = (decimal)HelperMethods.ConvertToInt(data.Field<decimal?>("WeightKgValue")),
-                    WeightPound = (decimal)HelperMethods.ConvertToInt(data.Field<decimal?>("WeightPoundValue")),
+                    WeightKg = HelperMethods.ConvertToDecimal(data.Field<decimal?>("WeightKgValue")),
+                    WeightPound = HelperMethods.ConvertToDecimal(data.Field<decimal?>("WeightPoundValue")),
                     BodyFatPct = HelperMethods.ConvertToDecimal(data.Field<decimal?>("BodyFatPctValue")),
                     WaterPct = HelperMethods.ConvertToDecimal(data.Field<decimal?>("WaterPctValue")),
                     MusclePct = HelperMethods.ConvertToDecimal(data.Field<decimal?>("MusclePctValue")),
