@@ -14,12 +14,14 @@ using System.Threading;
 
 static class Program
 {
-    static Stream port;
+    static Stream input, output;
     static int byteTime;
 
     static void Main(string[] args)
     {
-        using (port = new FileStream(args[0], FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
+        // Two streams: a read-write FileStream on Mono writes what it read back to a terminal.
+        using (input = new FileStream(args[0], FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+        using (output = new FileStream(args[0], FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
         {
             Console.WriteLine("ready");
             try
@@ -101,7 +103,7 @@ static class Program
         byte[] buffer = new byte[count];
         for (int read = 0; read < count; )
         {
-            int n = port.Read(buffer, read, count - read);
+            int n = input.Read(buffer, read, count - read);
             if (n <= 0)
                 throw new EndOfStreamException();
             read += n;
@@ -114,8 +116,8 @@ static class Program
     {
         foreach (byte b in bytes)
         {
-            port.Write(new[] { b }, 0, 1);
-            port.Flush();
+            output.Write(new[] { b }, 0, 1);
+            output.Flush();
             Thread.Sleep(byteTime);
         }
     }
