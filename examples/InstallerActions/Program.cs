@@ -10,7 +10,7 @@ namespace InstallerActions
         {
             if (args.Length != 6)
             {
-                Console.Error.WriteLine(@"usage: InstallerActions <database>\Database\Belrilin.mdb <template> <true|false> <application folder>\ <old installation folder> <setup language LCID>");
+                Console.Error.WriteLine(@"usage: InstallerActions <folder>\Database\Belrilin.mdb <template> <true|false> <application folder>\ <old installation folder> <setup language LCID>");
                 return 1;
             }
             DataMigration.DataMigration.DoDataMigration(args[0] + "*" + args[1] + "*" + args[2]);
