@@ -124,10 +124,10 @@ namespace HealthCoach.Tests.Data
         {
             int patientId = DatabaseFixture.AddPatient("Average");
             foreach (DateTime at in new[] { March7, March7.AddHours(2), March7.AddDays(5) })
-                Insert("Scale", patientId, at, at.Hour == 8 ? 70 : 72);
+                Insert("Scale", patientId, at, at.Hour == 8 ? 70 : 71);
 
             ScaleMeasurement average = new ScaleMeasurementRepository().GetAverageScaleMeasurementsByPatientIdWithDateRange(patientId, March7.Date, March7.Date);
-            Assert.Equal(71, average.WeightKg);
+            Assert.Equal(70.5m, average.WeightKg);
             Assert.Equal(21.5m, average.BodyFatPct);
         }
 
