@@ -67,7 +67,7 @@ namespace Belrilin.HealthCoach.Client
             GeneralDeclaration.ToDate = DateTime.Now;
             // The default search window ends now and starts iDays earlier.
             GeneralDeclaration.FromDate = HelperMethods.GetFromDate(GeneralDeclaration.iDays, GeneralDeclaration.ToDate);
-            GeneralDeclaration.dateSearchCriteria = DateSearchCriteria.Last12Months.ToString();
+            GeneralDeclaration.dateSearchCriteria = DateSearchCriteria.Week.ToString();
             InitializeSearchCriteriaForGlucoseMeasurements();
             InitializeSearchCriteriaForBloodPresureMeasurements();
 
@@ -83,7 +83,7 @@ namespace Belrilin.HealthCoach.Client
             GeneralDeclaration.allLookupDetailsData = s.GetLookupDetails(GeneralDeclaration.CurrentAppCulture);
             GeneralDeclaration.allLookupMasterData = s.GetAllLookupMaster();
 
-            helperClass.SelectMedicationForAllUsers(MedicationDataType.Overview);
+            helperClass.SelectMedicationForAllUsers(MedicationDataType.All);
 
             //Get the resource dictionary values based on the language
             helperClass.GetResourceDictionaryValues();
@@ -627,13 +627,13 @@ namespace Belrilin.HealthCoach.Client
         void InitializeSearchCriteriaForGlucoseMeasurements()
         {
             GeneralDeclaration.glucoseSearchTimeSlots = new List<GlucoseTimeBlocks>();
-            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.BeforeMeal);
-            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.BeforeSleep);
-            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Fasting);
-            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Normal);
-            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.None);
-            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.PostMeal);
-            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.PreMeal);
+            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Pre_Breakfast);
+            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Post_Breakfast);
+            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Pre_Lunch);
+            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Post_Lunch);
+            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Pre_Dinner);
+            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Post_Dinner);
+            GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Bedtime);
         }
 
         /// <summary>
@@ -643,7 +643,7 @@ namespace Belrilin.HealthCoach.Client
         {
             GeneralDeclaration.bloodPresureSearchTimeSlots = new List<TimePeriod>();
             GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.Morning);
-            GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.Noon);
+            GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.Daytime);
             GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.Evening);
             GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.Night);
         }
@@ -729,7 +729,7 @@ namespace Belrilin.HealthCoach.Client
                     return Application.Current.Resources["DistributedAnalysis_LegendName_HighNormal"].ToString();
                 case WHOGrade.Normal:
                     return Application.Current.Resources["DistributedAnalysis_LegendName_Normal"].ToString();
-                case WHOGrade.Optimal:
+                case WHOGrade.Optimum:
                     return Application.Current.Resources["DistributedAnalysis_LegendName_Optimal"].ToString();
                 case WHOGrade.None:
                     return string.Empty;

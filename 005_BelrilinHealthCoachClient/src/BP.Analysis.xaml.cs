@@ -196,7 +196,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 foreach (var data in intList)
                 {
-                    if (data.TimePeriod == TimePeriod.DayTime)
+                    if (data.TimePeriod == TimePeriod.Daytime)
                     {
                         dayTimeSystolicTotalAvg = dayTimeSystolicTotalAvg + data.AvgSystolic;
                         dayTimeDiastolicTotalAvg = dayTimeDiastolicTotalAvg + data.AvgDiastolic;
@@ -258,7 +258,7 @@ namespace Belrilin.HealthCoach.Client
                 totalWeightage += 1;
             }
 
-            if (!GeneralDeclaration.bloodPresureSearchTimeSlots.Contains(TimePeriod.DayTime) || dayTimeSystolicTotalAvg == 0)
+            if (!GeneralDeclaration.bloodPresureSearchTimeSlots.Contains(TimePeriod.Daytime) || dayTimeSystolicTotalAvg == 0)
             {
                 txtblkDayTimeSystolicAvg.Text = noDataFoundValue;
                 txtblkDayTimeDiastolicAvg.Text = noDataFoundValue;
@@ -722,8 +722,8 @@ namespace Belrilin.HealthCoach.Client
                     SetBlankOrNullValues(GetAllTextBlocksFromGrid(minMorningGrid));
                 }
 
-            if (GeneralDeclaration.bloodPresureSearchTimeSlots.Contains(TimePeriod.DayTime))
-                dayTimeMaxMinMeasurements = HelperMethods.SelectMeasurementsByFilterCriteria(lstMeasurement, TimePeriod.DayTime);
+            if (GeneralDeclaration.bloodPresureSearchTimeSlots.Contains(TimePeriod.Daytime))
+                dayTimeMaxMinMeasurements = HelperMethods.SelectMeasurementsByFilterCriteria(lstMeasurement, TimePeriod.Daytime);
                 if (dayTimeMaxMinMeasurements.Count != 0)
                 {
                     Measurements dayTimeMaxMeasurement = GetMaxValues(dayTimeMaxMinMeasurements);

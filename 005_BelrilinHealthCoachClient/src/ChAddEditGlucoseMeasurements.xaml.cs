@@ -106,12 +106,12 @@ namespace Belrilin.HealthCoach.Client
             txtTime.Is24Hours = GeneralDeclaration.settings.Is24Hours;
 
             this.glucoseMeasurementService = new GlucoseMeasurementService();
-            rdmgdl.Tag = GlucoseUnit.mgdl.ToString();
-            rdmmol.Tag = GlucoseUnit.mmol.ToString();
+            rdmgdl.Tag = GlucoseUnit.mg_dL.ToString();
+            rdmmol.Tag = GlucoseUnit.mmol_L.ToString();
             // Registers this window as the current page. App.CheckForChanges in the Closing
             // handler works from that page.
             App.chGlucoseMeasurement = sender as chAddEditGlucoseMeasurements;
-            App.SetCurrentPage(PageType.chGlucoseMeasuremetAdd, null, App.chGlucoseMeasurement);
+            App.SetCurrentPage(PageType.ChildWindow, null, App.chGlucoseMeasurement);
             // Runs before the default unit is checked below. In Edit mode for a manually added
             // reading, checking the unit rewrites the sugar level text, so the loaded value is
             // first in place and then reformatted for the chosen unit.
@@ -124,9 +124,9 @@ namespace Belrilin.HealthCoach.Client
             // The user's display unit picks the starting radio button. If it matches neither unit,
             // neither is checked, and the value is then treated as mmol/L in validation and in
             // GetValuesFromUserControl because they test only for mg/dL.
-            if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mgdl.ToString()))
+            if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mg_dL.ToString()))
                 rdmgdl.IsChecked = true;
-            else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mmol.ToString()))
+            else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mmol_L.ToString()))
                 rdmmol.IsChecked = true;
             
             pageLoadCompleted = true;
@@ -151,10 +151,10 @@ namespace Belrilin.HealthCoach.Client
         void chAddEditGlucoseMeasurements_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Once a save has succeeded, the window closes without asking and the current page
-            // goes back to PageType.Add.
+            // goes back to PageType.None.
             if (this.isDataSaved)
             {
-                App.SetCurrentPage(PageType.Add, null, null);
+                App.SetCurrentPage(PageType.None, null, null);
             }
             else
             {
@@ -167,7 +167,7 @@ namespace Belrilin.HealthCoach.Client
                     e.Cancel = true;
                 }
                 else
-                    App.SetCurrentPage(PageType.Add, null, null);
+                    App.SetCurrentPage(PageType.None, null, null);
             }
         }
 
@@ -536,7 +536,7 @@ namespace Belrilin.HealthCoach.Client
                         imgManuallyAdded.Visibility = Visibility.Visible;
                     }
                     // Defaults to BedTime if no duration setting matches the reading's setting id.
-                    SettingsGlucoseTimeBlocks settingsTimeSlot = SettingsGlucoseTimeBlocks.BedTime;
+                    SettingsGlucoseTimeBlocks settingsTimeSlot = SettingsGlucoseTimeBlocks.Bedtime;
                     foreach (DeviceClassDurationSettings item in GeneralDeclaration.DurationSettingsForCurrentUser)
                     {
                         if (item.DeviceClassDurationSettingID == glucoseMeasurementToInsert.DeviceClassDurationSettingId)
@@ -549,17 +549,17 @@ namespace Belrilin.HealthCoach.Client
                         rdLunch.IsChecked = true;
                     else if (settingsTimeSlot == SettingsGlucoseTimeBlocks.Dinner)
                         rdDinner.IsChecked = true;
-                    else if (settingsTimeSlot == SettingsGlucoseTimeBlocks.BedTime)
+                    else if (settingsTimeSlot == SettingsGlucoseTimeBlocks.Bedtime)
                         rdBedTime.IsChecked = true;
                     else
                         //should not arise
                         rdBreakfast.IsChecked = true;
 
-                    if (glucoseMeasurementToInsert.Marking == Convert.ToInt16(GlucoseMealTiming.PreMeal))
+                    if (glucoseMeasurementToInsert.Marking == Convert.ToInt16(GlucoseMealTiming.Pre))
                         rdPreMeal.IsChecked = true;
-                    else if (glucoseMeasurementToInsert.Marking == Convert.ToInt16(GlucoseMealTiming.PostMeal))
+                    else if (glucoseMeasurementToInsert.Marking == Convert.ToInt16(GlucoseMealTiming.Post))
                         rdPostMeal.IsChecked = true;
-                    else if (glucoseMeasurementToInsert.Marking == Convert.ToInt16(GlucoseMealTiming.General))
+                    else if (glucoseMeasurementToInsert.Marking == Convert.ToInt16(GlucoseMealTiming.GeneralMark))
                         rdGeneralMark.IsChecked = true;
                     else if (glucoseMeasurementToInsert.Marking == Convert.ToInt16(GlucoseMealTiming.None))
                         rdNone.IsChecked = true;
@@ -760,15 +760,15 @@ namespace Belrilin.HealthCoach.Client
             glucoseMeasurement.IncludeInGraph = chkIncludeInGragh.IsChecked.Value;
             //mark meal time
             if (rdPreMeal.IsChecked == true)
-                glucoseMeasurement.Marking = Convert.ToInt16(GlucoseMealTiming.PreMeal);
+                glucoseMeasurement.Marking = Convert.ToInt16(GlucoseMealTiming.Pre);
             else if (rdPostMeal.IsChecked == true)
-                glucoseMeasurement.Marking = Convert.ToInt16(GlucoseMealTiming.PostMeal);
+                glucoseMeasurement.Marking = Convert.ToInt16(GlucoseMealTiming.Post);
             else if (rdGeneralMark.IsChecked == true)
-                glucoseMeasurement.Marking = Convert.ToInt16(GlucoseMealTiming.General);
+                glucoseMeasurement.Marking = Convert.ToInt16(GlucoseMealTiming.GeneralMark);
             else if (rdNone.IsChecked == true)
                 glucoseMeasurement.Marking = Convert.ToInt16(GlucoseMealTiming.None);
 
-            SettingsGlucoseTimeBlocks settingsTimeSlot = SettingsGlucoseTimeBlocks.Undefined;
+            SettingsGlucoseTimeBlocks settingsTimeSlot = SettingsGlucoseTimeBlocks.None;
             if (rdBreakfast.IsChecked == true)
                 settingsTimeSlot = SettingsGlucoseTimeBlocks.Breakfast;
             else if (rdLunch.IsChecked == true)
@@ -776,7 +776,7 @@ namespace Belrilin.HealthCoach.Client
             else if (rdDinner.IsChecked == true)
                 settingsTimeSlot = SettingsGlucoseTimeBlocks.Dinner;
             else if (rdBedTime.IsChecked == true)
-                settingsTimeSlot = SettingsGlucoseTimeBlocks.BedTime;
+                settingsTimeSlot = SettingsGlucoseTimeBlocks.Bedtime;
 
             // Picks the setting whose Duration name matches the chosen slot. If none matches, the
             // id stays 0. The loop does not filter on DeviceClassId, unlike the time handler.
@@ -871,14 +871,14 @@ namespace Belrilin.HealthCoach.Client
                 // inclusive. Blocks whose StartTime or EndTime is null throw here. When none
                 // matches, for example outside every block, bed time is used.
                 DeviceClassDurationSettings data = GeneralDeclaration.DurationSettingsForCurrentUser.Where(d => d.StartTime.Value.TimeOfDay <= this.txtTime.SelectedTime && d.EndTime.Value.TimeOfDay >= this.txtTime.SelectedTime && d.DeviceClassId == Convert.ToInt32(DeviceClassName.Glucose)).FirstOrDefault();
-                duration = data != null ? data.Duration : SettingsGlucoseTimeBlocks.BedTime.ToString();
+                duration = data != null ? data.Duration : SettingsGlucoseTimeBlocks.Bedtime.ToString();
                 if (duration.Equals(SettingsGlucoseTimeBlocks.Breakfast.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     rdBreakfast.IsChecked = true;
                 else if (duration.Equals(SettingsGlucoseTimeBlocks.Lunch.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     rdLunch.IsChecked = true;
                 else if (duration.Equals(SettingsGlucoseTimeBlocks.Dinner.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     rdDinner.IsChecked = true;
-                else if (duration.Equals(SettingsGlucoseTimeBlocks.BedTime.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                else if (duration.Equals(SettingsGlucoseTimeBlocks.Bedtime.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     rdBedTime.IsChecked = true;
             }
 

@@ -252,8 +252,8 @@ namespace Belrilin.HealthCoach.Client
                         switch (App.SaveDontSaveCancelMsg(Application.Current.Resources["ApplicationExitSaveConfirmation"].ToString()))
                         {
                             // When saving fails the close is cancelled so the data is not lost.
-                            case (SelectedButton.BUTTON1): { bool checkSave = App.SaveUserDataOnCurrentPage(); if (checkSave) Application.Current.Shutdown(); else e.Cancel = true; break; }
-                            case (SelectedButton.BUTTON2): { Application.Current.Shutdown(); break; }
+                            case (SelectedButton.Save): { bool checkSave = App.SaveUserDataOnCurrentPage(); if (checkSave) Application.Current.Shutdown(); else e.Cancel = true; break; }
+                            case (SelectedButton.DontSave): { Application.Current.Shutdown(); break; }
                             default: { e.Cancel = true; break; }
                         }
                     }

@@ -62,7 +62,7 @@ namespace Belrilin.HealthCoach.Client
             if (sender != null)
                 App.ASData = sender as ucASData;
             // The shared grid control is told which screen owns it before any data is bound.
-            ASDataGrid.gridOwner = GridOwner.ASData;
+            ASDataGrid.gridOwner = GridOwner.DataTab;
             fillGridWorker = new BackgroundWorker();
             fillGridWorker.DoWork += new DoWorkEventHandler(fillGridWorker_DoWork);
             fillGridWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(fillGridWorker_RunWorkerCompleted);
@@ -100,7 +100,7 @@ namespace Belrilin.HealthCoach.Client
                 // These two helper calls fill shared medication data before the grid is bound.
                 // Grid rows and the medication dialog read it later, for example
                 // GeneralDeclaration.measurementMedicationRefForCurrentUser.
-                helper.SelectMedicationForAllUsers(MedicationDataType.Standard);    // Fetching medication details for all users
+                helper.SelectMedicationForAllUsers(MedicationDataType.All);    // Fetching medication details for all users
                 helper.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);    // Fetching medication details referenced for AS measurement
                 e.Result = GetFilteredData(GeneralDeclaration.FromDate, GeneralDeclaration.ToDate);
             }
@@ -170,7 +170,7 @@ namespace Belrilin.HealthCoach.Client
             if (officeType == null)
             {
                 var ExcelExportMethods = new ExcelExportMethods();
-                ExcelExportMethods.ExportUserDetail(patient, ExcelExportPageName.ASData.ToString(), GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, excelFileName);
+                ExcelExportMethods.ExportUserDetail(patient, ExcelExportPageName.ActivitySensor.ToString(), GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, excelFileName);
             }
             else
             {
@@ -196,7 +196,7 @@ namespace Belrilin.HealthCoach.Client
                             // excelFileName is replaced by the path SaveDataToExcel returns.
                             // RunWorkerCompleted opens that path, not necessarily the one chosen
                             // in the dialog.
-                            excelFileName = ExcelExportMethods.SaveDataToExcel(patient, ExcelExportPageName.ASData.ToString(), GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, excelFileName);
+                            excelFileName = ExcelExportMethods.SaveDataToExcel(patient, ExcelExportPageName.ActivitySensor.ToString(), GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, excelFileName);
                         }
                         else
                             App.ShowOkMsg(Application.Current.Resources["DownloadDataNotAvailable"].ToString());
@@ -460,7 +460,7 @@ namespace Belrilin.HealthCoach.Client
             saveFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
             // The default file name uses the first two space-separated words of the patient's full
             // name. A name with no space makes index 1 throw.
-            saveFileDialog.FileName = ExcelExportMethods.GetFileName(GeneralDeclaration.currentPatientDetails.FullName.Split(' ')[0].ToString(), GeneralDeclaration.currentPatientDetails.FullName.Split(' ')[1].ToString(), ExcelExportPageName.ASData.ToString(), excelVersion);
+            saveFileDialog.FileName = ExcelExportMethods.GetFileName(GeneralDeclaration.currentPatientDetails.FullName.Split(' ')[0].ToString(), GeneralDeclaration.currentPatientDetails.FullName.Split(' ')[1].ToString(), ExcelExportPageName.ActivitySensor.ToString(), excelVersion);
             // A version above the configured threshold gets the newer .xlsx format. Otherwise .xls
             // is used. The extension and the filter follow the same rule.
             if (excelVersion > GeneralDeclaration.ExcelVersion)
@@ -537,7 +537,7 @@ namespace Belrilin.HealthCoach.Client
             FillData(GeneralDeclaration.FromDate, GeneralDeclaration.ToDate);
             // The add-medication button is shown only for master-level users, matched ignoring
             // case.
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Master.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 imgAddMedication.Visibility = Visibility.Visible;
             }

@@ -92,7 +92,7 @@ namespace Belrilin.HealthCoach.Client
 
                 // Activity devices show their unit, Connects devices show neither line, and all
                 // others show the user slot; Hidden still reserves the line's space.
-                if (userDevice.DeviceClassId == Convert.ToInt32(DeviceClassName.Activity))
+                if (userDevice.DeviceClassId == Convert.ToInt32(DeviceClassName.Glucose))
                 {
                     this.txtblkDeviceUnit.Visibility = Visibility.Visible;
                     this.txtblkUserOnDevice.Visibility = Visibility.Hidden;
@@ -100,7 +100,7 @@ namespace Belrilin.HealthCoach.Client
                     // km/h.
                     this.txtblkDeviceUnit.Text = userDevice.Unit.Replace("_", "/");
                 }
-                else if (userDevice.DeviceClassId == Convert.ToInt32(DeviceClassName.Connects))
+                else if (userDevice.DeviceClassId == Convert.ToInt32(DeviceClassName.ActivitySensor))
                 {
                     this.txtblkDeviceUnit.Visibility = Visibility.Hidden;
                     this.txtblkUserOnDevice.Visibility = Visibility.Hidden;

@@ -73,7 +73,7 @@ namespace Belrilin.HealthCoach.Client
 
             // The criterion is set before the dialog opens, so it stays DateRange even when no
             // date is picked. Only button styling and the reload depend on isDateSelected.
-            GeneralDeclaration.currentDateSearchCriteria = DateSearchCriteria.DateRange;
+            GeneralDeclaration.currentDateSearchCriteria = DateSearchCriteria.SelectDate;
             dateSelector = new chDateSelecter();
             dateSelector.ShowDialog();
             // When no date is picked, the previous button highlight and data stay as they were.
@@ -99,7 +99,7 @@ namespace Belrilin.HealthCoach.Client
             // search still runs.
             GeneralDeclaration.bloodPresureSearchTimeSlots.Clear();
             if (chkMorning.IsChecked==true) GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.Morning);
-            if (chkDayTime.IsChecked == true) GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.DayTime);
+            if (chkDayTime.IsChecked == true) GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.Daytime);
             if (chkEvening.IsChecked == true) GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.Evening);
             if (chkNight.IsChecked == true) GeneralDeclaration.bloodPresureSearchTimeSlots.Add(TimePeriod.Night);
             SearchDataForParentControl();
@@ -162,7 +162,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 SetButtonStyle(btnYearFilter);
             }
-            else if (dateSearchCriteria.ToString() == DateSearchCriteria.DateRange.ToString())
+            else if (dateSearchCriteria.ToString() == DateSearchCriteria.SelectDate.ToString())
             {
                 SetButtonStyle(btnDateFilter);
             }
@@ -254,7 +254,7 @@ namespace Belrilin.HealthCoach.Client
         {
             if (GeneralDeclaration.bloodPresureSearchTimeSlots.Contains(TimePeriod.Morning)) chkMorning.IsChecked = true;
             else chkMorning.IsChecked = false;
-            if (GeneralDeclaration.bloodPresureSearchTimeSlots.Contains(TimePeriod.DayTime)) chkDayTime.IsChecked = true;
+            if (GeneralDeclaration.bloodPresureSearchTimeSlots.Contains(TimePeriod.Daytime)) chkDayTime.IsChecked = true;
             else chkDayTime.IsChecked = false;
             if (GeneralDeclaration.bloodPresureSearchTimeSlots.Contains(TimePeriod.Evening)) chkEvening.IsChecked = true;
             else chkEvening.IsChecked = false;
@@ -275,19 +275,19 @@ namespace Belrilin.HealthCoach.Client
             // instead of showing a blank box.
             if (GeneralDeclaration.glucoseSearchTimeSlots != null && GeneralDeclaration.glucoseSearchTimeSlots.Count > 0)
             {
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PreBreakfast))
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Pre_Breakfast))
                     toolTip += (toolTip != string.Empty ? ",\n" : string.Empty) + Application.Current.Resources["GlucoseTimeSlot_CHK_PreBreakfast"];
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PostBreakfast))
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Post_Breakfast))
                     toolTip += (toolTip != string.Empty ? ",\n" : string.Empty) + Application.Current.Resources["GlucoseTimeSlot_CHK_PostBreakfast"];
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PreLunch))
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Pre_Lunch))
                     toolTip += (toolTip != string.Empty ? ",\n" : string.Empty) + Application.Current.Resources["GlucoseTimeSlot_CHK_PreLunch"];
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PostLunch))
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Post_Lunch))
                     toolTip += (toolTip != string.Empty ? ",\n" : string.Empty) + Application.Current.Resources["GlucoseTimeSlot_CHK_PostLunch"];
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PreDinner))
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Pre_Dinner))
                     toolTip += (toolTip != string.Empty ? ",\n" : string.Empty) + Application.Current.Resources["GlucoseTimeSlot_CHK_PreDinner"];
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PostDinner))
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Post_Dinner))
                     toolTip += (toolTip != string.Empty ? ",\n" : string.Empty) + Application.Current.Resources["GlucoseTimeSlot_CHK_PostDinner"];
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.BedTime))
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Bedtime))
                     toolTip += (toolTip != string.Empty ? ",\n" : string.Empty) + Application.Current.Resources["GlucoseTimeSlot_CHK_BedTime"];
 
                 tooltip.Visibility=  Visibility.Visible;
@@ -321,9 +321,9 @@ namespace Belrilin.HealthCoach.Client
                 // "HH:mm" could give "06:00 - 10:00".
                 chkMorning.ToolTip = Application.Current.Resources["SearchFilter_Chk_ToolTip"].ToString().Replace("[val1]", fromDateMorningStr).Replace("[val2]", toDateMorningStr);
 
-                DateTime fromDatdayDatTime = GeneralDeclaration.DurationSettingsForCurrentUser.Where(d => d.DeviceClassId == Convert.ToInt32(DeviceClassName.BloodPressure) && d.Duration.Equals(TimePeriod.DayTime.ToString(), StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault().StartTime.Value;
+                DateTime fromDatdayDatTime = GeneralDeclaration.DurationSettingsForCurrentUser.Where(d => d.DeviceClassId == Convert.ToInt32(DeviceClassName.BloodPressure) && d.Duration.Equals(TimePeriod.Daytime.ToString(), StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault().StartTime.Value;
                 string fromDatdayDatTimeStr = fromDatdayDatTime.ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo);
-                DateTime toDatdayDatTime = GeneralDeclaration.DurationSettingsForCurrentUser.Where(d => d.DeviceClassId == Convert.ToInt32(DeviceClassName.BloodPressure) && d.Duration.Equals(TimePeriod.DayTime.ToString(), StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault().EndTime.Value;
+                DateTime toDatdayDatTime = GeneralDeclaration.DurationSettingsForCurrentUser.Where(d => d.DeviceClassId == Convert.ToInt32(DeviceClassName.BloodPressure) && d.Duration.Equals(TimePeriod.Daytime.ToString(), StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault().EndTime.Value;
                 string toDatdayDatTimeStr = toDatdayDatTime.ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo);
                 chkDayTime.ToolTip = Application.Current.Resources["SearchFilter_Chk_ToolTip"].ToString().Replace("[val1]", fromDatdayDatTimeStr).Replace("[val2]", toDatdayDatTimeStr);
 

@@ -50,9 +50,9 @@ namespace Belrilin.HealthCoach.Client {
                 // reach this dialog.
                 App.chAddEditMedication = sender as chAddEditMedication;
             }
-            App.SetCurrentPage(PageType.Medication, null, App.chAddEditMedication);
+            App.SetCurrentPage(PageType.ChildWindow, null, App.chAddEditMedication);
             BindCombo();
-            if (operationMode == OperationMode.Editing) {
+            if (operationMode == OperationMode.Edit) {
                 Title = Application.Current.Resources["AddEditMedication_TT_Edit"].ToString();
                 // The combos are bound first so that setting SelectedValue in AssignValues finds a
                 // matching unit item.
@@ -67,11 +67,11 @@ namespace Belrilin.HealthCoach.Client {
                 if (!isValid) {
                     e.Cancel = true;
                 } else {
-                    App.SetCurrentPage(PageType.Null, null, null);
+                    App.SetCurrentPage(PageType.None, null, null);
                 }
             } else {
                 // After a save no confirmation is needed, so the page is cleared straight away.
-                App.SetCurrentPage(PageType.Null, null, null);
+                App.SetCurrentPage(PageType.None, null, null);
             }
         }
 
@@ -91,7 +91,7 @@ namespace Belrilin.HealthCoach.Client {
                 }
                 if (string.IsNullOrEmpty(inValidControls)) {
                     try {
-                        if (operationMode == OperationMode.Adding) {
+                        if (operationMode == OperationMode.Add) {
                             string status = medicationService.InsertMedication(GetValuesFromUserControl());
                             // The service reports its outcome as a text status; any status other
                             // than the two known messages counts as success.
@@ -103,7 +103,7 @@ namespace Belrilin.HealthCoach.Client {
                                     // Both the reference list for all users and the selected
                                     // patient's list are reloaded so the new entry shows up at
                                     // once.
-                                    helper.SelectMedicationForAllUsers(MedicationDataType.MedicationRefData); 
+                                    helper.SelectMedicationForAllUsers(MedicationDataType.Medication); 
                                     helper.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);
                                     App.ShowOkMsg(Application.Current.Resources["AddMedicationSuccess"].ToString());
                                     // Set before DialogResult closes the window, so the Closing
@@ -114,7 +114,7 @@ namespace Belrilin.HealthCoach.Client {
                                     OnInsert(null, null);
                                     break;
                             }
-                        } else if (operationMode == OperationMode.Editing) {
+                        } else if (operationMode == OperationMode.Edit) {
                             string status = medicationService.UpdateMedication(GetValuesFromUserControl());
                             switch (status) {
                                 case "Duplicate record found.": App.ShowWarningMsg(Application.Current.Resources["DuplicateMedicationMessage"].ToString()); break;
@@ -122,7 +122,7 @@ namespace Belrilin.HealthCoach.Client {
                                 default:
                                     App.ShowOkMsg(Application.Current.Resources["UpdateMedicationSuccess"].ToString());
                                     HelperClass helper = new HelperClass();
-                                    helper.SelectMedicationForAllUsers(MedicationDataType.MedicationRefData);
+                                    helper.SelectMedicationForAllUsers(MedicationDataType.Medication);
                                     helper.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);
                                     isDataSaved = true;
                                     this.DialogResult = false;
@@ -281,7 +281,7 @@ namespace Belrilin.HealthCoach.Client {
             Medication medication = new Medication();
             // The id is copied only when editing, so the update targets the existing row while an
             // insert leaves it unset.
-            if (operationMode == OperationMode.Editing) medication.MedicationId = this.medication.MedicationId;
+            if (operationMode == OperationMode.Edit) medication.MedicationId = this.medication.MedicationId;
             medication.PatientId = GeneralDeclaration.currentSelectedPatientId;
             medication.MedicationName = txtMedication.Text.Trim();
             medication.Strength = HelperMethods.ConvertToDecimal(txtStrength.Text.Trim());

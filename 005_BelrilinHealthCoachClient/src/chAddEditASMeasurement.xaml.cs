@@ -71,7 +71,7 @@ namespace Belrilin.HealthCoach.Client
             // example to ask whether to discard changes.
             App.addEditASMeasurements = sender as chAddEditASMeasurement;
             // Sets the current opened page.
-            App.SetCurrentPage(PageType.AddEditManually, null, App.addEditASMeasurements);
+            App.SetCurrentPage(PageType.ChildWindow, null, App.addEditASMeasurements);
             SetControlValues();
             ShowHideControlsOnUserLevel();
             pageLoadCompleted = true;
@@ -82,7 +82,7 @@ namespace Belrilin.HealthCoach.Client
             // After a successful save, the discard-changes prompt is skipped.
             if (isDataSaved)
             {
-                App.SetCurrentPage(PageType.MyHealth, null, null);
+                App.SetCurrentPage(PageType.None, null, null);
             }
             else
             {
@@ -93,7 +93,7 @@ namespace Belrilin.HealthCoach.Client
                     e.Cancel = true;
                 else
                 {
-                    App.SetCurrentPage(PageType.MyHealth, null, null);
+                    App.SetCurrentPage(PageType.None, null, null);
                 }
             }
         }

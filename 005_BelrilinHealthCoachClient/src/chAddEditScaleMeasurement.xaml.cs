@@ -72,7 +72,7 @@ namespace Belrilin.HealthCoach.Client
             // Registers this window as the current page so App.CheckForChanges can ask it about
             // unsaved edits when it closes.
             App.chScaleMeasurement = sender as chAddEditScaleMeasurement;
-            App.SetCurrentPage(PageType.chAddEditScaleMeasurement, null,
+            App.SetCurrentPage(PageType.ChildWindow, null,
                                     App.chScaleMeasurement);
 
             // Blocks every day from tomorrow through DateTime.MaxValue, so the calendar only
@@ -93,7 +93,7 @@ namespace Belrilin.HealthCoach.Client
         {
             if (isDataSaved == true)
             {
-                App.SetCurrentPage(PageType.chPatient, null, null);
+                App.SetCurrentPage(PageType.None, null, null);
             }
             else
             {
@@ -104,7 +104,7 @@ namespace Belrilin.HealthCoach.Client
                     e.Cancel = true;
                 }
                 else
-                    App.SetCurrentPage(PageType.chPatient, null, null);
+                    App.SetCurrentPage(PageType.None, null, null);
             }
         }
 

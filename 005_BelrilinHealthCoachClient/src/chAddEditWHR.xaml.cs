@@ -76,7 +76,7 @@ namespace Belrilin.HealthCoach.Client
             // Registers this dialog globally so app-level navigation and change checks can find
             // the open popup.
             if (sender != null) App.chWHR = sender as chAddEditWHR;
-            App.SetCurrentPage(Core.Enums.PageType.POPUP, null, App.chWHR);
+            App.SetCurrentPage(Core.Enums.PageType.ChildWindow, null, App.chWHR);
             // The Closing handler is attached only after load, so a dialog closed before loading
             // skips the change check.
             this.Closing += this.chAddEditWHR_Closing;
@@ -117,7 +117,7 @@ namespace Belrilin.HealthCoach.Client
             // can cancel the close when the user chooses to stay.
             if (this.isDataSaved)
             {
-                App.SetCurrentPage(Core.Enums.PageType.SCALEMODULE, null, null);
+                App.SetCurrentPage(Core.Enums.PageType.None, null, null);
             }
             else
             {
@@ -127,7 +127,7 @@ namespace Belrilin.HealthCoach.Client
                     e.Cancel = true;
                 }
                 else
-                    App.SetCurrentPage(Core.Enums.PageType.SCALEMODULE, null, null);
+                    App.SetCurrentPage(Core.Enums.PageType.None, null, null);
             }
         }
 

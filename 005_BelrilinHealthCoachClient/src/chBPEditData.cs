@@ -166,7 +166,7 @@ namespace Belrilin.HealthCoach.Client
             // date. For this reason AssignValues never assigns a stored future date to the picker.
             dpDate.BlackoutDates.Add(new CalendarDateRange(DateTime.Now.Date.AddDays(1), DateTime.MaxValue));
 
-            App.SetCurrentPage(PageType.Pages, null, App.chBloodPressureMeasurement);
+            App.SetCurrentPage(PageType.ChildWindow, null, App.chBloodPressureMeasurement);
 
             AssignValues();
             ChangesForAdvanceLevelUser();
@@ -428,7 +428,7 @@ namespace Belrilin.HealthCoach.Client
            if (isMedicationExist)
            {
                measurementMedicationRef = new chMeasurementMedicationRef();
-               measurementMedicationRef.parentDeviceClass = DeviceClassName.BPDevice;
+               measurementMedicationRef.parentDeviceClass = DeviceClassName.BloodPressure;
                // This reads measure without the null check used above, so measure must be set when
                // the link is clicked.
                measurementMedicationRef.measurementID = measure.MeasurementID;
@@ -820,7 +820,7 @@ namespace Belrilin.HealthCoach.Client
                 }
             }
             // Computed last, so it uses the final time and patient id for the BP device class.
-            measureToBeReturned.DeviceClassDurationSettingId = HelperMethods.GetDeviceClassDurationSettingId(measureToBeReturned.MeasurementTime, Convert.ToInt32(DeviceClassName.BPDevice), measureToBeReturned.PatientId);
+            measureToBeReturned.DeviceClassDurationSettingId = HelperMethods.GetDeviceClassDurationSettingId(measureToBeReturned.MeasurementTime, Convert.ToInt32(DeviceClassName.BloodPressure), measureToBeReturned.PatientId);
             return measureToBeReturned;
         }
 

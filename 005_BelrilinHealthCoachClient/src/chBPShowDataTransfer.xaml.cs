@@ -76,7 +76,7 @@ namespace Belrilin.HealthCoach.Client
 
                 // Tells the shared grid control it is hosted by the transfer screen, and it must
                 // be set before the data is bound.
-                BPDataGrid.gridOwner = Core.Enums.GridOwner.ShowDataTransfer;
+                BPDataGrid.gridOwner = Core.Enums.GridOwner.DataTransfer;
 
                 ShowHideInfoMessage();
                 BindDataToDataGrid(newMeasurementList);

@@ -10,7 +10,7 @@ namespace Belrilin.HealthCoach.Client
     {
         private double value;
         private System.Windows.Forms.Timer timerDataTransfer;
-        public TransferWindowOwner windowInitiator = TransferWindowOwner.None;
+        public TransferWindowOwner windowInitiator = TransferWindowOwner.ExcelExport;
         public chDataTransferProgress()
         {
             // The owner must be set before the window is shown, because
@@ -65,7 +65,7 @@ namespace Belrilin.HealthCoach.Client
             // this exact equality test.
             if (this.pbDataTransfer.Value == this.pbDataTransfer.Maximum)
             {
-                if (windowInitiator == TransferWindowOwner.Header)
+                if (windowInitiator == TransferWindowOwner.DataTransfer)
                 {
                     App.ucHeader.dataTransferWorker.Dispose();
                     // The completion handler receives cancelled = true.

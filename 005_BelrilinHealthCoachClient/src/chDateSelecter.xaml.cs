@@ -43,7 +43,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 // The to-date is passed before the from-date here, unlike the two assignments
                 // below.
-                HelperMethods.SetDates(Belrilin.HealthCoach.Core.Enums.DateSearchCriteria.FromDateGreaterthanEqualTo, dpToDate.SelectedDate.Value, dpFromDate.SelectedDate.Value);
+                HelperMethods.SetDates(Belrilin.HealthCoach.Core.Enums.DateSearchCriteria.SelectDate, dpToDate.SelectedDate.Value, dpFromDate.SelectedDate.Value);
                 GeneralDeclaration.FromDate = dpFromDate.SelectedDate.Value;
                 GeneralDeclaration.ToDate = dpToDate.SelectedDate.Value;
                 isDateSelected = true;

@@ -148,7 +148,7 @@ namespace Belrilin.HealthCoach.Client
         private string GetDeviceClassName(int deviceClassId)
         {
             // Any id not matched below, including 0, gives an empty header.
-            if (deviceClassId == Convert.ToInt32(Enums.DeviceClassName.BP))
+            if (deviceClassId == Convert.ToInt32(Enums.DeviceClassName.BloodPressure))
                 return Application.Current.Resources["DeviceSelection_TB_BPDevices"].ToString();
             else if (deviceClassId == Convert.ToInt32(Enums.DeviceClassName.Scale))
                 return Application.Current.Resources["DeviceSelection_TB_ScaleDevices"].ToString();

@@ -27,7 +27,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // Matches the mgDL enum name ignoring case. Every other DisplayUnit value gets the
             // mmol texts.
-            if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mgDL.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mg_dL.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 // Each key must exist in the application resources, because a missing key returns
                 // null and ToString then throws.

@@ -91,7 +91,7 @@ namespace Belrilin.HealthCoach.Client
         {
             medicationService = new MedicationService();
             helperClass = new HelperClasses.HelperClass();
-            App.SetCurrentPage(PageType.ChildPage, null, this);
+            App.SetCurrentPage(PageType.ChildWindow, null, this);
             // The note about removing links from several measurements is shown only in the modes
             // that save to a list of measurements.
             if (operationMode.Equals(OperationMode.MultiAdd) || operationMode.Equals(OperationMode.MultiEdit))
@@ -113,7 +113,7 @@ namespace Belrilin.HealthCoach.Client
             // the window open.
             if (isDataSaved)
             {
-                App.SetCurrentPage(PageType.NormalPage, null, null);
+                App.SetCurrentPage(PageType.None, null, null);
             }
             else
             {
@@ -124,7 +124,7 @@ namespace Belrilin.HealthCoach.Client
                     e.Cancel = true;
                 }
                 else
-                    App.SetCurrentPage(PageType.NormalPage, null, null);
+                    App.SetCurrentPage(PageType.None, null, null);
             }
         }
 
@@ -152,7 +152,7 @@ namespace Belrilin.HealthCoach.Client
                     // The shared medication caches are reloaded after the write so other screens
                     // see the new links. The patient-specific reload uses the currently selected
                     // patient.
-                    helperClass.SelectMedicationForAllUsers( MedicationDataType.GlucoseBPMedicationRef);
+                    helperClass.SelectMedicationForAllUsers( MedicationDataType.MedicationRef);
                     helperClass.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);
                     OnInsert(null, null);
                 }
@@ -174,7 +174,7 @@ namespace Belrilin.HealthCoach.Client
                         medicationService.InsertMultipleMeasurementMedicationRef(measurementMedication, parentDeviceClass, measurementIds);
 
                         //Updated the static variable too
-                        helperClass.SelectMedicationForAllUsers(MedicationDataType.GlucoseBPMedicationRef);
+                        helperClass.SelectMedicationForAllUsers(MedicationDataType.MedicationRef);
                         helperClass.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);
                         OnInsert(null, null);
                     }
@@ -476,7 +476,7 @@ namespace Belrilin.HealthCoach.Client
                     // blood pressure gets BPMeasurementId. Any other class gets neither.
                     if (operationMode.Equals(OperationMode.Add) || operationMode.Equals(OperationMode.Edit))
                     {
-                        if (parentDeviceClass == DeviceClassName.BloodGlucose)
+                        if (parentDeviceClass == DeviceClassName.Glucose)
                             item.GlucoseMeasurementId = measurementID;
                         else if (parentDeviceClass == DeviceClassName.BloodPressure)
                             item.BPMeasurementId = measurementID;

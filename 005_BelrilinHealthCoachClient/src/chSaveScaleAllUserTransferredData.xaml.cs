@@ -80,9 +80,9 @@ namespace Belrilin.HealthCoach.Client
             // The dialog registers itself on App so other code can reach the open instance.
             if (sender != null)
                 App.chScaleTransferedData = sender as chSaveScaleAllUserTransferredData;
-            if (datatransferDeviceClass == DataTransferDeviceClass.ScaleDevice)
+            if (datatransferDeviceClass == DataTransferDeviceClass.DiagnosticScale)
                 BindScaleAllUserTransferred();
-            else if (datatransferDeviceClass == DataTransferDeviceClass.BPDevice)
+            else if (datatransferDeviceClass == DataTransferDeviceClass.BloodPresure)
                 BindBPAllUserTransferred();
         }
 
@@ -96,7 +96,7 @@ namespace Belrilin.HealthCoach.Client
             // The busy indicator is restored first so the main window's indicator is active again
             // even if a check below throws.
             App.busyIndicator = App.mainWindow.busyIndicator;
-            if (datatransferDeviceClass == DataTransferDeviceClass.ScaleDevice)
+            if (datatransferDeviceClass == DataTransferDeviceClass.DiagnosticScale)
             {
                 // DialogResult is false both after Cancel and when the window is closed without a
                 // result. In that case rows already saved through the detail dialog still have to
@@ -108,7 +108,7 @@ namespace Belrilin.HealthCoach.Client
                         OnInsert(null, null);
                 }
             }
-            else if (datatransferDeviceClass == DataTransferDeviceClass.BPDevice)
+            else if (datatransferDeviceClass == DataTransferDeviceClass.BloodPresure)
             {
                 if ((dgDataArea.ItemsSource as List<AllUsersBloodPresureTransferedData>).Where(d => d.IsSaved).ToList().Count > 0 && DialogResult == false)
                 {
@@ -129,9 +129,9 @@ namespace Belrilin.HealthCoach.Client
             // This runs on a worker thread but reads dgDataArea.ItemsSource inside the Save
             // methods. Any change that touches further UI state from there must be marshalled to
             // the dispatcher.
-            if (datatransferDeviceClass == DataTransferDeviceClass.ScaleDevice)
+            if (datatransferDeviceClass == DataTransferDeviceClass.DiagnosticScale)
                 e.Result = SaveScaleMeasurements();
-            else if (datatransferDeviceClass == DataTransferDeviceClass.BPDevice)
+            else if (datatransferDeviceClass == DataTransferDeviceClass.BloodPresure)
                 e.Result = SaveBPMeasurements();
            
         }
@@ -156,7 +156,7 @@ namespace Belrilin.HealthCoach.Client
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
-            if (datatransferDeviceClass == DataTransferDeviceClass.ScaleDevice)
+            if (datatransferDeviceClass == DataTransferDeviceClass.DiagnosticScale)
             {
                 // Only a check is handled here. Unchecking needs no password, so it falls straight
                 // through to the rebind.
@@ -193,7 +193,7 @@ namespace Belrilin.HealthCoach.Client
                 // IsChecked value set above and not the raw click.
                 this.BindScaleAllUserTransferred();
             }
-            else if (datatransferDeviceClass == DataTransferDeviceClass.BPDevice)
+            else if (datatransferDeviceClass == DataTransferDeviceClass.BloodPresure)
             {
                 if ((sender as CheckBox).IsChecked == true)
                 {
@@ -228,7 +228,7 @@ namespace Belrilin.HealthCoach.Client
         /// <param name="e">The <see cref="System.Windows.Input.MouseButtonEventArgs"/> instance containing the event data.</param>
         private void imgVeiwDetails_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            if (datatransferDeviceClass == DataTransferDeviceClass.ScaleDevice)
+            if (datatransferDeviceClass == DataTransferDeviceClass.DiagnosticScale)
             {
                 scaleDataTransferResults = new chScaleShowDataTransfer();
                 // The detail dialog gets copies of the readings, so edits made there do not reach
@@ -240,7 +240,7 @@ namespace Belrilin.HealthCoach.Client
                 scaleDataTransferResults.userDetail = (dgDataArea.SelectedItem as AllUsersScaleTransferedData).UserDetails;
                 scaleDataTransferResults.ShowDialog();
             }
-            else if (datatransferDeviceClass == DataTransferDeviceClass.BPDevice)
+            else if (datatransferDeviceClass == DataTransferDeviceClass.BloodPresure)
             {
                 bpDataTransferResults = new chBPShowDataTransfer();
                 bpDataTransferResults.newMeasurementList = GetCurrentUserBPMeasurements();

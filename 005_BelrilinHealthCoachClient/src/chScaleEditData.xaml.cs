@@ -42,7 +42,7 @@ namespace Belrilin.HealthCoach.Client
             if (operationMode == OperationMode.Add)
             {                
             }
-            else if (operationMode == OperationMode.Update)
+            else if (operationMode == OperationMode.Edit)
             {   
                 FillControlFromUserData();
             }

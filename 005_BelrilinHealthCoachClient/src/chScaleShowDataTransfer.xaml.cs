@@ -55,7 +55,7 @@ namespace Belrilin.HealthCoach.Client
 
         private void chScaleShowDataTransfer_Loaded(object sender, RoutedEventArgs e)
         {
-            scaleDataGrid.gridOwner = GridOwner.ChScaleShowDataTransfer;
+            scaleDataGrid.gridOwner = GridOwner.DataTransfer;
             ShowHideInfoMessage();
             BindDataToDataGrid(newScaleMeasurementList);
             scaleDataGrid.ShowStressLevelForAdvanceUser();

@@ -61,7 +61,7 @@ namespace Belrilin.HealthCoach.Client
             // indicator. That way the indicator covers this dialog during the save. Closing
             // switches it back to the main window's.
             App.busyIndicator = dataTransferBusyIndicator;
-            ASDataGrid.gridOwner = Core.Enums.GridOwner.ActivitySensor;
+            ASDataGrid.gridOwner = Core.Enums.GridOwner.DataTransfer;
             ASDataGrid.DoPageLoad();
 
             //clear grid

@@ -66,7 +66,7 @@ namespace Belrilin.HealthCoach.Client
                 // window until Closing restores the main window's indicator.
                 App.busyIndicator = dataTransferBusyIndicator;
 
-                glucoseDataGrid.gridOwner = Core.Enums.GridOwner.ShowDataTransfer;
+                glucoseDataGrid.gridOwner = Core.Enums.GridOwner.DataTransfer;
                 glucoseDataGrid.chkCol.Visibility = Visibility.Collapsed;
                 glucoseDataGrid.chkSelectAll.Visibility = Visibility.Collapsed;
                 glucoseDataGrid.txtblkDataCount.Text = Application.Current.Resources["Analysis_TB_DataCountForDataTransfer"].ToString();

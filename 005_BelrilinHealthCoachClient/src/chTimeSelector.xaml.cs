@@ -30,12 +30,12 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         private void FillSearchCriteria()
         {
-            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PreBreakfast)) chkPreBreakfast.IsChecked = true;
-            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PostBreakfast)) chkPostBreakfast.IsChecked = true;
-            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PreLunch)) chkPreLunch.IsChecked = true;
-            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PostLunch)) chkPostLunch.IsChecked = true;
-            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PreDinner)) chkPreDinner.IsChecked = true;
-            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PostDinner)) chkPostDinner.IsChecked = true;
+            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Pre_Breakfast)) chkPreBreakfast.IsChecked = true;
+            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Post_Breakfast)) chkPostBreakfast.IsChecked = true;
+            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Pre_Lunch)) chkPreLunch.IsChecked = true;
+            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Post_Lunch)) chkPostLunch.IsChecked = true;
+            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Pre_Dinner)) chkPreDinner.IsChecked = true;
+            if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Post_Dinner)) chkPostDinner.IsChecked = true;
             if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Bedtime)) chkBedTime.IsChecked = true;      
         }
 
@@ -47,12 +47,12 @@ namespace Belrilin.HealthCoach.Client
             // The shared slot list is rebuilt from scratch, so a slot left unchecked drops out;
             // with nothing checked the list ends up empty.
             GeneralDeclaration.glucoseSearchTimeSlots.Clear();
-            if (chkPreBreakfast.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.PreBreakfast);
-            if (chkPostBreakfast.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.PostBreakfast);
-            if (chkPreLunch.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.PreLunch);
-            if (chkPostLunch.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.PostLunch);
-            if (chkPreDinner.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.PreDinner);
-            if (chkPostDinner.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.PostDinner);
+            if (chkPreBreakfast.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Pre_Breakfast);
+            if (chkPostBreakfast.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Post_Breakfast);
+            if (chkPreLunch.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Pre_Lunch);
+            if (chkPostLunch.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Post_Lunch);
+            if (chkPreDinner.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Pre_Dinner);
+            if (chkPostDinner.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Post_Dinner);
             if (chkBedTime.IsChecked == true) GeneralDeclaration.glucoseSearchTimeSlots.Add(GlucoseTimeBlocks.Bedtime);
 
             // DialogResult is false on search too, so callers learn about a search only through

@@ -48,7 +48,7 @@ namespace Belrilin.HealthCoach.Client
             // The dialog registers itself as the app's current target-weight window, so
             // App.CheckForChanges can reach it.
             if (sender != null) App.chTargetWeight = sender as chAddEditTargetWeight;
-            App.SetCurrentPage(PageType.LoginDialog, null,App.chTargetWeight);
+            App.SetCurrentPage(PageType.ChildWindow, null,App.chTargetWeight);
             // The handler is attached on load rather than in the constructor, so closing before
             // load skips the discard prompt.
             this.Closing += new CancelEventHandler(chAddEditTargetWeight_Closing);
@@ -97,7 +97,7 @@ namespace Belrilin.HealthCoach.Client
             // After a save, closing goes straight back to the PIN page. Otherwise the user is
             // asked about unsaved changes first, and answering no cancels the close.
             if(isDataSaved)
-                App.SetCurrentPage(PageType.PinDialog, null, null);
+                App.SetCurrentPage(PageType.None, null, null);
             else
             {
                 bool isYes = App.CheckForChanges(true);
@@ -106,7 +106,7 @@ namespace Belrilin.HealthCoach.Client
                     e.Cancel = true;
                 }
                 else
-                    App.SetCurrentPage(PageType.PinDialog, null, null);
+                    App.SetCurrentPage(PageType.None, null, null);
             }
         }
 

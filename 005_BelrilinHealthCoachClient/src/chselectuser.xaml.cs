@@ -173,7 +173,7 @@ namespace Belrilin.HealthCoach.Client
         public void NavigateToPage(UserControl objUsercontrol)
         {
 
-            GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.UserManagement;
+            GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.HomePage;
             App.MainPageNavigationBorder.Child = objUsercontrol;
 
         }

@@ -50,7 +50,7 @@ namespace Belrilin.HealthCoach.Client
         {
             if (isDataSaved)
             {
-                App.SetCurrentPage(PageType.HomePage, null, null);
+                App.SetCurrentPage(PageType.None, null, null);
             }
             else
             {
@@ -60,7 +60,7 @@ namespace Belrilin.HealthCoach.Client
                     e.Cancel = true;
                 }
                 else
-                    App.SetCurrentPage(PageType.HomePage, null, null);
+                    App.SetCurrentPage(PageType.None, null, null);
             }
         }
         
@@ -146,7 +146,7 @@ namespace Belrilin.HealthCoach.Client
             try
             {
                 GeneralDeclaration.currentSelectedPage.PageName = App.chSettings;
-                GeneralDeclaration.currentSelectedPage.PageType = PageType.ToolPage;
+                GeneralDeclaration.currentSelectedPage.PageType = PageType.ChildWindow;
                 btnSave.Focus();
                 BindCombo();
                 FillControls();

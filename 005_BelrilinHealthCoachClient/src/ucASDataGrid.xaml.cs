@@ -248,13 +248,13 @@ namespace Belrilin.HealthCoach.Client
                     // Entries from a data transfer are edited in memory with their pending
                     // medication references, and the medication link is hidden. Stored entries are
                     // opened in normal edit mode.
-                    if (gridOwner == GridOwner.ucASDataTransfer)
+                    if (gridOwner == GridOwner.DataTransfer)
                     {
                         addEditASMeasurement.memoryUpdatedMedications = currentSelectedMeasurement.MeasurementMedicationRefToInsert;
                         addEditASMeasurement.operationMode = chAddEditASMeasurement.OperationMode.MemoryEdit;
                         addEditASMeasurement.ShowMedicationLink = false;
                     }
-                    else if (gridOwner == GridOwner.ucASData)
+                    else if (gridOwner == GridOwner.DataTab)
                         addEditASMeasurement.operationMode = chAddEditASMeasurement.OperationMode.Edit;
                     // Each double-click creates a new dialog and subscribes to its update event.
                     // The subscription forwards updates to OnASUpdate.
@@ -445,7 +445,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // For data transfer, the count label is replaced and select-all is hidden, because the
             // checkbox column is collapsed there.
-            if (gridOwner == GridOwner.ucASDataTransfer)
+            if (gridOwner == GridOwner.DataTransfer)
             {
                 txtblkDataCount.Text = Application.Current.Resources["ASDataGrid_TB_DataCountForDataTransfer"].ToString();
                 chkSelectAll.Visibility = Visibility.Collapsed;
@@ -544,7 +544,7 @@ namespace Belrilin.HealthCoach.Client
                         column.Width = colExpander.ActualWidth;
                         // The details checkbox column takes the expander column's width so the
                         // details columns line up under the main grid's columns.
-                        if (gridOwner == GridOwner.ucASDataTransfer)
+                        if (gridOwner == GridOwner.DataTransfer)
                             column.Visibility = Visibility.Collapsed;
                         break;
                     }
@@ -555,7 +555,7 @@ namespace Belrilin.HealthCoach.Client
                         // expander's share. For example, with a date column 100 wide and an
                         // expander 25 wide, the time column is 101 for data transfer and 76
                         // otherwise.
-                        if (gridOwner == GridOwner.ucASDataTransfer)
+                        if (gridOwner == GridOwner.DataTransfer)
                             column.Width = (colDate.ActualWidth + 1);
                         else
                             column.Width = (colDate.ActualWidth - colExpander.ActualWidth + 1);

@@ -51,7 +51,7 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         void ucASSetting_Loaded(object sender, RoutedEventArgs e)
         {
-            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.deviceSettings)
+            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.ASSetting)
                 DoPageLoad();
             else if (App.profileTabControl.tbUserProfileMainControl.SelectedIndex == 4)
                 DoPageLoad();
@@ -343,24 +343,24 @@ namespace Belrilin.HealthCoach.Client
 
                     string userDeviceImage;
 
-                    // The header combo index follows a fixed class order: glucose 0, pressure 1,
-                    // scale 2, activity sensor 3. The medium image name is taken from the
-                    // thumbnail name.
+                    // The header combo index follows a fixed class order: pressure 0, scale 1,
+                    // glucose 2, activity sensor 3, as in the other settings pages. The medium
+                    // image name is taken from the thumbnail name.
                     switch (GeneralDeclaration.CurrentSelectedDeviceClassName)
                     {
-                        case DeviceClassName.bloodGlucoseMeter:
-                            App.ucHeader.cmbUserDevices.SelectedIndex = 0;
-                            userDeviceImage = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
-                            break;
-                        case DeviceClassName.bloodPressureMeter:
-                            App.ucHeader.cmbUserDevices.SelectedIndex = 1;
-                            userDeviceImage = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
-                            break;
-                        case DeviceClassName.weighingScale:
+                        case DeviceClassName.Glucose:
                             App.ucHeader.cmbUserDevices.SelectedIndex = 2;
                             userDeviceImage = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
                             break;
-                        case DeviceClassName.activitySensor:
+                        case DeviceClassName.BloodPressure:
+                            App.ucHeader.cmbUserDevices.SelectedIndex = 0;
+                            userDeviceImage = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
+                            break;
+                        case DeviceClassName.Scale:
+                            App.ucHeader.cmbUserDevices.SelectedIndex = 1;
+                            userDeviceImage = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
+                            break;
+                        case DeviceClassName.ActivitySensor:
                             App.ucHeader.cmbUserDevices.SelectedIndex = 3;
                             userDeviceImage = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
                             break;
@@ -408,7 +408,7 @@ namespace Belrilin.HealthCoach.Client
             FillDeviceClassInfo(stkDeviceClassInfo);
 
             // Set page type
-            App.SetCurrentPage(PageType.ActivitySensorSettings, this, null);
+            App.SetCurrentPage(PageType.UserControl, this, null);
         }
 
         private void FillStepsCombo()
@@ -473,7 +473,7 @@ namespace Belrilin.HealthCoach.Client
         {
             stkDeviceClassInfo.Children.Clear();
 
-            List<Devices> devices = GeneralDeclaration.AllDevices.Where((Devices device) => device.DeviceClassId == Convert.ToInt32(DeviceClassName.activitySensor)).ToList();
+            List<Devices> devices = GeneralDeclaration.AllDevices.Where((Devices device) => device.DeviceClassId == Convert.ToInt32(DeviceClassName.ActivitySensor)).ToList();
 
             foreach (Devices ASDevice in devices)
             {
@@ -629,7 +629,7 @@ namespace Belrilin.HealthCoach.Client
             bool isChangesFound = HelperMethods.CheckIfASSettingsChanged
                                                                 (GeneralDeclaration.UserDevicesForCurrentUser
                                                                     .Where((ud) => ud.IsSelected
-                                                                                            && ud.DeviceClassId == Convert.ToInt32(DeviceClassName.activitySensor))
+                                                                                            && ud.DeviceClassId == Convert.ToInt32(DeviceClassName.ActivitySensor))
                                                                     .ToList(),
                                                                     GetUserDevicesToSave()
                                                                     .Where(ud => ud.IsSelected)
@@ -666,7 +666,7 @@ namespace Belrilin.HealthCoach.Client
         {
             patientService = new PatientService();
             List<Devices> devices = GeneralDeclaration.AllDevices.Where
-                                                                        ((Devices device) => device.DeviceClassId == Convert.ToInt32(DeviceClassName.activitySensor)).ToList();
+                                                                        ((Devices device) => device.DeviceClassId == Convert.ToInt32(DeviceClassName.ActivitySensor)).ToList();
 
             List<UserDevices> UserDevices = new List<UserDevices>();
             foreach (Devices device in devices)

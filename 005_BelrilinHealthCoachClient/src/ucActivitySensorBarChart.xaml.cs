@@ -284,8 +284,8 @@ namespace Belrilin.HealthCoach.Client
                         App.ShowOkMsg(Application.Current.Resources["YearsValidation"].ToString());
                         searchFilter.ResetButtonStyle();
                         searchFilter.SetButtonStyle(searchFilter.btnYearFilter);
-                        GeneralDeclaration.currentDateSearchCriteria = DateSearchCriteria.Yearly;
-                        HelperMethods.SetDates(DateSearchCriteria.Yearly, DateTime.Now, null);
+                        GeneralDeclaration.currentDateSearchCriteria = DateSearchCriteria.Year;
+                        HelperMethods.SetDates(DateSearchCriteria.Year, DateTime.Now, null);
                         // Both the shared dates and the local parameters are reset, so the
                         // recursive call and the worker read the same range.
                         GeneralDeclaration.ToDate = toDate = System.DateTime.Now;
@@ -435,7 +435,7 @@ namespace Belrilin.HealthCoach.Client
                 searchFilter.DoPageLoad();
                 FillData(fromDate, toDate);
                 rbStepChart.IsChecked = true;
-                App.SetCurrentPage(PageType.ActivitySensorChart);
+                App.SetCurrentPage(PageType.None);
             }
             catch (Exception Ex)
             {
@@ -527,19 +527,19 @@ namespace Belrilin.HealthCoach.Client
             bi3.BeginInit();
             switch (currentElement.SmileLevel)
             {
-                case SmileReward.Great:
+                case SmileReward.Level0:
                     bi3.UriSource = new Uri("/Images\\Level0.png", UriKind.Relative);
                     break;
                 
-                case SmileReward.Good:
+                case SmileReward.Level1:
                     bi3.UriSource = new Uri("/Images\\Level1.png", UriKind.Relative);
                     break;
 
-                case SmileReward.Normal:
+                case SmileReward.Level2:
                     bi3.UriSource = new Uri("/Images\\Level2.png", UriKind.Relative);
                     break;
 
-                case SmileReward.Bad:
+                case SmileReward.Level3:
                     bi3.UriSource = new Uri("/Images\\Level3.png", UriKind.Relative);
                     break;
 

@@ -67,7 +67,7 @@ namespace Belrilin.HealthCoach.Client
             // App.data is set to this control so other code can reach it.
             if (sender != null)
                 App.data = sender as ucBPData;
-            ucBPDataGrid.gridOwner = GridOwner.BPData;
+            ucBPDataGrid.gridOwner = GridOwner.DataTab;
             ms = new MeasurementsService();
             exportExcelWorker = new System.ComponentModel.BackgroundWorker();
             exportExcelWorker.WorkerReportsProgress = true;
@@ -84,7 +84,7 @@ namespace Belrilin.HealthCoach.Client
             deleteBPDataWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(deleteBPDataWorker_RunWorkerCompleted);
 
             // Only therapists see the medication link button; the comparison ignores case.
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Therapist.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 imgAddMedicine.Visibility = Visibility.Visible;
             }
@@ -311,7 +311,7 @@ namespace Belrilin.HealthCoach.Client
                 // or numbers are formatted or parsed.
                 Thread.CurrentThread.CurrentCulture = GeneralDeclaration.startupCultureInfo;
                 HelperClass helperClass = new HelperClass();
-                helperClass.SelectMedicationForAllUsers(MedicationDataType.BpPulse);
+                helperClass.SelectMedicationForAllUsers(MedicationDataType.All);
                 helperClass.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);
                 // Medication lists are loaded first so the grid rows can show their linked
                 // medications.
@@ -354,7 +354,7 @@ namespace Belrilin.HealthCoach.Client
             if (officeType == null)
             {
                 var excelexportutility = new ExcelExportMethods();
-                excelexportutility.ExportUserDetail(_testuser, ExcelExportPageName.OverView.ToString(), GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, excelFileName);
+                excelexportutility.ExportUserDetail(_testuser, ExcelExportPageName.BloodPressure.ToString(), GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, excelFileName);
             }
             else
             {
@@ -376,7 +376,7 @@ namespace Belrilin.HealthCoach.Client
                             var excelexportutility = new ExcelExportMethods();
                             // SaveDataToExcel may return a different path, which the completion
                             // handler then opens.
-                            excelFileName = excelexportutility.SaveDataToExcel(_testuser, ExcelExportPageName.OverView.ToString(), GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, excelFileName);
+                            excelFileName = excelexportutility.SaveDataToExcel(_testuser, ExcelExportPageName.BloodPressure.ToString(), GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, excelFileName);
                         }
                         else
                             App.ShowOkMsg(Application.Current.Resources["DownloadDataNotAvailable"].ToString());
@@ -542,7 +542,7 @@ namespace Belrilin.HealthCoach.Client
             saveFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
             // The patient's full name must contain a space, because the first and second words are
             // taken as the two name parts; a single-word name makes Split(' ')[1] throw.
-            saveFileDialog.FileName = ExcelExportMethods.GetFileName(GeneralDeclaration.currentPatientDetails.FullName.Split(' ')[0].ToString(), GeneralDeclaration.currentPatientDetails.FullName.Split(' ')[1].ToString(), ExcelExportPageName.OverView.ToString(), excelVersion);
+            saveFileDialog.FileName = ExcelExportMethods.GetFileName(GeneralDeclaration.currentPatientDetails.FullName.Split(' ')[0].ToString(), GeneralDeclaration.currentPatientDetails.FullName.Split(' ')[1].ToString(), ExcelExportPageName.BloodPressure.ToString(), excelVersion);
             // Versions newer than GeneralDeclaration.ExcelVersion get .xlsx, others and a missing
             // Excel get .xls.
             if (excelVersion > GeneralDeclaration.ExcelVersion) { saveFileDialog.DefaultExt = ".xlsx"; } else saveFileDialog.DefaultExt = ".xls";

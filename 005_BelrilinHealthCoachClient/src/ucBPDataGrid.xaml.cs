@@ -60,7 +60,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // Device-transfer lists hide row checkboxes and Select All, since their rows are not
             // picked one by one.
-            if (gridOwner == GridOwner.DeviceCommunicator)
+            if (gridOwner == GridOwner.DataTransfer)
             {
                 chkCol.Visibility = Visibility.Collapsed;
                 txtblkDataCount.Text = Application.Current.Resources["Analysis_TB_DataCountForDataTransfer"].ToString();
@@ -151,7 +151,7 @@ namespace Belrilin.HealthCoach.Client
 
                     // Device-transfer records are not yet stored, so edits go back through
                     // OnMemoryUpdate with the pending medication list.
-                    if (gridOwner == GridOwner.DeviceCommunicator)
+                    if (gridOwner == GridOwner.DataTransfer)
                     {
                         editData.memoryUpdatedMedications = currentSelectedMeasurement.MeasurementMedicationRefToInsert;
                         editData.operationMode = "MemoryUpdate";
@@ -281,7 +281,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // Only the blood pressure view reloads from storage after an edit, using the global
             // date range.
-            if(gridOwner == GridOwner.BloodPressure)
+            if(gridOwner == GridOwner.DataTab)
             {
                 BPData.FillData(GeneralDeclaration.FromDate, GeneralDeclaration.ToDate);
             }                        
@@ -294,7 +294,7 @@ namespace Belrilin.HealthCoach.Client
             chkSelectAll.IsChecked = false;
             dgDataArea.ItemsSource = null;
 
-            if (gridOwner == GridOwner.BloodPressure)
+            if (gridOwner == GridOwner.DataTab)
             {
                 // An empty or null list hides the grid, counters and add-medication icon and shows
                 // the no-data message.
@@ -356,7 +356,7 @@ namespace Belrilin.HealthCoach.Client
 
                 App.ShowHideBusyIndicator(false);
             }
-            else if (gridOwner == GridOwner.DeviceCommunicator)
+            else if (gridOwner == GridOwner.DataTransfer)
             {
                 try
                 {

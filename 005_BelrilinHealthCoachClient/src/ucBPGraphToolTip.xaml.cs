@@ -54,7 +54,7 @@ namespace Belrilin.HealthCoach.Client
                     // Reset before the level check, so a non-Pro patient always ends with the
                     // shared flag false rather than a value left from an earlier tooltip.
                     GeneralDeclaration.IsRestIndicatorShow = false;
-                    if (GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Core.Enums.UserLevel.Pro.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                    if (GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Core.Enums.UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
                         // A rest indicator column is needed only when at least one reading came
                         // from the WspNT device or was entered manually; other readings have no
@@ -84,7 +84,7 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         private void ShowHideControls()
         {
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Core.Enums.UserLevel.Pro.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Core.Enums.UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 this.dgComment.Header = System.Windows.Application.Current.Resources["Analysis_DG_Comment"].ToString();
                 this.dgHeartRhythmDisturbance.Visibility = System.Windows.Visibility.Visible;

@@ -60,7 +60,7 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         private void ucBPSetting_Loaded(object sender, RoutedEventArgs e)
         {
-            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.BPMonitor)
+            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.BPSetting)
                 this.DoPageLoad();
             else
                 if (App.profileTabControl.tbUserProfileMainControl.SelectedIndex == 1)
@@ -89,7 +89,7 @@ namespace Belrilin.HealthCoach.Client
             this.FillDeviceClassInfo(stkBloodPresureDeviceClassInfo);
             this.timePeriodSlider.DoPageLoad();
 
-            App.SetCurrentPage(PageType.UserSetting, this, null);
+            App.SetCurrentPage(PageType.UserControl, this, null);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Belrilin.HealthCoach.Client
             stkDeviceClassInfo.Children.Clear();
 
             var BPDevices = GeneralDeclaration.AllDevices.Where(device =>
-                                                device.DeviceClassId == Convert.ToInt32(DeviceClassName.BPMonitor)).ToList();
+                                                device.DeviceClassId == Convert.ToInt32(DeviceClassName.BloodPressure)).ToList();
 
             foreach (var bloodPresureDevice in BPDevices)
             {
@@ -357,7 +357,7 @@ namespace Belrilin.HealthCoach.Client
                         App.ucHeader.FillUserDeviceCombo();
                         switch (GeneralDeclaration.CurrentSelectedDeviceClassName)
                         {
-                            case DeviceClassName.BPMonitor:
+                            case DeviceClassName.BloodPressure:
                                 App.ucHeader.cmbUserDevices.SelectedIndex = 0;
                                 var bp1 = (((Belrilin.HealthCoach.Core.Entity.DeviceClasses)(App.ucHeader.cmbUserDevices.SelectedItem)).Image).Replace("Thumbnail.png", "Medium.png");
                                 break;
@@ -365,7 +365,7 @@ namespace Belrilin.HealthCoach.Client
                                 App.ucHeader.cmbUserDevices.SelectedIndex = 1;
                                 var weight1 = (((Belrilin.HealthCoach.Core.Entity.DeviceClasses)(App.ucHeader.cmbUserDevices.SelectedItem)).Image).Replace("Thumbnail.png", "Medium.png");
                                 break;
-                            case DeviceClassName.GlucoseMeasure:
+                            case DeviceClassName.Glucose:
                                 App.ucHeader.cmbUserDevices.SelectedIndex = 2;
                                 var glucose1 = (((Belrilin.HealthCoach.Core.Entity.DeviceClasses)(App.ucHeader.cmbUserDevices.SelectedItem)).Image).Replace("Thumbnail.png", "Medium.png");
                                 break;
@@ -385,7 +385,7 @@ namespace Belrilin.HealthCoach.Client
                         datamigration.GetUserDevicesForAllUsers();
                         GeneralMethods.GetSettingsAndDevicesForCurrentUser(GeneralDeclaration.currentSelectedPatientId);
 
-                        datamigration.ShowMissingDriverInfo(DeviceClassName.BPMonitor);
+                        datamigration.ShowMissingDriverInfo(DeviceClassName.BloodPressure);
 
                         this.DoPageLoad();
                         
@@ -424,7 +424,7 @@ namespace Belrilin.HealthCoach.Client
         {
             this.patientService = new PatientService();
             var bloodPresureDevices = GeneralDeclaration.AllDevices.Where(device =>
-                                                device.DeviceClassId == Convert.ToInt32(DeviceClassName.BPMonitor)).ToList();
+                                                device.DeviceClassId == Convert.ToInt32(DeviceClassName.BloodPressure)).ToList();
 
             List<UserDevices> userDevicesToSave = new List<UserDevices>();
             foreach (var device in bloodPresureDevices)
@@ -463,12 +463,12 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         public bool AskUserToDiscardChange(bool showConfirmationMsg)
         {
-            var currentDeviceClassId = Convert.ToInt16(DeviceClassName.BPMonitor);
+            var currentDeviceClassId = Convert.ToInt16(DeviceClassName.BloodPressure);
             var lstDurationSettings = new List<DeviceClassDurationSettings>();
             lstDurationSettings = GeneralDeclaration.DurationSettingsForCurrentUser.Where(d => d.DeviceClassId == currentDeviceClassId).ToList();
 
             // userSetting from Database
-            var changed = HelperMethods.CheckIfBPSettingChanged(GeneralDeclaration.UserDevicesForCurrentUser.Where(ud => ud.IsSelected && ud.DeviceClassId == Convert.ToInt32(DeviceClassName.BPMonitor)).ToList(),
+            var changed = HelperMethods.CheckIfBPSettingChanged(GeneralDeclaration.UserDevicesForCurrentUser.Where(ud => ud.IsSelected && ud.DeviceClassId == Convert.ToInt32(DeviceClassName.BloodPressure)).ToList(),
                                                                 this.GetUserDevicesToSave().Where(ud => ud.IsSelected).ToList(),
                                                                 this.selectedDeviceIds,
                                                                 this.timePeriodSlider.GetDeviceClassDurationSettings(),
@@ -729,7 +729,7 @@ namespace Belrilin.HealthCoach.Client
                 {
                     int devicId = Convert.ToInt32(checkBox.Tag);
                     if (!(devicId==Convert.ToInt32(DeviceEnum.OmronOBP)))
-                        new HelperClass().ShowMissingDriverInfoOnCheckChange(DeviceClassName.BPMonitor, devicId);
+                        new HelperClass().ShowMissingDriverInfoOnCheckChange(DeviceClassName.BloodPressure, devicId);
                 }
             }
         }
@@ -809,7 +809,7 @@ namespace Belrilin.HealthCoach.Client
             if (isRestoreBPDefualtSetting)
             {
                 HelperClass helpClass = new HelperClass();
-                helpClass.ResetDefaultSettings(GeneralDeclaration.currentSelectedPatientId, ResetSettings.BPSettings);
+                helpClass.ResetDefaultSettings(GeneralDeclaration.currentSelectedPatientId, ResetSettings.BPDurationSettings);
 
                 GeneralMethods.GetSettingsAndDevicesForCurrentUser(GeneralDeclaration.currentSelectedPatientId);
 

@@ -127,7 +127,7 @@ namespace Belrilin.HealthCoach.Client
 
                 #region PatientDevice : Scale
 
-                case DeviceClassName.PersonalScale:
+                case DeviceClassName.Scale:
 
                     // Scale details need a valid height and age. When the check fails, no scale
                     // view is built and the else branch below sends the user to the profile page
@@ -162,7 +162,7 @@ namespace Belrilin.HealthCoach.Client
 
             if (isValidData)
             {
-                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.TabItems_UserDevice;
+                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.DeviceClassTab;
                 NavigateToPage(ucTreatment);
             }
             else
@@ -177,8 +177,8 @@ namespace Belrilin.HealthCoach.Client
                 ucUserProfileTabControl tmpProfileUC = new ucUserProfileTabControl();
                 App.MainPageNavigationBorder.Child = tmpProfileUC;
                 App.profileTabControl = tmpProfileUC;
-                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.ProfileTabItems;
-                GeneralDeclaration.currentSelectedSettingsItem = SettingsComboItems.General;
+                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.UserProfileTab;
+                GeneralDeclaration.currentSelectedSettingsItem = SettingsComboItems.MyProfile;
                 App.profileTabControl.tbUserProfileMainControl.SelectedIndex = 0;
                 // The header device combo is reset to its default image because the navigation did
                 // not go to a device view.
@@ -257,7 +257,7 @@ namespace Belrilin.HealthCoach.Client
 
             // The unit is set here before data arrives, so the label is right even if there are no
             // glucose readings. FillGlucoseMeasurementDetails sets it again when readings exist.
-            tbGlucoseUnit.Text = GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mgdL.ToString())
+            tbGlucoseUnit.Text = GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mg_dL.ToString())
                         ? Application.Current.Resources["DashBoard_TB_Unit_mg_dl"].ToString()
                         : Application.Current.Resources["DashBoard_TB_Unit_mmol_L"].ToString();
 
@@ -267,7 +267,7 @@ namespace Belrilin.HealthCoach.Client
             ShowHideControlsAccordingToUserLevel();
             // This is called right after the worker starts, so the page is registered as current
             // while the data is still loading.
-            App.SetCurrentPage(PageType.DashboardPage, null, null);
+            App.SetCurrentPage(PageType.None, null, null);
 
         }
 
@@ -476,7 +476,7 @@ namespace Belrilin.HealthCoach.Client
                 // checked for the date.
                 lblGlucoseDate.Text = lastGlucoseMeasurement.FirstOrDefault().MeasurementDate.Date.ToShortDateString();
 
-                tbGlucoseUnit.Text = GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mgdL.ToString())
+                tbGlucoseUnit.Text = GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mg_dL.ToString())
                     ? Application.Current.Resources["DashBoard_TB_Unit_mg_dl"].ToString()
                     : Application.Current.Resources["DashBoard_TB_Unit_mmol_L"].ToString();
                   
@@ -490,7 +490,7 @@ namespace Belrilin.HealthCoach.Client
                     // If DisplayUnit is neither mg/dL nor mmol/L, both bounds stay at 0. Any
                     // positive value then counts as "High", and SugarLevelForSettingsUnit keeps
                     // its earlier value.
-                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mgdL.ToString()))
+                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mg_dL.ToString()))
                     {
                         labelFormat = "N0";
                         maxValue = (decimal)GeneralDeclaration.glucoseMgDlMaxValue;
@@ -499,7 +499,7 @@ namespace Belrilin.HealthCoach.Client
                         // the list holds display-unit values after this loop.
                         tmpValue.SugarLevelForSettingsUnit = tmpValue.SugarLevelMgDL;
                     }
-                    else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mmolL.ToString()))
+                    else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mmol_L.ToString()))
                     {
                         labelFormat = "N1";
                         maxValue = GeneralDeclaration.glucoseMmolMaxValue;
@@ -526,22 +526,22 @@ namespace Belrilin.HealthCoach.Client
                     // later one in the list overwrites the earlier.
                     switch ((GlucoseTimeBlocks)Enum.Parse(typeof(GlucoseTimeBlocks), tmpValue.DayDuration))
                     {
-                        case GlucoseTimeBlocks.PreBreakfast:
+                        case GlucoseTimeBlocks.Pre_Breakfast:
                             txtPreBreakfast.Text = sugarLevelText;
                             break;
-                        case GlucoseTimeBlocks.PostBreakfast:
+                        case GlucoseTimeBlocks.Post_Breakfast:
                             txtPostBreakfast.Text = sugarLevelText;
                             break;
-                        case GlucoseTimeBlocks.PreLunch:
+                        case GlucoseTimeBlocks.Pre_Lunch:
                             txtPreLunch.Text = sugarLevelText;
                             break;
-                        case GlucoseTimeBlocks.PostLunch:
+                        case GlucoseTimeBlocks.Post_Lunch:
                             txtPostLunch.Text = sugarLevelText;
                             break;
-                        case GlucoseTimeBlocks.PreDinner:
+                        case GlucoseTimeBlocks.Pre_Dinner:
                             txtPreDinner.Text = sugarLevelText;
                             break;
-                        case GlucoseTimeBlocks.PostDinner:
+                        case GlucoseTimeBlocks.Post_Dinner:
                             txtPostDinner.Text = sugarLevelText;
                             break;
                         case GlucoseTimeBlocks.Bedtime:
@@ -600,7 +600,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // Only the BP, scale and glucose tiles take their image from the patient's default
             // devices. Device classes not listed here leave their image unchanged.
-            List<DeviceClasses> lstDeviceClasses = patientService.GetDefaultUserDevicesByPatientID(GeneralDeclaration.currentSelectedPatientId, ImageSize.Small);
+            List<DeviceClasses> lstDeviceClasses = patientService.GetDefaultUserDevicesByPatientID(GeneralDeclaration.currentSelectedPatientId, ImageSize._Small);
             BitmapImage Image;
             foreach (DeviceClasses obj in lstDeviceClasses)
             {
@@ -615,7 +615,7 @@ namespace Belrilin.HealthCoach.Client
                     BPImage.Source = Image;
 
                 }
-                else if (obj.DeviceClassName.Equals(DeviceClassName.PersonalScale.ToString()))
+                else if (obj.DeviceClassName.Equals(DeviceClassName.Scale.ToString()))
                 {
                     Image = new BitmapImage();
                     Image.BeginInit();

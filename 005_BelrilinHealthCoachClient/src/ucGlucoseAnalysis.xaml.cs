@@ -287,23 +287,23 @@ namespace Belrilin.HealthCoach.Client
 
                 // A slot's list is filled only if that slot is selected in the search filter.
                 // Unselected slots keep an empty list and show "-".
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PreBreakfast))
-                    listForPreBreakfastSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.PreBreakfast.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList();
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Pre_Breakfast))
+                    listForPreBreakfastSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.Pre_Breakfast.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList();
 
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PostBreakfastlunch))
-                    listForPostBreakfastSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.PostBreakfastlunch.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList();
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Post_Breakfast))
+                    listForPostBreakfastSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.Post_Breakfast.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList();
 
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Prelunch))
-                    listForPreLunchSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.Prelunch.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList();
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Pre_Lunch))
+                    listForPreLunchSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.Pre_Lunch.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList();
 
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PostLunch))
-                    listForPostLunchSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.PostLunch.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList(); ;
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Post_Lunch))
+                    listForPostLunchSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.Post_Lunch.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList(); ;
 
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PreDinner))
-                    listForPreDinnerSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.PreDinner.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList();
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Pre_Dinner))
+                    listForPreDinnerSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.Pre_Dinner.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList();
 
-                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.PostDinner))
-                    listForPostDinnerSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.PostDinner.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList(); ;
+                if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Post_Dinner))
+                    listForPostDinnerSegment = listOfMeasurements.Where(data => data.DayDuration.Equals(GlucoseTimeBlocks.Post_Dinner.ToString(), StringComparison.InvariantCultureIgnoreCase)).ToList(); ;
 
 
                 if (GeneralDeclaration.glucoseSearchTimeSlots.Contains(GlucoseTimeBlocks.Bedtime))

@@ -51,7 +51,7 @@ namespace Belrilin.HealthCoach.Client
             if (sender != null)
                 App.glucoseData = sender as ucGlucoseData;
 
-            glucoseDataGrid.gridOwner = GridOwner.GlucoseDataGrid;
+            glucoseDataGrid.gridOwner = GridOwner.DataTab;
             fillGridWorker = new BackgroundWorker();
             fillGridWorker.DoWork += new DoWorkEventHandler(fillGridWorker_DoWork);
             fillGridWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(fillGridWorker_RunWorkerCompleted);
@@ -90,7 +90,7 @@ namespace Belrilin.HealthCoach.Client
                 HelperClass helperClass = new HelperClass();
                 // The medication lists are loaded before the measurements, so the rows and the
                 // link dialog can read the cached medication references for the current patient.
-                helperClass.SelectMedicationForAllUsers(MedicationDataType.ExceptGeneric);
+                helperClass.SelectMedicationForAllUsers(MedicationDataType.All);
                 helperClass.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);
                 // The date range is read from GeneralDeclaration here, not from FillData's
                 // arguments, so the grid always shows the range that is global when the worker
@@ -301,14 +301,14 @@ namespace Belrilin.HealthCoach.Client
                     }
                     else
                     {
-                        measurementMedicationRef.parentDeviceClass = DeviceClassName.Glucosemeter;
+                        measurementMedicationRef.parentDeviceClass = DeviceClassName.Glucose;
                         measurementMedicationRef.measurementIds = new List<int>();
                         measurementMedicationRef.measurementIds.AddRange(selectedGlucoseData);
                     }
 
                     // parentDeviceClass is set for both modes because the single-row branch does
                     // not set it.
-                    measurementMedicationRef.parentDeviceClass = DeviceClassName.Glucosemeter;
+                    measurementMedicationRef.parentDeviceClass = DeviceClassName.Glucose;
                     measurementMedicationRef.OnInsert += new RoutedEventHandler(addMeasurementMedicationRef_OnInsert);
                     measurementMedicationRef.ShowDialog();
                 }
@@ -537,7 +537,7 @@ namespace Belrilin.HealthCoach.Client
             // This runs after the empty or non-empty branch and overrides the visibility set
             // there: only the Patient user level sees the add-medication icon, even when rows
             // exist.
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Patient.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 imgAddMedication.Visibility = Visibility.Visible;
             }
@@ -582,13 +582,13 @@ namespace Belrilin.HealthCoach.Client
                     // whole numbers, for example 126, and mmol/L shows one decimal, for example
                     // 7.0. An unknown unit leaves both limits at 0, so every positive reading
                     // shows as high.
-                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mg.ToString()))
+                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mg_dL.ToString()))
                     {
                         decimalFormatting = "N0";
                         maxValue = GeneralDeclaration.glucoseMgDlMaxValue;
                         minValue = GeneralDeclaration.glucoseMgDlMinValue;
                     }
-                    else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mmol.ToString()))
+                    else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mmol_L.ToString()))
                     {
                         decimalFormatting = "N1";
                         maxValue = GeneralDeclaration.glucoseMmolMaxValue;

@@ -49,10 +49,10 @@ namespace Belrilin.HealthCoach.Client
             // shows the other unit.
             sugarLevelForSettingsUnitColumn.Header = Application.Current.Resources["Glucose_DG_SugarLevel"].ToString() + "\n" + Core.GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Replace("_", "/");
 
-            if (Core.GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(Core.Enums.GlucoseUnit.Mg_DL.ToString(), StringComparison.InvariantCultureIgnoreCase))
-                sugarLevelForDeviceUnitColumn.Header = Application.Current.Resources["Glucose_DG_SugarLevel"].ToString() + "\n" + Core.Enums.GlucoseUnit.MmolL.ToString().Replace("_", "/");
+            if (Core.GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(Core.Enums.GlucoseUnit.mg_dL.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                sugarLevelForDeviceUnitColumn.Header = Application.Current.Resources["Glucose_DG_SugarLevel"].ToString() + "\n" + Core.Enums.GlucoseUnit.mmol_L.ToString().Replace("_", "/");
             else
-                sugarLevelForDeviceUnitColumn.Header = Application.Current.Resources["Glucose_DG_SugarLevel"].ToString() + "\n" + Core.Enums.GlucoseUnit.Mg_DL.ToString().Replace("_", "/");
+                sugarLevelForDeviceUnitColumn.Header = Application.Current.Resources["Glucose_DG_SugarLevel"].ToString() + "\n" + Core.Enums.GlucoseUnit.mg_dL.ToString().Replace("_", "/");
         }
 
         private void chkSelectAll_Checked(object sender, RoutedEventArgs e)
@@ -159,13 +159,13 @@ namespace Belrilin.HealthCoach.Client
                     // Memory readings are edited with their pending medication references and no
                     // medication link; with any other owner besides Measurement, the operation
                     // mode is left at its default.
-                    if (gridOwner == Core.Enums.GridOwner.MeasurementMemory)
+                    if (gridOwner == Core.Enums.GridOwner.DataTransfer)
                     {
                         editGlucoseMeasurement.memoryUpdatedMedications = currentSelectedGlucoseMeasurement.MeasurementMedicationRefToInsert;
                         editGlucoseMeasurement.operationMode = chAddEditGlucoseMeasurements.OperationMode.MemoryEdit;
                         editGlucoseMeasurement.ShowMedicationLink = false;
                     }
-                    else if(gridOwner == Core.Enums.GridOwner.Measurement)
+                    else if(gridOwner == Core.Enums.GridOwner.DataTab)
                         editGlucoseMeasurement.operationMode = chAddEditGlucoseMeasurements.OperationMode.Edit;
 
                     // Updates from the dialog are forwarded to the host through OnGlucoseUpdate. A

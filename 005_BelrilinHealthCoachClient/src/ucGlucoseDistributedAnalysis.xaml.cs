@@ -190,7 +190,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 switch (chartData.GlucoseTargetsGrade)
                 {
-                    case GlucoseTargetsGrade.TooHighThanTarget:
+                    case GlucoseTargetsGrade.AboveTarget:
                         // Application resources are read from the worker thread here; the label
                         // text set becomes the pie slice name via DataPointMemberPath.
                         chartData.GlucoseTargetsGradeValue = Application.Current.Resources["GlucoseDistributedAnalysis_TB_TooHigh"].ToString();
@@ -198,7 +198,7 @@ namespace Belrilin.HealthCoach.Client
                     case GlucoseTargetsGrade.WithinTarget:
                         chartData.GlucoseTargetsGradeValue = Application.Current.Resources["GlucoseDistributedAnalysis_TB_Within"].ToString();
                         break;
-                    case GlucoseTargetsGrade.TooLowThanTarget:
+                    case GlucoseTargetsGrade.BelowTarget:
                         chartData.GlucoseTargetsGradeValue = Application.Current.Resources["GlucoseDistributedAnalysis_TB_TooLow"].ToString();
                         break;
                     default:

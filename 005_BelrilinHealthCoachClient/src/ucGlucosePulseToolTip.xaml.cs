@@ -31,7 +31,7 @@ namespace Belrilin.HealthCoach.Client
             try
             {
                 // Premium users get a different comment column header from basic users.
-                if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Core.Enums.UserLevel.Premium.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Core.Enums.UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     dgComment.Header = Application.Current.Resources["ScalePulse_TIP_Comment"].ToString();
                 }
@@ -49,7 +49,7 @@ namespace Belrilin.HealthCoach.Client
                     txtblkAverage.Text = Application.Current.Resources["ScalePulse_TB_Average"].ToString() + ": " + currentItem.MeasurementDate.ToShortDateString() + " " + Application.Current.Resources[currentItem.GlucoseTimeBlock.ToString()].ToString();
                     // Unit names are compared case-insensitively against the enum name. Any value
                     // other than MGdL is shown as mmol/L.
-                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(Core.Enums.GlucoseUnit.MGdL.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                    if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(Core.Enums.GlucoseUnit.mg_dL.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
                         // mg/dL is shown as a whole number with halves rounded away from zero, for
                         // example 120.5 shows as 121.

@@ -30,18 +30,18 @@ namespace Belrilin.HealthCoach.Client
             try
             {
                 HelperClass helper = new HelperClass();
-                helper.SelectMedicationForAllUsers(MedicationDataType.Scheduling);
+                helper.SelectMedicationForAllUsers(MedicationDataType.MedicationRef);
 
                 helper.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);
-                if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.DashBoard)
+                if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.Cockpit)
                     App.dashBoard.DoPageLoad();
                 else
                 {
                     if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodPressure)
                         App.tabControl.LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, true);
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.DiagnosticScale)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Scale)
                         App.scaleTabControl.LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, true);
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodGlucose)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Glucose)
                         App.glucoseTabControl.LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, true);
                     else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.ActivitySensor)
                         App.asTabControl.LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, true);
@@ -111,10 +111,10 @@ namespace Belrilin.HealthCoach.Client
             string ErrorMessage = string.Empty;
             switch (errorCode)
             {
-                case ConnectionErrorCode.NoDeviceDriverInstalled:
+                case ConnectionErrorCode.NoDeviceDriverDetected:
                     ErrorMessage = Application.Current.Resources["TransferError_NoDeviceDriverInstalled"].ToString();
                     break;
-                case ConnectionErrorCode.NoDevice:
+                case ConnectionErrorCode.NoDeviceDetected:
                     if (GeneralDeclaration.currentSelectedDeviceClass == DeviceClassName.BloodPressure)
                         ErrorMessage = Application.Current.Resources["TransferError_NoDeviceBloodPressure"].ToString();
                     else
@@ -123,21 +123,21 @@ namespace Belrilin.HealthCoach.Client
                 case ConnectionErrorCode.NoDataFound:
                     if (dataTransferDetails.deviceClassName == DeviceClassName.BloodPressure)
                         ErrorMessage = Application.Current.Resources["TransferError_NoDataFoundBP"].ToString();
-                    else if (dataTransferDetails.deviceClassName == DeviceClassName.DiagnosticScale)
+                    else if (dataTransferDetails.deviceClassName == DeviceClassName.Scale)
                         ErrorMessage = Application.Current.Resources["TransferError_NoDataFoundScale"].ToString();
-                    else if (dataTransferDetails.deviceClassName == DeviceClassName.BloodGlucose)
+                    else if (dataTransferDetails.deviceClassName == DeviceClassName.Glucose)
                         ErrorMessage = Application.Current.Resources["TransferError_NoDataFoundGlucose"].ToString();
 
                     else if (dataTransferDetails.deviceClassName == DeviceClassName.ActivitySensor)
                         ErrorMessage = Application.Current.Resources["TransferError_NoDataFoundAS"].ToString();
                     break;
-                case ConnectionErrorCode.DetectAgain:
+                case ConnectionErrorCode.DeviceNeedsToBeDetectedAgain:
                     ErrorMessage = Application.Current.Resources["TransferError_DetectAgain"].ToString();
                     break;
-                case ConnectionErrorCode.TransferFailure:
+                case ConnectionErrorCode.DataTransferFailure:
                     ErrorMessage = Application.Current.Resources["TransferError_TransferFailure"].ToString();
                     break;
-                case ConnectionErrorCode.OperationFailure:
+                case ConnectionErrorCode.DeviceNeedsToReset:
                     ErrorMessage = Application.Current.Resources["TransferError_PressReset"].ToString();
                     break;
                 default:
@@ -196,19 +196,19 @@ namespace Belrilin.HealthCoach.Client
                 FillUserDeviceCombo();
                 HelperClass helper = new HelperClass();
                 helper.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);
-                if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.Measurements)
+                if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.DeviceClassTab)
                 {
                     if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodPressure)
                     {
                         cmbUserDevices.SelectedIndex = 0;
                         App.tabControl.LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, true);
                     }
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.DiagnosticScale)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Scale)
                     {
                         cmbUserDevices.SelectedIndex = 1;
                         App.scaleTabControl.LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, true);
                     }
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodGlucose)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Glucose)
                     {
                         cmbUserDevices.SelectedIndex = 2;
                         App.glucoseTabControl.LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, true);
@@ -219,15 +219,15 @@ namespace Belrilin.HealthCoach.Client
                         App.asTabControl.LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, true);
                     }
                 }
-                else if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.Profile)
+                else if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.UserProfileTab)
                 {
                     if (App.profileTabControl != null)
                         App.profileTabControl.EnableLoadControls();
                     if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodPressure)
                         cmbUserDevices.SelectedIndex = 0;
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.DiagnosticScale)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Scale)
                         cmbUserDevices.SelectedIndex = 1;
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodGlucose)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Glucose)
                         cmbUserDevices.SelectedIndex = 2;
                     else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.ActivitySensor)
                         cmbUserDevices.SelectedIndex = 3;
@@ -238,28 +238,28 @@ namespace Belrilin.HealthCoach.Client
                     if (App.homePage != null)
                         App.homePage.FillUserDeviceDetails();
                 }
-                else if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.DashBoard)
+                else if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.Cockpit)
                 {
                     if (App.dashBoard != null)
                         App.dashBoard.DoPageLoad();
                     if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodPressure)
                         cmbUserDevices.SelectedIndex = 0;
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.DiagnosticScale)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Scale)
                         cmbUserDevices.SelectedIndex = 1;
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodGlucose)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Glucose)
                         cmbUserDevices.SelectedIndex = 2;
                     else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.ActivitySensor)
                         cmbUserDevices.SelectedIndex = 3;
                 }
-                else if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.Alerts)
+                else if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.Medication)
                 {
                     if (App.medicationData != null)
                         App.medicationData.DoPageLoad();
                     if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodPressure)
                         cmbUserDevices.SelectedIndex = 0;
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.DiagnosticScale)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Scale)
                         cmbUserDevices.SelectedIndex = 1;
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodGlucose)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Glucose)
                         cmbUserDevices.SelectedIndex = 2;
                     else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.ActivitySensor)
                         cmbUserDevices.SelectedIndex = 3;
@@ -272,7 +272,7 @@ namespace Belrilin.HealthCoach.Client
                     App.profileTabControl.DisableLoadControls();
             }
             // User rights
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Admin.ToString(),StringComparison.InvariantCultureIgnoreCase) )
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(),StringComparison.InvariantCultureIgnoreCase) )
             {
                 btnMedication.Visibility = Visibility.Visible;
                 btnMedication1.Visibility = Visibility.Visible;
@@ -282,12 +282,12 @@ namespace Belrilin.HealthCoach.Client
                 btnMedication.Visibility = Visibility.Hidden;
                 btnMedication1.Visibility = Visibility.Hidden;
                 //The following code is done to change tab to profile, if admin only tabs are set on homepage
-                if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.Alerts)
+                if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.Medication)
                 {
                     App.ShowOkMsg(App.Current.Resources["NavigateToProfilePage"].ToString());
                     ucUserProfileTabControl ucUserProfileTabControl = new ucUserProfileTabControl();
                     NavigateToPage(ucUserProfileTabControl);
-                    GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.Profile;
+                    GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.UserProfileTab;
                 }
 
             }
@@ -331,7 +331,7 @@ namespace Belrilin.HealthCoach.Client
             dataTransferDetails.connStatus = response.ConnectionStatus;
             dataTransferDetails.connErrorCode = response.ConnectionErrorCode;
             dataTransferDetails.deviceClassName = DeviceClassName.BloodPressure;
-            if (response.ConnectionStatus == ConnectionStatus.Connected)
+            if (response.ConnectionStatus == ConnectionStatus.Success)
             {
                 List<BloodPressure> bpMesurements = new List<BloodPressure>();
                 GeneralDeclaration.dataTransferPort = response.dataTransferPort;

@@ -38,7 +38,7 @@ namespace Belrilin.HealthCoach.Client
             dataTransferDetails.ScaleTransferedDataForAllUsers = new List<AllUsersScaleTransferedData>();
             dataTransferDetails.connStatus = diagnosticScaleObservation.ConnectionStatus;
             dataTransferDetails.connErrorCode = diagnosticScaleObservation.ConnectionErrorCode;
-            dataTransferDetails.deviceClassName = DeviceClassName.SCALE;
+            dataTransferDetails.deviceClassName = DeviceClassName.Scale;
             dataTransferDetails.ScaleDeviceName = diagnosticScaleObservation.DeviceName;
 
             // On any status other than Success the result still carries the connection status,
@@ -252,7 +252,7 @@ namespace Belrilin.HealthCoach.Client
                             if (GeneralDeclaration.testMode)
                             {
                                 measurement.PatientId = data.PatientId;
-                                measurement.DeviceClassDurationSettingId = HelperMethods.GetDeviceClassDurationSettingId(measurement.MeasurementTime, Convert.ToInt32(DeviceClassName.BPM), measurement.PatientId);
+                                measurement.DeviceClassDurationSettingId = HelperMethods.GetDeviceClassDurationSettingId(measurement.MeasurementTime, Convert.ToInt32(DeviceClassName.BloodPressure), measurement.PatientId);
                                 // Temporary ids count from 1 within each patient's batch, so two
                                 // batches can both contain id 1.
                                 measurement.tempMeasurementID = tempMeasurementId;
@@ -392,15 +392,15 @@ namespace Belrilin.HealthCoach.Client
                 {
                     if (GeneralDeclaration.testMode)
                     {
-                        // The assignments are crossed: for an mmol/L display the settings-unit
-                        // value is taken from the mg/dL field, and the reverse for mg/dL. If
-                        // DisplayUnit matches neither, both values are left unchanged.
-                        if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.MMOLL.ToString()))
+                        // The settings-unit value is taken from the field of the display unit and
+                        // the device-unit value from the other one. If DisplayUnit matches
+                        // neither, both values are left unchanged.
+                        if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mg_dL.ToString()))
                         {
                             measurement.SugarLevelForSettingsUnit = measurement.SugarLevelMgDL;
                             measurement.SugarLevelForDeviceUnit = measurement.SugarLevelMMOLL;
                         }
-                        else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.MGDL.ToString()))
+                        else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(GlucoseUnit.mmol_L.ToString()))
                         {
                             measurement.SugarLevelForSettingsUnit = measurement.SugarLevelMMOLL;
                             measurement.SugarLevelForDeviceUnit = measurement.SugarLevelMgDL;

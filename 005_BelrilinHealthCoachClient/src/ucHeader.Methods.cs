@@ -166,7 +166,7 @@ namespace Belrilin.HealthCoach.Client
                     ucUserProfileTabControl ucProfileTabControl = new ucUserProfileTabControl();
                     App.MainPageNavigationBorder.Child = ucProfileTabControl;
                     App.profileTabControl = ucProfileTabControl;
-                    GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.Settings;
+                    GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.UserProfileTab;
                     GeneralDeclaration.currentSelectedSettingsItem = SettingsComboItems.MyProfile;
                     App.profileTabControl.tbUserProfileMainControl.SelectedIndex = 0;
                 }
@@ -190,7 +190,7 @@ namespace Belrilin.HealthCoach.Client
                 // The App.glucoseTabControl reference used in the else branch is only valid if a
                 // glucose control was opened earlier. The other device branches depend on their
                 // own App fields in the same way.
-                if (GeneralDeclaration.CurrentSelectedDeviceClassName != DeviceClassName.Glucose || GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.DeviceSelection)
+                if (GeneralDeclaration.CurrentSelectedDeviceClassName != DeviceClassName.Glucose || GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.DeviceClassTab)
                 {
                     ucGlucoseTabControl ucTabs = new ucGlucoseTabControl();
                     NavigateToPage(ucTabs);
@@ -202,7 +202,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 // blood pressure is selected.
                 cmbUserDevices.SelectedIndex = 0;
-                if (GeneralDeclaration.CurrentSelectedDeviceClassName != DeviceClassName.BloodPressure || GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.DeviceSelection)
+                if (GeneralDeclaration.CurrentSelectedDeviceClassName != DeviceClassName.BloodPressure || GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.DeviceClassTab)
                 {
                     ucTabControls ucTabs = new ucTabControls();
                     NavigateToPage(ucTabs);
@@ -214,7 +214,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 // weighing scale is selected.
                 cmbUserDevices.SelectedIndex = 1;
-                if (GeneralDeclaration.CurrentSelectedDeviceClassName != DeviceClassName.Scale || GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.DeviceSelection)
+                if (GeneralDeclaration.CurrentSelectedDeviceClassName != DeviceClassName.Scale || GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.DeviceClassTab)
                 {
                     ucScaleTabControl ucTabs = new ucScaleTabControl();
                     NavigateToPage(ucTabs);
@@ -226,7 +226,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 // activity sensor is selected.
                 cmbUserDevices.SelectedIndex = 3;
-                if (GeneralDeclaration.CurrentSelectedDeviceClassName != DeviceClassName.ActivitySensor || GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.DeviceSelection)
+                if (GeneralDeclaration.CurrentSelectedDeviceClassName != DeviceClassName.ActivitySensor || GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.DeviceClassTab)
                 {
                     ucASTabControl ucTabs = new ucASTabControl();
                     NavigateToPage(ucTabs);
@@ -239,7 +239,7 @@ namespace Belrilin.HealthCoach.Client
             // differs only in case opens the page and then throws here before the globals are
             // updated.
             GeneralDeclaration.CurrentSelectedDeviceClassName = (DeviceClassName)Enum.Parse(typeof(DeviceClassName), deviceClassName);
-            GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.DeviceSelection;
+            GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.DeviceClassTab;
         }
 
         private void SetDeviceComboBoxImage(ComboBox cmb, string ImageName)
@@ -280,11 +280,11 @@ namespace Belrilin.HealthCoach.Client
                     // The helper is passed the port name and driver version to check for. The
                     // transfer starts directly for any result other than NotInstalled.
                     ProlificDriverVersionCheck prolificDriverVersionCheck = HelperMethods.CheckValidProlificDeviceDrivers("Prolific USB-to-Serial Comm Port", "3.3.11.152");
-                    if (prolificDriverVersionCheck != ProlificDriverVersionCheck.NotInstalled)
+                    if (prolificDriverVersionCheck != ProlificDriverVersionCheck.WrongVersion)
                     {
                         ShowDataTransferWindow();
                     }
-                    else if(prolificDriverVersionCheck == ProlificDriverVersionCheck.NotInstalled)
+                    else if(prolificDriverVersionCheck == ProlificDriverVersionCheck.WrongVersion)
                     {
                         // The path is built by plain concatenation, so CommonApplicationDataPath
                         // must already end with a separator.
@@ -355,7 +355,7 @@ namespace Belrilin.HealthCoach.Client
             // update. A new worker is made on each call, so handlers are never attached twice to
             // the same worker.
             dataTransferProgressWindow = new chDataTransferProgress();
-            dataTransferProgressWindow.windowInitiator = TransferWindowOwner.Belrilin;
+            dataTransferProgressWindow.windowInitiator = TransferWindowOwner.DataTransfer;
             dataTransferProgressWindow.Show();
 
             dataTransferWorker = new BackgroundWorker();
@@ -400,7 +400,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // Fill list of available devices
             patientService = new PatientService();
-            GeneralDeclaration.allDeviceClasses = patientService.GetDefaultUserDevicesByPatientID(GeneralDeclaration.currentSelectedPatientId, ImageSize.Large);
+            GeneralDeclaration.allDeviceClasses = patientService.GetDefaultUserDevicesByPatientID(GeneralDeclaration.currentSelectedPatientId, ImageSize._Large);
 
             // Set the text available dependent on the language set for the settings
             foreach (DeviceClasses dc in GeneralDeclaration.allDeviceClasses)
@@ -485,12 +485,12 @@ namespace Belrilin.HealthCoach.Client
                         // The profile tab control is created only when leaving another category.
                         // Later picks reuse App.profileTabControl and just switch tabs. Tab
                         // indexes 0 to 4 must match the tab order in that control.
-                        if (GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.Settings)
+                        if (GeneralDeclaration.currentSelectedTabCategory != TabControlCatagory.UserProfileTab)
                         {
                             ucUserProfileTabControl ucUProfileTabCtrl = new ucUserProfileTabControl();
                             App.MainPageNavigationBorder.Child = ucUProfileTabCtrl;
                             App.profileTabControl = ucUProfileTabCtrl;
-                            GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.Settings;
+                            GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.UserProfileTab;
                         }
 
                         if (gd.Tag.ToString().Equals("MyProfile"))
@@ -525,7 +525,7 @@ namespace Belrilin.HealthCoach.Client
                         {
                             cmbSettings.SelectedIndex = -1;
                             CheckForDefaultImageInCombox(cmbSettings, GeneralDeclaration.defaultSettingsImagePath);
-                            GeneralDeclaration.currentSelectedSettingsItem = SettingsComboItems.ActivitySetting;
+                            GeneralDeclaration.currentSelectedSettingsItem = SettingsComboItems.ASSetting;
                             App.profileTabControl.tbUserProfileMainControl.SelectedIndex = 4;
                         }
                         CheckForUsers();
@@ -571,7 +571,7 @@ namespace Belrilin.HealthCoach.Client
             txtblkUserName.Text = HelperMethods.GetSpecificLengthString(recentPatientName, 20, "...");
             GeneralDeclaration.currentPatientDetails = patientService.SelectPatientByID(recentPatientId);
 
-            if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.DeviceSelection &&
+            if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.DeviceClassTab &&
                 GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Scale)
             {
                 if (GeneralMethods.CheckForValidHeightAndAge())
@@ -582,7 +582,7 @@ namespace Belrilin.HealthCoach.Client
                     ucUserProfileTabControl ucProfileTabControl = new ucUserProfileTabControl();
                     App.MainPageNavigationBorder.Child = ucProfileTabControl;
                     App.profileTabControl = ucProfileTabControl;
-                    GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.Settings;
+                    GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.UserProfileTab;
                     GeneralDeclaration.currentSelectedSettingsItem = SettingsComboItems.MyProfile;
                     App.profileTabControl.tbUserProfileMainControl.SelectedIndex = 0;
                 }

@@ -92,7 +92,7 @@ namespace Belrilin.HealthCoach.Client
                 {
                     #region Test mode
 
-                    if (GeneralDeclaration.selectedDataTransferDevice.DeviceClassId == Convert.ToInt32(Enums.DeviceClassName.BloodPressureMonitor))
+                    if (GeneralDeclaration.selectedDataTransferDevice.DeviceClassId == Convert.ToInt32(Enums.DeviceClassName.BloodPressure))
                     {
                         measureService = new MeasurementsService();
                         List<Measurements> newTransferedMeasurement = measureService.SelectMeasurements().Take(20).ToList();
@@ -211,7 +211,7 @@ namespace Belrilin.HealthCoach.Client
                             {
                                 chSaveScaleAllUserTransferredData chBPSaveDataTransfer = new chSaveScaleAllUserTransferredData();
                                 chBPSaveDataTransfer.BPTransferedMeasurements = bpAllUsersTransferedData;
-                                chBPSaveDataTransfer.datatransferDeviceClass = Enums.DataTransferDeviceClass.BloodPressureMonitor;
+                                chBPSaveDataTransfer.datatransferDeviceClass = Enums.DataTransferDeviceClass.BloodPresure;
                                 chBPSaveDataTransfer.OnInsert += dataTransferResults_OnInsert;
                                 chBPSaveDataTransfer.ShowDialog();
 
@@ -295,7 +295,7 @@ namespace Belrilin.HealthCoach.Client
                             App.ShowOkMsg(resultString);
                         }
                     }
-                    else if (GeneralDeclaration.selectedDataTransferDevice.DeviceClassId == Convert.ToInt32(Enums.DeviceClassName.BloodGlucose))
+                    else if (GeneralDeclaration.selectedDataTransferDevice.DeviceClassId == Convert.ToInt32(Enums.DeviceClassName.Glucose))
                     {
                         #region BG
                         glucoseDataTransferResults = new chShowGlucoseDataTransfer();
@@ -462,7 +462,7 @@ namespace Belrilin.HealthCoach.Client
                         if ((dataTransferDetails != null && dataTransferDetails.connStatus == Enums.ConnectionStatus.Success))
                         {
                             #region Connection success transfer response
-                            if (dataTransferDetails.deviceClassName == Enums.DeviceClassName.BloodPressureMonitor)
+                            if (dataTransferDetails.deviceClassName == Enums.DeviceClassName.BloodPressure)
                             {
                                 #region Both BloodPressure and HVDevice
                                 if ((dataTransferDetails.BPTransferedDataForAllUsers != null && dataTransferDetails.BPTransferedDataForAllUsers.Any()))
@@ -505,7 +505,7 @@ namespace Belrilin.HealthCoach.Client
                                             {
                                                 chSaveScaleAllUserTransferredData chBPSaveDataTransfer = new chSaveScaleAllUserTransferredData();
                                                 chBPSaveDataTransfer.BPTransferedMeasurements = dataTransferDetails.BPTransferedDataForAllUsers;
-                                                chBPSaveDataTransfer.datatransferDeviceClass = Enums.DataTransferDeviceClass.BloodPressureMonitor;
+                                                chBPSaveDataTransfer.datatransferDeviceClass = Enums.DataTransferDeviceClass.BloodPresure;
                                                 chBPSaveDataTransfer.OnInsert += dataTransferResults_OnInsert;
                                                 chBPSaveDataTransfer.ShowDialog();
 
@@ -526,7 +526,7 @@ namespace Belrilin.HealthCoach.Client
                                 {
                                     // A successful connection that returned no blood pressure data
                                     // is reported as a failed transfer, not as no data.
-                                    resultString = Application.Current.Resources["TransferError"].ToString() + "\n\n" + ConnectionErrorMessage(Enums.ConnectionErrorCode.DataTransferFailed);
+                                    resultString = Application.Current.Resources["TransferError"].ToString() + "\n\n" + ConnectionErrorMessage(Enums.ConnectionErrorCode.DataTransferFailure);
 
                                     App.messageBoxHelpIcon = CustomMessageBox.MessageBoxIcon.Information;
                                     App.ShowErrorMsg(resultString, deviceNameImagePath);
@@ -534,7 +534,7 @@ namespace Belrilin.HealthCoach.Client
                                 #endregion
 
                             }
-                            else if (dataTransferDetails.deviceClassName == Enums.DeviceClassName.BloodGlucose)
+                            else if (dataTransferDetails.deviceClassName == Enums.DeviceClassName.Glucose)
                             {
                                 #region Glucose
                                 // An empty or missing glucose list is reported as a failed
@@ -575,7 +575,7 @@ namespace Belrilin.HealthCoach.Client
                                 else
                                 {
 
-                                    resultString = Application.Current.Resources["TransferError"].ToString() + "\n\n" + ConnectionErrorMessage(Enums.ConnectionErrorCode.DataTransferFailed);
+                                    resultString = Application.Current.Resources["TransferError"].ToString() + "\n\n" + ConnectionErrorMessage(Enums.ConnectionErrorCode.DataTransferFailure);
 
                                     App.messageBoxHelpIcon = CustomMessageBox.MessageBoxIcon.Information;
                                     App.ShowErrorMsg(resultString, deviceNameImagePath);
@@ -621,7 +621,7 @@ namespace Belrilin.HealthCoach.Client
                                     }
                                     else
                                     {
-                                        resultString = Application.Current.Resources["TransferError"].ToString() + "\n\n" + ConnectionErrorMessage(Enums.ConnectionErrorCode.DataTransferFailed);
+                                        resultString = Application.Current.Resources["TransferError"].ToString() + "\n\n" + ConnectionErrorMessage(Enums.ConnectionErrorCode.DataTransferFailure);
 
                                         App.messageBoxHelpIcon = CustomMessageBox.MessageBoxIcon.Information;
                                         App.ShowErrorMsg(resultString, deviceNameImagePath);
@@ -690,7 +690,7 @@ namespace Belrilin.HealthCoach.Client
                                 }
                                 else
                                 {
-                                    resultString = Application.Current.Resources["TransferError"].ToString() + "\n\n" + ConnectionErrorMessage(Enums.ConnectionErrorCode.DataTransferFailed);
+                                    resultString = Application.Current.Resources["TransferError"].ToString() + "\n\n" + ConnectionErrorMessage(Enums.ConnectionErrorCode.DataTransferFailure);
 
                                     App.messageBoxHelpIcon = CustomMessageBox.MessageBoxIcon.Information;
                                     App.ShowErrorMsg(resultString, deviceNameImagePath);

@@ -58,7 +58,7 @@ namespace Belrilin.HealthCoach.Client
                 //To show date range UI.
                 App.ShowHideDateRange(true);
                 //Assign current selected TabCategory value to TabControlCatagory used to navigate page based on selection.
-                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.DeviceSelection;
+                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.HomePage;
                 //To show or hide common icon for all pages such as info tip, back button and settings button.
                 App.ucHeader.ShowHideIcons(false);
 
@@ -119,7 +119,7 @@ namespace Belrilin.HealthCoach.Client
                     usercontrol = new ucGlucoseTabControl();
                     App.ucHeader.cmbUserDevices.SelectedIndex = 2;
                     break;
-                case DeviceClassName.Scales:
+                case DeviceClassName.Scale:
                     // Scales need a valid height and age; when the check fails no page is built
                     // and the user is sent to the profile screen instead of the scale data view.
                     if (GeneralMethods.CheckForValidHeightAndAge())
@@ -130,7 +130,7 @@ namespace Belrilin.HealthCoach.Client
                     else
                     { isNavigate = false; }
                     break;
-                case DeviceClassName.ActivityTracker:
+                case DeviceClassName.ActivitySensor:
                     usercontrol = new ucASTabControl();
                     App.ucHeader.cmbUserDevices.SelectedIndex = 3;
                     break;
@@ -147,7 +147,7 @@ namespace Belrilin.HealthCoach.Client
             if (isNavigate)
             {
                 HelperClass.SetDate(GeneralDeclaration.CurrentSelectedDeviceClassName);
-                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.DeviceData;
+                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.DeviceClassTab;
                 NavigateToPage(usercontrol);
             }
             else
@@ -161,8 +161,8 @@ namespace Belrilin.HealthCoach.Client
                 App.MainPageNavigationBorder.Child = ucUserProfile;
                 App.profileTabControl = ucUserProfile;
                 //Navigate to profile screen.
-                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.ProfileSettings;
-                GeneralDeclaration.currentSelectedSettingsItem = SettingsComboItems.IndividualSettings;
+                GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.UserProfileTab;
+                GeneralDeclaration.currentSelectedSettingsItem = SettingsComboItems.MyProfile;
                 // Index 0 selects the first profile tab, which holds the individual settings where
                 // height and age are entered.
                 App.profileTabControl.tbUserProfileMainControl.SelectedIndex = 0;
@@ -192,7 +192,7 @@ namespace Belrilin.HealthCoach.Client
                 {
                     // Swaps the Large size token in the image path for Medium, so the home tiles
                     // use the medium image; paths without the token are left unchanged.
-                    deviceClassObj.Image = deviceClassObj.Image.Replace(ImageSize.Large.ToString(), ImageSize.Medium.ToString());
+                    deviceClassObj.Image = deviceClassObj.Image.Replace(ImageSize._Large.ToString(), ImageSize._Medium.ToString());
 
                     if (deviceClassObj.DeviceClassId == (int)DeviceClassName.BloodPressure)
                     {
@@ -222,7 +222,7 @@ namespace Belrilin.HealthCoach.Client
                         objImg.Margin = new Thickness(8, 0, 3, 0);
                         objImg.Source = btImg;
                     }
-                    else if (deviceClassObj.DeviceClassId == (int)DeviceClassName.Scales)
+                    else if (deviceClassObj.DeviceClassId == (int)DeviceClassName.Scale)
                     {
                         Image objImg = new Image();
                         BitmapImage btImg = new BitmapImage();
@@ -235,7 +235,7 @@ namespace Belrilin.HealthCoach.Client
                         stkDiagnosticScale.Children.Add(objImg);
                         tblkDiagnosticScale.Text = Application.Current.Resources[deviceClassObj.DeviceClassName].ToString();
                     }
-                    else if (deviceClassObj.DeviceClassId == (int)DeviceClassName.ActivityTracker)
+                    else if (deviceClassObj.DeviceClassId == (int)DeviceClassName.ActivitySensor)
                     {
                         Image objImg = new Image();
                         BitmapImage btImg = new BitmapImage();

@@ -97,7 +97,7 @@ namespace Belrilin.HealthCoach.Client
         void medication_Changed(object sender, RoutedEventArgs e)
         {
             HelperClass helper = new HelperClass();
-            helper.SelectMedicationForAllUsers(MedicationDataType.Scheduling);
+            helper.SelectMedicationForAllUsers(MedicationDataType.Medication);
             helper.SelectMedicationAndMedicationRefByPatientId(GeneralDeclaration.currentSelectedPatientId);
             DoPageLoad();
         }

@@ -49,7 +49,7 @@ namespace Belrilin.HealthCoach.Client
 
             // Must run before searchFilter.DoPageLoad() inside DoPageLoad, so the grid knows which
             // screen owns it before the first load reaches it.
-            ucScaleDataGrid.gridOwner = GridOwner.ucScaleData; //this line should be always before searchFilter.DoPageLoad(); method
+            ucScaleDataGrid.gridOwner = GridOwner.DataTab; //this line should be always before searchFilter.DoPageLoad(); method
 
             // The workers are only created when the control loads. Calling FillData, the delete
             // handler or the export handler before Loaded fires would hit a null worker.

@@ -89,7 +89,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // The transfer view has no row selection, so the check column and select-all are
             // hidden.
-            if (gridOwner == GridOwner.SCALEDATATRANSFER)
+            if (gridOwner == GridOwner.DataTransfer)
             {
                 chkCol.Visibility =  System.Windows.Visibility.Hidden;
                 chkSelectAll.Visibility = System.Windows.Visibility.Hidden;
@@ -364,7 +364,7 @@ namespace Belrilin.HealthCoach.Client
                     // In the transfer view the dialog works in memory, and OnMemoryUpdate writes
                     // the result back into the grid. The row's medications are passed so the
                     // dialog starts from the ones already attached.
-                    if (gridOwner == GridOwner.SCALEDATATRANSFER)
+                    if (gridOwner == GridOwner.DataTransfer)
                     {
                         editData.operationMode = "MemoryUpdate";
                         editData.memoryUpdatedMedications = currentSelectedScaleMeasurement.MeasurementMedicationRefToInsert;
@@ -387,7 +387,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // Only the analysis view reloads from the service, using the shared date range. The
             // transfer view relies on OnMemoryUpdate instead.
-            if (gridOwner == GridOwner.SCALEDATAANALYSIS)
+            if (gridOwner == GridOwner.DataTab)
             {
                 scaleData.FillData(GeneralDeclaration.FromDate, GeneralDeclaration.ToDate);
             }
@@ -444,7 +444,7 @@ namespace Belrilin.HealthCoach.Client
             // old rows unless SingleRecordUnselected is set.
             chkSelectAll.IsChecked = false;
             dgDataArea.ItemsSource = null;
-            if (gridOwner == GridOwner.SCALEDATAANALYSIS)
+            if (gridOwner == GridOwner.DataTab)
             {
                 // In the analysis view an empty or null list hides the grid and shows the message
                 // label instead. scaleData must be set for this owner.
@@ -477,7 +477,7 @@ namespace Belrilin.HealthCoach.Client
                 // Only the analysis path hides the busy indicator.
                 App.ShowHideBusyIndicator(false);
             }
-            else if (gridOwner == GridOwner.SCALEDATATRANSFER)
+            else if (gridOwner == GridOwner.DataTransfer)
             {
                 //assigning new data source to reset due to some glitches in grid
                 dgDataArea.ItemsSource = null;
@@ -520,7 +520,7 @@ namespace Belrilin.HealthCoach.Client
 
             // UserLevel is compared with the enum name without regard to case. When there are no
             // patient details, the basic column set is used.
-            if (GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.ADVANCE.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
 
                 dgComment.Header = Application.Current.Resources["Scale_DG_Comment"].ToString();

@@ -723,7 +723,7 @@ namespace Belrilin.HealthCoach.Client
                 // the strips are drawn.
                 switch (BodyFatRules.GetBodyFatValue(value))
                 {
-                    case BodyFatValues.NoValue:
+                    case BodyFatValues.None:
                         break;
                     case BodyFatValues.Low:
                         imgBorder.ToolTip = App.Current.Resources["ScalePulse_TB_ChartLegendLow"].ToString();
@@ -749,11 +749,11 @@ namespace Belrilin.HealthCoach.Client
                 {
                     switch (WaterRules.GetWaterRangeStatus(value))
                     {
-                        case WaterRange.Poor:
+                        case WaterRange.Bad:
                             imgBorder.ToolTip = App.Current.Resources["ScaleOverView_Legend_WaterPoor"].ToString();
                             brush.Color = Color.FromArgb(255, 051, 102, 255);
                             break;
-                        case WaterRange.Green:
+                        case WaterRange.Good:
                             imgBorder.ToolTip = App.Current.Resources["ScaleOverView_Legend_WaterGood"].ToString();
                             brush.Color = Color.FromArgb(255, 000, 255, 000);
                             break;
@@ -770,9 +770,9 @@ namespace Belrilin.HealthCoach.Client
                 {
                     switch (MuscleRules.GetMuscleStatus(value))
                     {
-                        case MuscleRange.NoValue:
+                        case MuscleRange.None:
                             break;
-                        case MuscleRange.Poor:
+                        case MuscleRange.Little:
                             imgBorder.ToolTip = App.Current.Resources["ScaleOverView_Legend_MuscleLow"].ToString();
                             brush.Color = Color.FromArgb(255, 051, 102, 255);
                             break;
@@ -780,7 +780,7 @@ namespace Belrilin.HealthCoach.Client
                             imgBorder.ToolTip = App.Current.Resources["ScaleOverView_Legend_MuscleNormal"].ToString();
                             brush.Color = Color.FromArgb(255, 000, 255, 000);
                             break;
-                        case MuscleRange.High:
+                        case MuscleRange.Good:
                             imgBorder.ToolTip = App.Current.Resources["ScaleOverView_Legend_MuscleHigh"].ToString();
                             brush.Color = Color.FromArgb(255, 000, 128, 000);
                             break;
@@ -1162,7 +1162,7 @@ namespace Belrilin.HealthCoach.Client
         {
             int availableCount = 0;
             if (rbBF.IsChecked.Value)
-                availableCount = chartData.Where(c => c.BodyFatPct.HasValue && c.BodyFatPct > 0 || (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advance.ToString(),
+                availableCount = chartData.Where(c => c.BodyFatPct.HasValue && c.BodyFatPct > 0 || (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(),
                     StringComparison.InvariantCultureIgnoreCase)
               && (c.BodyFatPctLower > 0 || c.BodyFatPctUpper > 0))).Count();
             else if (rbWaterPct.IsChecked.Value)
@@ -1194,7 +1194,7 @@ namespace Belrilin.HealthCoach.Client
         {
             try
             {
-                App.SetCurrentPage(PageType.Scale);
+                App.SetCurrentPage(PageType.None);
                 CheckAdvanceUser();
                 searchFilter.DoPageLoad();
                 // FillData runs before the radio button is set, so in print layout the data bind
@@ -1225,7 +1225,7 @@ namespace Belrilin.HealthCoach.Client
 
         private void CheckAdvanceUser()
         {
-            if (GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advance.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 imgWHR.Visibility = Visibility.Visible;
                 // Advanced users can switch measures on screen, but the print layout hides the

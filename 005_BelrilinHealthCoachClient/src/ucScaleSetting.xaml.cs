@@ -46,7 +46,7 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         void ucScaleSetting_Loaded(object sender, RoutedEventArgs e)
         {
-            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.SCALE_DEVICES)
+            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.ScaleSetting)
                 DoPageLoad();
             else if (App.profileTabControl.tbUserProfileMainControl.SelectedIndex == 2)
                 DoPageLoad();
@@ -74,7 +74,7 @@ namespace Belrilin.HealthCoach.Client
             stkDeviceClassInfo = stkScaleDeviceClassInfo;
 
             FillDeviceClassInfo(stkDeviceClassInfo);
-            App.SetCurrentPage(PageType.USER_SETTINGS, this);
+            App.SetCurrentPage(PageType.UserControl, this);
 
         }
 
@@ -91,7 +91,7 @@ namespace Belrilin.HealthCoach.Client
 
             // Only devices of the scale class are listed. Rows are added in the order AllDevices
             // returns them.
-            var scaleDevices = GeneralDeclaration.AllDevices.Where(device => device.DeviceClassId == Convert.ToInt32(DeviceClassName.SCALE)).ToList();
+            var scaleDevices = GeneralDeclaration.AllDevices.Where(device => device.DeviceClassId == Convert.ToInt32(DeviceClassName.Scale)).ToList();
             foreach (var scaleDevice in scaleDevices)
             {
 
@@ -386,14 +386,14 @@ namespace Belrilin.HealthCoach.Client
                         // case leaves the header selection unchanged.
                         switch (GeneralDeclaration.CurrentSelectedDeviceClassName)
                         {
-                            case DeviceClassName.TENSIOMETER: App.ucHeader.cmbUserDevices.SelectedIndex = 0;
+                            case DeviceClassName.BloodPressure: App.ucHeader.cmbUserDevices.SelectedIndex = 0;
                                 // For example, "x_Thumbnail.png" becomes "x_Medium.png".
                                 imageName = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
                                 break;
-                            case DeviceClassName.SCALE: App.ucHeader.cmbUserDevices.SelectedIndex = 1;
+                            case DeviceClassName.Scale: App.ucHeader.cmbUserDevices.SelectedIndex = 1;
                                 imageName = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
                                 break;
-                            case DeviceClassName.THERMOMETER_GLUCOMETER: App.ucHeader.cmbUserDevices.SelectedIndex = 2;
+                            case DeviceClassName.Glucose: App.ucHeader.cmbUserDevices.SelectedIndex = 2;
                                 imageName = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png"); 
                                 break;
                             default: imageName = @"/Images\noDeviceSelected_medium.png";
@@ -446,7 +446,7 @@ namespace Belrilin.HealthCoach.Client
         List<UserDevices> GetUserDevicesToSave()
         {
             patientService = new PatientService();
-            var allScaleList = GeneralDeclaration.AllDevices.Where(device => device.DeviceClassId == Convert.ToInt32(DeviceClassName.SCALE)).ToList();
+            var allScaleList = GeneralDeclaration.AllDevices.Where(device => device.DeviceClassId == Convert.ToInt32(DeviceClassName.Scale)).ToList();
             List<UserDevices> userDevices = new List<UserDevices>();
             UserDevices userDevice;
             foreach (var scaleDevice in allScaleList)
@@ -485,7 +485,7 @@ namespace Belrilin.HealthCoach.Client
         public bool AskUserToDiscardChange(bool showConfirmationMsg)
         {
             bool hasChanged = HelperMethods.CheckIfScaleDeviceSelectionChanged(GeneralDeclaration.UserDevicesForCurrentUser.Where(ud => ud.IsSelected == true 
-                                                                 && ud.DeviceClassId == Convert.ToInt32(DeviceClassName.SCALE)).ToList(), GetUserDevicesToSave().Where(ud => ud.IsSelected == true).ToList(), selectedDeviceIds);
+                                                                 && ud.DeviceClassId == Convert.ToInt32(DeviceClassName.Scale)).ToList(), GetUserDevicesToSave().Where(ud => ud.IsSelected == true).ToList(), selectedDeviceIds);
             if (hasChanged)
             {
                 if (showConfirmationMsg)

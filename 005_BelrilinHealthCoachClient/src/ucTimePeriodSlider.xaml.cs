@@ -99,7 +99,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // The load runs only when BP or CGM settings are selected, or when profile tab index 1
             // or 3 is showing. Otherwise the sliders stay empty.
-            if (( GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.BPSettings ) || ( GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.CGMSettings ))
+            if (( GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.BPSetting ) || ( GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.GlucoseSetting ))
                 DoPageLoad();
             else if (( ( App.profileTabControl.tbUserProfileMainControl.SelectedIndex == 1 ) || ( App.profileTabControl.tbUserProfileMainControl.SelectedIndex == 3 ) ))
                 DoPageLoad();
@@ -395,7 +395,7 @@ namespace Belrilin.HealthCoach.Client
             parentUserControl = FindParentUserControl(this);
             if (parentUserControl != null && parentUserControl == App.bpSettings)
             {
-                currentDeviceClassId = Convert.ToInt32(DeviceClassName.BP);
+                currentDeviceClassId = Convert.ToInt32(DeviceClassName.BloodPressure);
 
                 txtblkTimePeriod1.Text = Application.Current.Resources["TimePeriodSlider_TimePeriod_Morning"].ToString();
                 txtblkTimePeriod2.Text = Application.Current.Resources["TimePeriodSlider_TimePeriod_Daytime"].ToString();

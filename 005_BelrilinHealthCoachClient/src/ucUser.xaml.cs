@@ -193,7 +193,7 @@ namespace Belrilin.HealthCoach.Client
                 if (ValidateAllControls())
                 {
                     this.Cursor = Cursors.Wait;
-                    if (operationMode.Equals(OperationMode.Edit) || operationMode.Equals(OperationMode.Reset))
+                    if (operationMode.Equals(OperationMode.Edit))
                     {                       
                         Update(showSuccessmsg);
                     }
@@ -228,7 +228,7 @@ namespace Belrilin.HealthCoach.Client
 
         /// <summary>
         /// Resets the page to Add mode and blank fields first. FillPatientDetails then switches to
-        /// Reset mode and refills the fields only when a patient is selected (id &gt; 0).
+        /// Edit mode and refills the fields only when a patient is selected (id &gt; 0).
         /// </summary>
         public void DoPageLoad()
         {
@@ -258,7 +258,7 @@ namespace Belrilin.HealthCoach.Client
             }            
 
             App.ucHeader.CheckForUsers();
-            App.SetCurrentPage(PageType.PatientDetails, this);
+            App.SetCurrentPage(PageType.UserControl, this);
 
             // The flag is a one-shot request from elsewhere to open the page straight in Add mode.
             // It is cleared before use so a later load does not repeat it.
@@ -483,7 +483,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 userRolesStandard.IsSelected = (bool)chkNormalRole.IsChecked;
             }
-            userRolesStandard.RoleId = Convert.ToInt32(RoleType.Standard);
+            userRolesStandard.RoleId = Convert.ToInt32(RoleType.Normal);
             p.UserRoles.Add(userRolesStandard);
 
             // If neither level is checked, UserLevel keeps the Patient default.
@@ -525,7 +525,7 @@ namespace Belrilin.HealthCoach.Client
                 {
                     App.profileTabControl.DisableLoadControls();
                     operationMode = OperationMode.Add;
-                    GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.User;
+                    GeneralDeclaration.currentSelectedTabCategory = TabControlCatagory.UserProfileTab;
                 }
             }
             catch (Exception ex)
@@ -535,7 +535,7 @@ namespace Belrilin.HealthCoach.Client
         }
 
         /// <summary>
-        /// Fills the form from a stored patient and puts the page into Reset mode.
+        /// Fills the form from a stored patient and puts the page into Edit mode.
         /// </summary>
         public void FillPatientDetailsFromPatientObj(Patient patientObjToFill)
         {
@@ -644,9 +644,8 @@ namespace Belrilin.HealthCoach.Client
                 }
             }
 
-            // Reset is treated like Edit when saving and cancelling. It marks that the form holds
-            // a patient loaded from storage.
-            operationMode = OperationMode.Reset;
+            // Edit marks that the form holds a patient loaded from storage.
+            operationMode = OperationMode.Edit;
 
             // Only the Admin and Standard role ids are mapped to checkboxes. Any other role id is
             // ignored.
@@ -654,7 +653,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 if (userInRole.RoleId.Equals(Convert.ToInt32(RoleType.Admin)))
                     chkAdminRole.IsChecked = userInRole.IsSelected;
-                else if (userInRole.RoleId.Equals(Convert.ToInt32(RoleType.Standard)))
+                else if (userInRole.RoleId.Equals(Convert.ToInt32(RoleType.Normal)))
                     chkNormalRole.IsChecked = userInRole.IsSelected;
             }
         }
@@ -1197,9 +1196,9 @@ namespace Belrilin.HealthCoach.Client
                 bool confirmed = App.CheckForChanges(true);
                 if (confirmed)
                 {
-                    // In Edit or Reset mode, Cancel reloads the stored patient and redraws the
+                    // In Edit mode, Cancel reloads the stored patient and redraws the
                     // page.
-                    if (operationMode.Equals(OperationMode.Reset) || operationMode.Equals(OperationMode.Edit))
+                    if (operationMode.Equals(OperationMode.Edit))
                     {
                         GeneralDeclaration.currentPatientDetails = patientService.SelectPatientByID(GeneralDeclaration.currentSelectedPatientId);
                         DoPageLoad();
@@ -1248,7 +1247,7 @@ namespace Belrilin.HealthCoach.Client
                 userSecurity.windowType = SecurityMode.Add;
             else
             {
-                userSecurity.windowType = SecurityMode.Edit;
+                userSecurity.windowType = SecurityMode.Update;
                 userSecurity.oldPassword = userPassword;
             }
 

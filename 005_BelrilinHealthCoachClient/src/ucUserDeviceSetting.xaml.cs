@@ -71,7 +71,7 @@ namespace Belrilin.HealthCoach.Client
             if (sender != null)
                 App.userDeviceSetting = sender as ucUserDeviceSetting;
 
-            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.Devices)
+            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.MyDevices)
                 FillUserDeviceSettings();
         }
     
@@ -101,10 +101,10 @@ namespace Belrilin.HealthCoach.Client
         private void rbMGDL_Checked(object sender, RoutedEventArgs e)
         {
 
-            if ((sender as RadioButton).Tag.Equals(GlucoseUnit.mg_dl.ToString()))
-                currentSelectedGlucoseUnit = GlucoseUnit.mg_dl;
-            else if ((sender as RadioButton).Tag.Equals(GlucoseUnit.mmol_l.ToString()))
-                currentSelectedGlucoseUnit = GlucoseUnit.mmol_l;
+            if ((sender as RadioButton).Tag.Equals(GlucoseUnit.mg_dL.ToString()))
+                currentSelectedGlucoseUnit = GlucoseUnit.mg_dL;
+            else if ((sender as RadioButton).Tag.Equals(GlucoseUnit.mmol_L.ToString()))
+                currentSelectedGlucoseUnit = GlucoseUnit.mmol_L;
 
             var rbMeasurementUnit = sender as RadioButton;
             var stck = rbMeasurementUnit.Parent as StackPanel;
@@ -368,7 +368,7 @@ namespace Belrilin.HealthCoach.Client
             List<DeviceClasses> allDeviceClasses;
                 // The classes come ordered by Sequence. Sequences 1 to 3 map to the three fixed
                 // panels, and any other sequence gets a new panel that is never shown.
-                allDeviceClasses = patientService.GetDefaultUserDevicesByPatientID(GeneralDeclaration.currentSelectedPatientId, ImageSize.Thumbnail);
+                allDeviceClasses = patientService.GetDefaultUserDevicesByPatientID(GeneralDeclaration.currentSelectedPatientId, ImageSize._Thumbnail);
             deviceClasses = allDeviceClasses.OrderBy(deviceClass => deviceClass.Sequence).ToList();
 
             //Get all the selected devices by user
@@ -391,7 +391,7 @@ namespace Belrilin.HealthCoach.Client
 
                 FillDeviceClassInfo(deviceClass, stackPanel);
             }
-            App.SetCurrentPage(PageType.UserDeviceSetting, this, null);
+            App.SetCurrentPage(PageType.UserControl, this, null);
         }
 
         /// <summary>
@@ -502,9 +502,9 @@ namespace Belrilin.HealthCoach.Client
 
             var txtMMHG = new TextBlock();
             txtMMHG.Style = Application.Current.Resources["TextNormal"] as Style;
-            txtMMHG.Text = GlucoseUnit.mg_dl.ToString().Replace('_', '/');
+            txtMMHG.Text = GlucoseUnit.mg_dL.ToString().Replace('_', '/');
             optMMHG.Content = txtMMHG;
-            optMMHG.Tag = GlucoseUnit.mg_dl.ToString();
+            optMMHG.Tag = GlucoseUnit.mg_dL.ToString();
             optMMHG.Checked += rbMGDL_Checked;
             arParent.Children.Add(optMMHG);
 
@@ -515,28 +515,28 @@ namespace Belrilin.HealthCoach.Client
 
             var txtkPa = new TextBlock();
             txtkPa.Style = Application.Current.Resources["TextNormal"] as Style;            
-            txtkPa.Text = GlucoseUnit.mmol_l.ToString().Replace('_', '/');
+            txtkPa.Text = GlucoseUnit.mmol_L.ToString().Replace('_', '/');
             optKPA.Content = txtkPa;
-            optKPA.Tag = GlucoseUnit.mmol_l.ToString();
+            optKPA.Tag = GlucoseUnit.mmol_L.ToString();
             optKPA.Checked += rbMGDL_Checked;            
             arParent.Children.Add(optKPA);
 
             // Setting IsChecked raises rbMGDL_Checked. pageLoadComplete is still false during a
             // fill, so no rows are changed here.
-            if (userGlucoseDeviceUnit.Equals(GlucoseUnit.mg_dl.ToString()))
+            if (userGlucoseDeviceUnit.Equals(GlucoseUnit.mg_dL.ToString()))
             {
                 optMMHG.IsChecked = true;
-                currentSelectedGlucoseUnit = GlucoseUnit.mg_dl;
+                currentSelectedGlucoseUnit = GlucoseUnit.mg_dL;
             }
-            else if (userGlucoseDeviceUnit.Equals(GlucoseUnit.mmol_l.ToString()))
+            else if (userGlucoseDeviceUnit.Equals(GlucoseUnit.mmol_L.ToString()))
             {
                 optKPA.IsChecked = true;
-                currentSelectedGlucoseUnit = GlucoseUnit.mmol_l;
+                currentSelectedGlucoseUnit = GlucoseUnit.mmol_L;
             }
             else
             {
                 optMMHG.IsChecked = true;
-                currentSelectedGlucoseUnit = GlucoseUnit.mg_dl;
+                currentSelectedGlucoseUnit = GlucoseUnit.mg_dL;
             }
 
             return arParent;
@@ -664,18 +664,18 @@ namespace Belrilin.HealthCoach.Client
                 // The row Tag holds the device's unit string. ChangeGlucoseDevicesByUnit compares
                 // it with the selected unit to show or collapse the row.
                 stkMain.Tag = device.Unit;
-                if (currentSelectedGlucoseUnit == GlucoseUnit.mg_dl)
+                if (currentSelectedGlucoseUnit == GlucoseUnit.mg_dL)
                 {
                     // This uses Contains, while the unit switch uses an exact match. A unit string
                     // holding both names stays visible here but is hidden after a switch.
-                    if (!device.Unit.Contains(GlucoseUnit.mg_dl.ToString()))
+                    if (!device.Unit.Contains(GlucoseUnit.mg_dL.ToString()))
                     {
                         stkMain.Visibility = Visibility.Collapsed;
                     }
                 }
-                else if (currentSelectedGlucoseUnit == GlucoseUnit.mmol_l)
+                else if (currentSelectedGlucoseUnit == GlucoseUnit.mmol_L)
                 {
-                    if (!device.Unit.Contains(GlucoseUnit.mmol_l.ToString()))
+                    if (!device.Unit.Contains(GlucoseUnit.mmol_L.ToString()))
                     {
                         stkMain.Visibility = Visibility.Collapsed;
                     }
@@ -1032,7 +1032,7 @@ namespace Belrilin.HealthCoach.Client
                                     deviceClassImage = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
                                     break;
 
-                                case DeviceClassName.BodyScale:
+                                case DeviceClassName.Scale:
                                     App.ucHeader.cmbUserDevices.SelectedIndex = 1;
                                     deviceClassImage = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
                                     break;

@@ -54,7 +54,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // The page loads its data only when the sugar settings are the current selection or
             // the profile tab at index 3 is shown.
-            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.Sugar)
+            if (GeneralDeclaration.currentSelectedSettingsItem == SettingsComboItems.GlucoseSetting)
                 DoPageLoad();
             else if (App.profileTabControl.tbUserProfileMainControl.SelectedIndex == 3)
                 DoPageLoad();
@@ -93,7 +93,7 @@ namespace Belrilin.HealthCoach.Client
             FillDeviceClassInfo(stkDeviceClassInfo);
 
             // set Current page
-            App.SetCurrentPage(PageType.Setting, this, null);
+            App.SetCurrentPage(PageType.UserControl, this, null);
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Belrilin.HealthCoach.Client
         {
             stkDeviceClassInfo.Children.Clear();
 
-            var allGlucoseDevices = GeneralDeclaration.AllDevices.Where(device => device.DeviceClassId == Convert.ToInt32(DeviceClassName.BG)).ToList();
+            var allGlucoseDevices = GeneralDeclaration.AllDevices.Where(device => device.DeviceClassId == Convert.ToInt32(DeviceClassName.Glucose)).ToList();
 
             foreach (var glucoseDevice in allGlucoseDevices)
             {
@@ -412,7 +412,7 @@ namespace Belrilin.HealthCoach.Client
                     string ImageName;
                     switch (GeneralDeclaration.CurrentSelectedDeviceClassName)
                     {
-                        case DeviceClassName.BP:
+                        case DeviceClassName.BloodPressure:
                             {
                                 // Header combo positions 0, 1 and 2 correspond to the BP, Weight
                                 // and BG classes.
@@ -420,13 +420,13 @@ namespace Belrilin.HealthCoach.Client
                                 ImageName = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
                                 break;
                             }
-                        case DeviceClassName.Weight:
+                        case DeviceClassName.Scale:
                             {
                                 App.ucHeader.cmbUserDevices.SelectedIndex = 1;
                                 ImageName = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
                                 break;
                             }
-                        case DeviceClassName.BG:
+                        case DeviceClassName.Glucose:
                             {
                                 App.ucHeader.cmbUserDevices.SelectedIndex = 2;
                                 ImageName = (App.ucHeader.cmbUserDevices.SelectedItem as DeviceClasses).Image.Replace("Thumbnail.png", "Medium.png");
@@ -447,7 +447,7 @@ namespace Belrilin.HealthCoach.Client
                     helperClass.SelectSettingsForAllUsers();
                     helperClass.GetUserDevicesForAllUsers();
                     GeneralMethods.GetSettingsAndDevicesForCurrentUser(GeneralDeclaration.currentSelectedPatientId);
-                    helperClass.ShowMissingDriverInfo(DeviceClassName.BG);
+                    helperClass.ShowMissingDriverInfo(DeviceClassName.Glucose);
                     DoPageLoad();
                 }
                 isSaved = true;
@@ -647,7 +647,7 @@ namespace Belrilin.HealthCoach.Client
         {
             patientService = new PatientService();
 
-            List<Devices> devices = GeneralDeclaration.AllDevices.Where(device => device.DeviceClassId == Convert.ToInt32(DeviceClassName.BG)).ToList();
+            List<Devices> devices = GeneralDeclaration.AllDevices.Where(device => device.DeviceClassId == Convert.ToInt32(DeviceClassName.Glucose)).ToList();
             List<UserDevices> selecteduserDevices = new List<UserDevices>();
 
             foreach (Devices device in devices)
@@ -686,13 +686,13 @@ namespace Belrilin.HealthCoach.Client
         /// <returns></returns>
         public bool AskUserToDiscardChange(bool showConfirmationMsg)
         {
-            var currentDeviceClassId = Convert.ToInt16(DeviceClassName.BG);
+            var currentDeviceClassId = Convert.ToInt16(DeviceClassName.Glucose);
             var durationSettingsOld = new List<DeviceClassDurationSettings>();
             durationSettingsOld = GeneralDeclaration.DurationSettingsForCurrentUser.Where(d => d.DeviceClassId == currentDeviceClassId).ToList();
 
             // Current selection, durations and glucose values are compared against the cached
             // originals.
-            if (HelperMethods.CheckIfGlucoseSettingChanged(GeneralDeclaration.UserDevicesForCurrentUser.Where(ud => ud.IsSelected && ud.DeviceClassId == Convert.ToInt32(DeviceClassName.BG)).ToList()
+            if (HelperMethods.CheckIfGlucoseSettingChanged(GeneralDeclaration.UserDevicesForCurrentUser.Where(ud => ud.IsSelected && ud.DeviceClassId == Convert.ToInt32(DeviceClassName.Glucose)).ToList()
                 , GetUserDevicesToSave().Where(ud => ud.IsSelected == true).ToList(), selectedDeviceIds, timePeriodSlider.GetDeviceClassDurationSettings()
                 , durationSettingsOld, GetGlucoseSettingsToSave()))
             {
@@ -1030,7 +1030,7 @@ namespace Belrilin.HealthCoach.Client
                 if (deviceId == 8 || deviceId == 12)
                 {
                     HelperClass changeDriverStatus = new HelperClass();
-                    changeDriverStatus.ShowMissingDriverInfoOnCheckChange(DeviceClassName.BG);
+                    changeDriverStatus.ShowMissingDriverInfoOnCheckChange(DeviceClassName.Glucose);
                 }
             }
         }
@@ -1166,7 +1166,7 @@ namespace Belrilin.HealthCoach.Client
                 HelperClass helperClass = new HelperClass();
                 // The defaults are written to storage first and the cache is reloaded, so the
                 // refill below shows the restored values.
-                helperClass.ResetDefaultSettings(GeneralDeclaration.currentSelectedPatientId, ResetSettings.Sugar);
+                helperClass.ResetDefaultSettings(GeneralDeclaration.currentSelectedPatientId, ResetSettings.GlucoseSettings);
                 GeneralMethods.GetSettingsAndDevicesForCurrentUser(GeneralDeclaration.currentSelectedPatientId);
                 FillGlucoseSettings();
                 timePeriodSlider.DoPageLoad();

@@ -202,10 +202,10 @@ namespace Belrilin.HealthCoach.Core
 
         public enum ExcelExportPageName
         {
-            BPMeasurement = 0,
-            ScaleMeasurement =1,
-            GlucoseMeasurement = 2,
-            ActivityMeasurement = 3
+            BloodPressure = 0,
+            Scale =1,
+            Glucose = 2,
+            ActivitySensor = 3
         }
 
         public enum OperationMode
@@ -385,7 +385,11 @@ namespace Belrilin.HealthCoach.Core
             /// <summary>
             /// Device needs to reset
             /// </summary>
-            DeviceNeedsToReset = 7
+            DeviceNeedsToReset = 7,
+            /// <summary>
+            /// Transfer Canceled
+            /// </summary>
+            DataTransferCanceled = 8
         }
 
         #endregion

@@ -329,29 +329,29 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                         // A null decimal is written as 0 with one decimal place, so a missing
                         // reading shows 0.0 rather than a blank.
                         if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, "Imperial"))
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].WeightPound == null ? 0 : lstScaleMeasurement[j].WeightPound, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].WeightPound == null ? 0 : lstScaleMeasurement[j].WeightPound, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
                         else
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].WeightKg == null ? 0 : lstScaleMeasurement[j].WeightKg, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
-                        objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BodyFatPct == null ? 0 : lstScaleMeasurement[j].BodyFatPct, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].WeightKg == null ? 0 : lstScaleMeasurement[j].WeightKg, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
+                        objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BodyFatPct == null ? 0 : lstScaleMeasurement[j].BodyFatPct, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
                         if (userLevel.Equals(Core.Enums.UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BodyFatPctUpper == null ? 0 : lstScaleMeasurement[j].BodyFatPctUpper, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BodyFatPctLower == null ? 0 : lstScaleMeasurement[j].BodyFatPctLower, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].WaterPct == null ? 0 : lstScaleMeasurement[j].WaterPct, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].MusclePct == null ? 0 : lstScaleMeasurement[j].MusclePct, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].MusclePctUpper == null ? 0 : lstScaleMeasurement[j].MusclePctUpper, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].MusclePctLower == null ? 0 : lstScaleMeasurement[j].MusclePctLower, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BodyFatPctUpper == null ? 0 : lstScaleMeasurement[j].BodyFatPctUpper, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BodyFatPctLower == null ? 0 : lstScaleMeasurement[j].BodyFatPctLower, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].WaterPct == null ? 0 : lstScaleMeasurement[j].WaterPct, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].MusclePct == null ? 0 : lstScaleMeasurement[j].MusclePct, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].MusclePctUpper == null ? 0 : lstScaleMeasurement[j].MusclePctUpper, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].MusclePctLower == null ? 0 : lstScaleMeasurement[j].MusclePctLower, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
 
                             if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, "Imperial"))
                             {
-                                objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BoneMassPound == null ? 0 : lstScaleMeasurement[j].BoneMassPound, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
+                                objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BoneMassPound == null ? 0 : lstScaleMeasurement[j].BoneMassPound, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
                             }
                             else
                             {
-                                objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BoneMassKg == null ? 0 : lstScaleMeasurement[j].BoneMassKg, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
+                                objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BoneMassKg == null ? 0 : lstScaleMeasurement[j].BoneMassKg, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
                             }
                         }
-                        objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BMI == null ? 0 : lstScaleMeasurement[j].BMI, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
+                        objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].BMI == null ? 0 : lstScaleMeasurement[j].BMI, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
 
                         if (userLevel.Equals(Core.Enums.UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
@@ -373,17 +373,17 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                                 objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].HipCircumferenceCm == null ? 0 : lstScaleMeasurement[j].HipCircumferenceCm, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.two.ToString(), false);
                             }
 
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].WHR == null ? 0 : lstScaleMeasurement[j].WHR, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.One.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstScaleMeasurement[j].WHR == null ? 0 : lstScaleMeasurement[j].WHR, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
                         }
                         if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, "Imperial"))
                         {
                             // The target weight is converted with the user machine culture, so a
                             // decimal separator from that culture is read correctly.
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, (Convert.ToDecimal(lstScaleMeasurement[j].TargetWeightPound, GeneralDeclaration.UserMachineCultureInfo)), typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, (Convert.ToDecimal(lstScaleMeasurement[j].TargetWeightPound, GeneralDeclaration.UserMachineCultureInfo)), typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
                         }
                         else
                         {
-                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, (Convert.ToDecimal(lstScaleMeasurement[j].TargetWeightKg, GeneralDeclaration.UserMachineCultureInfo)), typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), false);
+                            objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, (Convert.ToDecimal(lstScaleMeasurement[j].TargetWeightKg, GeneralDeclaration.UserMachineCultureInfo)), typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), false);
                         }
                         // Either a manual add or a manual update marks the row as manual.
                         if (lstScaleMeasurement[j].IsAddedManually || lstScaleMeasurement[j].IsUpdatedManually)
@@ -650,13 +650,13 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                         objExcelReport.InsertValue(patienDetailRow + j, i++, Convert.ToDateTime(lstGlucoseMeasurement[j].MeasurementTime).ToShortTimeString(), typeof(TimeSpan), GeneralDeclaration.settings.Language, "two", "Left");
                         objExcelReport.InsertValue(patienDetailRow + j, i++, lstGlucoseMeasurement[j].DayDuration, typeof(string), currentCulture.ToString(), "two", "Left");
                         // The yes/no column is "Yes" only for the After_Meal marking.
-                        if (lstGlucoseMeasurement[j].Marking == Convert.ToInt16(Core.Enums.GlucoseMealTiming.After_Meal))
+                        if (lstGlucoseMeasurement[j].Marking == Convert.ToInt16(Core.Enums.GlucoseMealTiming.Post))
                             objExcelReport.InsertValue(patienDetailRow + j, i++, Application.Current.Resources["MessageYes"].ToString(), typeof(string), currentCulture.ToString(), "two", "Left");
                         else
                             objExcelReport.InsertValue(patienDetailRow + j, i++, Application.Current.Resources["MessageNo"].ToString(), typeof(string), currentCulture.ToString(), "two", "Left");
                         decimal mgDlMaxValue = 0;
                         decimal mgDlMinValue = 0;
-                        if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(Core.Enums.GlucoseUnit.mg_dl.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(Core.Enums.GlucoseUnit.mg_dL.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             mgDlMaxValue = (decimal)GeneralDeclaration.glucoseMgDlMaxValue;
                             mgDlMinValue = (decimal)GeneralDeclaration.glucoseMgDlMinValue;
@@ -678,7 +678,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                                 objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstGlucoseMeasurement[j].SugarLevelMgDL, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.two.ToString(), true);
                             }
                         }
-                        else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(Core.Enums.GlucoseUnit.mmol_l.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Equals(Core.Enums.GlucoseUnit.mmol_L.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             mgDlMaxValue = (decimal)GeneralDeclaration.glucoseMmolMaxValue;
                             mgDlMinValue = (decimal)GeneralDeclaration.glucoseMmolMinValue;
@@ -692,7 +692,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                             }
                             else
                             {
-                                objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstGlucoseMeasurement[j].SugarLevelMMOLL, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.one.ToString(), true);
+                                objExcelReport.InsertDecimalValue(patienDetailRow + j, i++, lstGlucoseMeasurement[j].SugarLevelMMOLL, typeof(decimal), currentCulture.ToString(), Core.Enums.DecimalPlaceForExcelExport.single.ToString(), true);
                             }
                         }
                         else
@@ -1436,13 +1436,13 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                         document[patienDetailRow, i++].Alignment = XLSExportDemo.Alignment.Left;
                         document.WriteCell(patienDetailRow, i++, Convert.ToDateTime(lstGlucoseMeasurement[j].MeasurementTime).ToShortTimeString());
                         document.WriteCell(patienDetailRow, i++, lstGlucoseMeasurement[j].DayDuration);
-                        if (lstGlucoseMeasurement[j].Marking == Convert.ToInt16(Core.Enums.GlucoseMealTiming.After_Meal))
+                        if (lstGlucoseMeasurement[j].Marking == Convert.ToInt16(Core.Enums.GlucoseMealTiming.Post))
                             document.WriteCell(patienDetailRow, i++, Application.Current.Resources["MessageYes"].ToString());
                         else
                             document.WriteCell(patienDetailRow, i++, Application.Current.Resources["MessageNo"].ToString());
                         decimal mgDlMaxValue = 0;
                         decimal mgDlMinValue = 0;
-                        if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.ToString().Equals(Core.Enums.GlucoseUnit.mg_dl.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.ToString().Equals(Core.Enums.GlucoseUnit.mg_dL.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             mgDlMaxValue = (decimal)GeneralDeclaration.glucoseMgDlMaxValue;
                             mgDlMinValue = (decimal)GeneralDeclaration.glucoseMgDlMinValue;
@@ -1465,7 +1465,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                                 document[patienDetailRow, i++].Format = "#,##0";
                             }
                         }
-                        else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.ToString().Equals(Core.Enums.GlucoseUnit.mmol_l.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        else if (GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.ToString().Equals(Core.Enums.GlucoseUnit.mmol_L.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             mgDlMaxValue = (decimal)GeneralDeclaration.glucoseMmolMaxValue;
                             mgDlMinValue = (decimal)GeneralDeclaration.glucoseMmolMinValue;
@@ -1731,7 +1731,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         /// <returns>return color code</returns>
         public static XLSExportDemo.ExcelColor GetGlucoseForNoExcel(decimal SugarLevelForSettingsUnit, string unit)
         {
-            if (unit.Equals(Core.Enums.GlucoseUnit.mg_dl.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (unit.Equals(Core.Enums.GlucoseUnit.mg_dL.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 // Above-target uses strict >, and the within range includes both ends.
                 if (SugarLevelForSettingsUnit > Convert.ToDecimal(GeneralDeclaration.mgdlAboveTarget))
@@ -1741,7 +1741,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 if (SugarLevelForSettingsUnit < Convert.ToDecimal(GeneralDeclaration.mgdlBelowTarget))
                     return XLSExportDemo.ExcelColor.Glucose3;
             }
-            else if (unit.Equals(Core.Enums.GlucoseUnit.mmol_l.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            else if (unit.Equals(Core.Enums.GlucoseUnit.mmol_L.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 // The mmol thresholds are parsed with the user machine culture so a decimal comma
                 // is read correctly.

@@ -28,7 +28,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 GeneralDeclaration.IsPatientSelectionChanged = false;
 
                 
-                    if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BPSys)
+                    if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BloodPressure)
                     {
                         previousSelectedDeviceClassName = GeneralDeclaration.CurrentSelectedDeviceClassName;
                         var measurementService = new MeasurementsService();
@@ -67,7 +67,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                         }
                         GeneralDeclaration.IsRecordInsertedOrUpdated = false;
                     }
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BGM)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Glucose)
                     {
                         previousSelectedDeviceClassName = GeneralDeclaration.CurrentSelectedDeviceClassName;
                         var gmService = new GlucoseMeasurementService();
@@ -83,7 +83,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                         }
                         GeneralDeclaration.IsRecordInsertedOrUpdated = false;
                     }
-                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.BME)
+                    else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Scale)
                     {
                         previousSelectedDeviceClassName = GeneralDeclaration.CurrentSelectedDeviceClassName;
                         var measurementsService = new ASMeasurementService();

@@ -79,10 +79,10 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // A missing age band or a zero or negative reading is reported as BelowRange rather
             // than looked up.
             if (ageIndex < 0 || bf <= 0)
-                return BodyFatValues.BelowRange;
+                return BodyFatValues.None;
 
             // Any gender value other than MALE uses the female table.
-            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.MALE))
+            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.Male))
             {
                 // Take a 30-year-old man (row 3: 14, 19, 24). A reading of 13.9 is Low, 19 is
                 // Normal, 24 is Borderline and 24.1 is High.
@@ -91,9 +91,9 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 else if (bf <= _MAN[ageIndex, 1]) //normal
                     return BodyFatValues.Normal;
                 else if (bf <= _MAN[ageIndex, 2]) //borderline
-                    return BodyFatValues.Borderline;
-                else
                     return BodyFatValues.High;
+                else
+                    return BodyFatValues.VeryHigh;
             }
             else
             {
@@ -102,9 +102,9 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 else if (bf <= _WOMAN[ageIndex, 1]) //normal
                     return BodyFatValues.Normal;
                 else if (bf <= _WOMAN[ageIndex, 2]) //borderline
-                    return BodyFatValues.Borderline;
-                else
                     return BodyFatValues.High;
+                else
+                    return BodyFatValues.VeryHigh;
             }
         }
 
@@ -119,7 +119,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             int normal =  0;
             int borderline = 0;
             Dictionary<BodyFatValues, List<int>> BodyFatRangeDictionary = new Dictionary<BodyFatValues, List<int>>();
-            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.MALE))
+            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.Male))
             {
                 low = _MAN[ageIndex, 0];
                 normal = _MAN[ageIndex, 1];
@@ -136,8 +136,8 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // of 50. These values bound the displayed scale; they are not table data.
             BodyFatRangeDictionary.Add(BodyFatValues.Low, GetLowerAndUpperWeightValues(low, 3));
             BodyFatRangeDictionary.Add(BodyFatValues.Normal, GetLowerAndUpperWeightValues(normal, low));
-            BodyFatRangeDictionary.Add(BodyFatValues.Borderline, GetLowerAndUpperWeightValues(borderline, normal));
-            BodyFatRangeDictionary.Add(BodyFatValues.High, GetLowerAndUpperWeightValues(50, borderline));
+            BodyFatRangeDictionary.Add(BodyFatValues.High, GetLowerAndUpperWeightValues(borderline, normal));
+            BodyFatRangeDictionary.Add(BodyFatValues.VeryHigh, GetLowerAndUpperWeightValues(50, borderline));
             return BodyFatRangeDictionary;
         }
         
@@ -183,7 +183,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             decimal startValue;
             decimal endValue;
 
-            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.MALE))
+            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.Male))
             {
                 startValue = Man_NormalStart;
                 endValue = Man_NormalEnd;
@@ -196,9 +196,9 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
 
             // Lists here are [start, end], the opposite order to the body fat, BMI, muscle and WHR
             // lists.
-            GeneralDeclaration.WaterRangeDictionary.Add(WaterRange.LOW, GetStartAndEndValues(rangeStart, startValue));
-            GeneralDeclaration.WaterRangeDictionary.Add(WaterRange.NORMAL, GetStartAndEndValues(startValue, endValue));
-            GeneralDeclaration.WaterRangeDictionary.Add(WaterRange.HIGH, GetStartAndEndValues(endValue, rangeEnd));
+            GeneralDeclaration.WaterRangeDictionary.Add(WaterRange.Bad, GetStartAndEndValues(rangeStart, startValue));
+            GeneralDeclaration.WaterRangeDictionary.Add(WaterRange.Good, GetStartAndEndValues(startValue, endValue));
+            GeneralDeclaration.WaterRangeDictionary.Add(WaterRange.VeryGood, GetStartAndEndValues(endValue, rangeEnd));
         }
 
         public static List<decimal> GetStartAndEndValues(decimal startValue, decimal endValue)
@@ -216,25 +216,25 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         public static WaterRange GetWaterRangeStatus(decimal waterPct)
         {
 
-            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.MALE))
+            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.Male))
             {
                 // Normal includes both ends. For example, for a man 50 and 65 are Normal, while
                 // 49.9 is Low and 65.1 is High.
                 if (waterPct < Man_NormalStart) //i.e less than normal min range 
-                    return WaterRange.LOW;
+                    return WaterRange.Bad;
                 else if (waterPct <= Man_NormalEnd) //within range
-                    return WaterRange.NORMAL;
+                    return WaterRange.Good;
                 else //more than range
-                    return WaterRange.HIGH;
+                    return WaterRange.VeryGood;
             }
             else
             {
                 if (waterPct < Woman_NormalStart) //i.e less than normal min range 
-                    return WaterRange.LOW;
+                    return WaterRange.Bad;
                 else if (waterPct <= Woman_NormalEnd) //within range
-                    return WaterRange.NORMAL;
+                    return WaterRange.Good;
                 else //more than range
-                    return WaterRange.HIGH;
+                    return WaterRange.VeryGood;
             }
         }
     }
@@ -322,7 +322,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             double normal;
             double overWgt;
             double obese;
-            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.MALE))
+            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.Male))
             {
                 belowMin = _Man[ageIndex, 0];
                 normal = _Man[ageIndex, 1];
@@ -339,10 +339,10 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
 
             // Each list is [upper, lower]. Below-minimum starts at 0 and obese is capped at 60.
             // The fourth table column is read into obese, but no range uses it.
-            GeneralDeclaration.BMIRangeDictionary.Add(BMI.BELOW_MIN, GetLowerAndUpperBMIValues(belowMin, 0));
-            GeneralDeclaration.BMIRangeDictionary.Add(BMI.NORMAL, GetLowerAndUpperBMIValues(normal, belowMin));
-            GeneralDeclaration.BMIRangeDictionary.Add(BMI.OVERWEIGHT, GetLowerAndUpperBMIValues(overWgt, normal));
-            GeneralDeclaration.BMIRangeDictionary.Add(BMI.OBESE, GetLowerAndUpperBMIValues(60, overWgt));
+            GeneralDeclaration.BMIRangeDictionary.Add(BMI.Underweight, GetLowerAndUpperBMIValues(belowMin, 0));
+            GeneralDeclaration.BMIRangeDictionary.Add(BMI.Normalweight, GetLowerAndUpperBMIValues(normal, belowMin));
+            GeneralDeclaration.BMIRangeDictionary.Add(BMI.Overweight, GetLowerAndUpperBMIValues(overWgt, normal));
+            GeneralDeclaration.BMIRangeDictionary.Add(BMI.Obesity, GetLowerAndUpperBMIValues(60, overWgt));
         }
 
         public static List<double> GetLowerAndUpperBMIValues(double upperValue, double lowerValue)
@@ -427,7 +427,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 return;
             int low;
             int high;
-            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.MALE))
+            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.Male))
             {
                 low = _MAN[ageIndex, 0];
                 high = _MAN[ageIndex, 1];
@@ -440,9 +440,9 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
 
             // Low runs from 25 up to the normal minimum, and High runs from the normal maximum up
             // to 80. Each list is [upper, lower].
-            GeneralDeclaration.MuscleRangeDictionary.Add(MuscleRange.LOW, GetLowerAndUpperMuscleValues(low, startRange));
-            GeneralDeclaration.MuscleRangeDictionary.Add(MuscleRange.NORMAL, GetLowerAndUpperMuscleValues(high, low));
-            GeneralDeclaration.MuscleRangeDictionary.Add(MuscleRange.HIGH, GetLowerAndUpperMuscleValues(endRange, high));
+            GeneralDeclaration.MuscleRangeDictionary.Add(MuscleRange.Little, GetLowerAndUpperMuscleValues(low, startRange));
+            GeneralDeclaration.MuscleRangeDictionary.Add(MuscleRange.Normal, GetLowerAndUpperMuscleValues(high, low));
+            GeneralDeclaration.MuscleRangeDictionary.Add(MuscleRange.Good, GetLowerAndUpperMuscleValues(endRange, high));
         }
 
         public static List<int> GetLowerAndUpperMuscleValues(int upperValue, int lowerValue)
@@ -457,27 +457,27 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         {
             // A missing age band or a zero or negative reading gives NONE.
             if (ageIndex < 0 || musclePer <= 0)
-                return MuscleRange.NONE;
+                return MuscleRange.None;
 
-            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.MALE))
+            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.Male))
             {
                 // Take a 30-year-old man (row 3: 41, 52). A reading of 40.9 is Low, 41 to 52 is
                 // Normal, and 52.1 is High.
                 if (musclePer < _MAN[ageIndex, 0]) //i.e less than Low index range 
-                    return MuscleRange.LOW;
+                    return MuscleRange.Little;
                 else if (musclePer <= _MAN[ageIndex, 1]) //within range
-                    return MuscleRange.NORMAL;
+                    return MuscleRange.Normal;
                 else //more than range
-                    return MuscleRange.HIGH;
+                    return MuscleRange.Good;
             }
             else
             {
                 if (musclePer < _WOMAN[ageIndex, 0]) //i.e less than Low index range 
-                    return MuscleRange.LOW;
+                    return MuscleRange.Little;
                 else if (musclePer <= _WOMAN[ageIndex, 1]) //within range
-                    return MuscleRange.NORMAL;
+                    return MuscleRange.Normal;
                 else //more than range
-                    return MuscleRange.HIGH;
+                    return MuscleRange.Good;
             }
         }
     }
@@ -497,12 +497,12 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         public static void GetWHRValue()
         {
             GeneralDeclaration.WHRRangeDictionary = new Dictionary<WHR, List<double>>();
-            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.MALE))
+            if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.Male))
                 val1 = Man_Normal;
             else
                 val1 = Woman_Normal;
-            GeneralDeclaration.WHRRangeDictionary.Add(WHR.NORMAL, GetLowerAndUpperWHRValues(val1, rangeStart));
-            GeneralDeclaration.WHRRangeDictionary.Add(WHR.HIGH, GetLowerAndUpperWHRValues(rangeEnd, val1));
+            GeneralDeclaration.WHRRangeDictionary.Add(WHR.Normal, GetLowerAndUpperWHRValues(val1, rangeStart));
+            GeneralDeclaration.WHRRangeDictionary.Add(WHR.High, GetLowerAndUpperWHRValues(rangeEnd, val1));
         }
 
         public static List<double> GetLowerAndUpperWHRValues(double upperValue, double lowerValue)

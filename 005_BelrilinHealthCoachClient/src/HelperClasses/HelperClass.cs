@@ -43,7 +43,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             List<string> deviceNames = new List<string>();
 
             List<Devices> devicesIDs = new List<Devices>();
-            if (selectedDeviceClass == DeviceClassName.GlucoseMeter)
+            if (selectedDeviceClass == DeviceClassName.Glucose)
             {
                 UserDevices _selectedDevice;
 
@@ -118,7 +118,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             List<Devices> devicesIDs = new List<Devices>();
             // Unlike ShowMissingDriverInfo, this version does not look at the user's selections.
             // It checks the driver for the device being checked right now.
-            if (selectedDeviceClass == DeviceClassName.GlucoseMeter)
+            if (selectedDeviceClass == DeviceClassName.Glucose)
             {
                 deviceNames.Add(Devices.Meter360.ToString());
                 driverName = GeneralDeclaration.GLDriverName;
@@ -161,7 +161,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         {
             // Only the missing-driver error leads to the prompt. Every other connection error is
             // ignored here.
-            if (errorCode == ConnectionErrorCode.DeviceDriverMissing)
+            if (errorCode == ConnectionErrorCode.NoDeviceDriverDetected)
                 ShowMissingDriverInfo(selectedDeviceClass);
         }
 
@@ -216,7 +216,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // not go into these calls.
             switch (settings)
             {
-                case ResetSettings.Glucose:
+                case ResetSettings.GlucoseSettings:
                     //Glucose level settings
                     glucoseSettings = GeneralMethods.CreateDefaultGlucoseSettings();
 
@@ -228,7 +228,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                     patientService.UpdateDeviceDurations(deviceClassDurations);
                     break;
 
-                case ResetSettings.BloodPressurre:
+                case ResetSettings.BPDurationSettings:
                     //Device class durations
                     deviceClassDurations = new List<DeviceClassDurationSettings>();
                     deviceClassDurations.AddRange(GeneralMethods.CreateDefaultDeviceClassDurationForBloodPresure());
@@ -236,7 +236,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                     patientService.UpdateDeviceDurations(deviceClassDurations);
                     break;
 
-                case ResetSettings.All:
+                case ResetSettings.AllSettings:
                     //Glucose level settings
                     glucoseSettings = GeneralMethods.CreateDefaultGlucoseSettings();
 
@@ -302,7 +302,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         internal static string GetToolTipForOnilineStorage(string onlineStorage, string Emailid)
         {
             string toolTipText = Application.Current.Resources["MainWindow_TT_HealthVault"].ToString();
-            if (onlineStorage == OnlineStorage.Healthvault.ToString())
+            if (onlineStorage == OnlineStorage.HealthVault.ToString())
             {
                 string text;
 
@@ -363,7 +363,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 ScaleMeasurementService scaleMeasurements = new ScaleMeasurementService();
                 dateData.AddRange(scaleMeasurements.GetAllScaleMeasurementDatesByPatientId(GeneralDeclaration.currentSelectedPatientId, true));
             }
-            else if (currentSelectedDevice.Equals(DeviceClassName.GlucoseMeter))
+            else if (currentSelectedDevice.Equals(DeviceClassName.Glucose))
             {
                 dateData = new List<DateTime>();
                 GlucoseMeasurementService glucoseMeasurements = new GlucoseMeasurementService();
@@ -385,7 +385,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 // as the newest reading, so the date services must return dates newest first.
                 if (GeneralDeclaration.FromDate > dateData.First())
                 {
-                    GeneralDeclaration.dateSearchCriteria = DateSearchCriteria.LastAvail.ToString();
+                    GeneralDeclaration.dateSearchCriteria = DateSearchCriteria.SelectDate.ToString();
 
                     // ToDate becomes the newest reading, and FromDate is computed back from it by
                     // iDays. For example, with iDays of 7 and a newest reading on the 20th, the
@@ -405,16 +405,16 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             MedicationService medicationService = new MedicationService();
             switch (medicationType)
             {
-                case MedicationDataType.Both:
+                case MedicationDataType.All:
                     GeneralDeclaration.medicationsForAllUsers = medicationService.SelectAllMedication();
                     GeneralDeclaration.measurementMedicationRefForAllUsers = medicationService.SelectMeasurementMedicationRefs();
                     break;
 
-                case MedicationDataType.Medications:
+                case MedicationDataType.Medication:
                     GeneralDeclaration.medicationsForAllUsers = medicationService.SelectAllMedication();
 
                     break;
-                case MedicationDataType.MeasurementMedicationRefs:
+                case MedicationDataType.MedicationRef:
                     GeneralDeclaration.measurementMedicationRefForAllUsers = medicationService.SelectMeasurementMedicationRefs();
 
                     break;
@@ -442,7 +442,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         public void ShowRestIndicator(List<Measurements> measurements)
         {
             GeneralDeclaration.IsRestIndicatorShow = false;
-            if (GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Connect.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 // The rest indicator is shown only for Connect-level users who have at least one
                 // reading entered by hand, either taken from the Manual device or flagged as added

@@ -37,7 +37,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 section = new Section();
                 Paragraph paragraph = new Paragraph();
 
-                SetDateRangeTitle(section, sd, ed, DeviceClassName.bpm);
+                SetDateRangeTitle(section, sd, ed, DeviceClassName.BloodPressure);
 
                 bpPulse.grdSearchFilter.Visibility = Visibility.Collapsed;
                 bpPulse.grdAddImage.Visibility = Visibility.Collapsed;
@@ -85,7 +85,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                         section = new Section();
                         document.Sections.Add(section);
                     }
-                    SetDateRangeTitle(section, sd, ed, DeviceClassName.bpm);
+                    SetDateRangeTitle(section, sd, ed, DeviceClassName.BloodPressure);
                     SetNoMeasurementsFound(section, Application.Current.Resources["PatientDetail_LB_Msg"].ToString());                    
                 }
             
@@ -255,13 +255,13 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             table.Rows.Add(row);
             // Grades are added from highest to lowest, so the legend reads from grade 3 down to
             // optimal. Each call adds two cells, a dot and a label.
-            AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.WHO_Grade_3.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_Grade3"].ToString());
-            AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.WHO_Grade_2.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_Grade2"].ToString());
-            AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.WHO_Grade_1.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_Grade1"].ToString());
+            AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.Grade3.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_Grade3"].ToString());
+            AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.Grade2.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_Grade2"].ToString());
+            AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.Grade1.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_Grade1"].ToString());
             // HighNormal gets a width of 85 instead of the default 60 because its label is longer.
             AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.HighNormal.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_HighNormal"].ToString(), 85);
             AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.Normal.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_Normal"].ToString());
-            AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.Optimal.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_Optimal"].ToString());             
+            AddWhoSpecification(row, Belrilin.HealthCoach.Core.Enums.WHOGrade.Optimum.ToString(), Application.Current.Resources["DistributedAnalysis_LegendName_Optimal"].ToString());             
             // The header top margin is set on the section passed in by the caller, so it applies
             // to that whole section.
             section.HeaderTopMargin = 2000;
@@ -320,24 +320,24 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // Optimal, Normal and HighNormal all get the same green dot; only grades 1, 2 and 3
             // get their own colours. Any other value, including the single space put in for an
             // empty input, is written as plain text in the same bold 18-point style.
-            if (value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.Optimal.ToString(), StringComparison.InvariantCultureIgnoreCase)
+            if (value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.Optimum.ToString(), StringComparison.InvariantCultureIgnoreCase)
                 || value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.Normal.ToString(), StringComparison.InvariantCultureIgnoreCase) ||
                 value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.HighNormal.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 value = "•";
                 span.ForeColor = Color.FromRgb(101, 194, 148);
             }
-            else if (value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.WHO_Grade_2.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            else if (value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.Grade2.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 value = "•";
                 span.ForeColor = Color.FromRgb(249, 164, 80);
             }
-            else if (value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.WHO_Grade_3.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            else if (value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.Grade3.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 value = "•";
                 span.ForeColor = Color.FromRgb(240, 59, 67);
             }
-            else if (value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.WHO_Grade_1.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            else if (value.Equals(Belrilin.HealthCoach.Core.Enums.WHOGrade.Grade1.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 value = "•";
                 span.ForeColor = Color.FromRgb(255, 212, 87);

@@ -51,7 +51,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // the enum name, ignoring case, so "professional" and "PROFESSIONAL" both match. With
             // no current patient details, the basic column set is used.
             var isUserLevelProfe = (GeneralDeclaration.currentPatientDetails != null
-                                    && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Professional.ToString(),
+                                    && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(),
                                                                                                  StringComparison.InvariantCultureIgnoreCase));
           
             // With headers turned off, the table holds only data rows and Comment_Header is left

@@ -30,7 +30,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             {
                 section = new Section();
                 Paragraph scaleGraph = new Paragraph();
-                SetDateRangeTitle(section, sd, ed, DeviceClassName.SCALE);
+                SetDateRangeTitle(section, sd, ed, DeviceClassName.Scale);
                (section.Blocks).Add(scaleGraph);
                 // Only BodyFat, Water and Muscle pick a radio button; any other value keeps
                 // whatever series the control selects by default.
@@ -90,7 +90,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                     section = new Section();
                     (document.Sections).Add(section);
                 }
-                SetDateRangeTitle(section, sd, ed, DeviceClassName.SCALE);
+                SetDateRangeTitle(section, sd, ed, DeviceClassName.Scale);
                 SetNoMeasurementsFound(section, Application.Current.Resources["PatientDetail_LB_Msg"].ToString());
 
             }
@@ -281,7 +281,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // This flag is computed here but nothing below reads it.
             bool UserLevelAssistent = GeneralDeclaration.currentPatientDetails != null &&
                                       GeneralDeclaration.currentPatientDetails.UserLevel.
-                                      Equals(UserLevel.Assistant.ToString(),
+                                      Equals(UserLevel.Advanced.ToString(),
                                              StringComparison.InvariantCultureIgnoreCase);
 
             #region create table header row.

@@ -319,16 +319,16 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // with ": " followed by the dates.
             switch (deviceClassName)
             {
-                case DeviceClassName.BPMDeviceClassName:
+                case DeviceClassName.BloodPressure:
                     measurementName = Application.Current.Resources["TabControl_TB_PatientPulse"].ToString();
                     break;
-                case DeviceClassName.ScaleDeviceClassName:
+                case DeviceClassName.Scale:
                     measurementName = Application.Current.Resources["ScaleTabControl_TB_ScalePulse"].ToString();
                     break;
-                case DeviceClassName.GlucoseDeviceClassName:
+                case DeviceClassName.Glucose:
                     measurementName = Application.Current.Resources["GlucoseTabControl_TB_GlucoseGraph"].ToString();
                     break;
-                case DeviceClassName.ASDeviceClassName:
+                case DeviceClassName.ActivitySensor:
                     measurementName = Application.Current.Resources["ASTabControl_TB_Overview"].ToString();
                     break;
             }

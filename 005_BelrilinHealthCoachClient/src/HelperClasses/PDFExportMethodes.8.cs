@@ -161,11 +161,11 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                     {
                         span.Text = Application.Current.Resources["Analysis_Print_ScaleHeader"] + " " + Core.GeneralDeclaration.FromDate.ToShortDateString() + " - " + Core.GeneralDeclaration.ToDate.ToShortDateString();
                     }
-                    else if (DeviceClassName.BloodGlucose == deviceClassName)
+                    else if (DeviceClassName.Glucose == deviceClassName)
                     {
                         span.Text = Application.Current.Resources["Analysis_Print_GlucoseHeader"] + " " + Core.GeneralDeclaration.FromDate.ToShortDateString() + " - " + Core.GeneralDeclaration.ToDate.ToShortDateString();
                     }
-                    else if (DeviceClassName.Activity == deviceClassName)
+                    else if (DeviceClassName.ActivitySensor == deviceClassName)
                     {
                         span.Text = Application.Current.Resources["ASDataGrid_Print_ActivityHeader"] + " " + Core.GeneralDeclaration.FromDate.ToShortDateString() + " - " + Core.GeneralDeclaration.ToDate.ToShortDateString();
                     }
@@ -215,7 +215,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             {
                 section = new Section();
                 Paragraph paragraph = new Paragraph();
-                PDFExportMethodes.SetDateRangeTitle(section, sd, ed, DeviceClassName.Activity);
+                PDFExportMethodes.SetDateRangeTitle(section, sd, ed, DeviceClassName.ActivitySensor);
                 // Checking a radio button picks which series the chart shows; unknown types fall
                 // back to the step chart.
                 switch (asType)
@@ -267,7 +267,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                     section = new Section();
                     document.Sections.Add(section);
                 }
-                PDFExportMethodes.SetDateRangeTitle(section, sd, ed, DeviceClassName.Activity);
+                PDFExportMethodes.SetDateRangeTitle(section, sd, ed, DeviceClassName.ActivitySensor);
                 PDFExportMethodes.SetNoMeasurementsFound(section, Application.Current.Resources["ASChart_TB_NoDataMsg"].ToString());
             }
         }

@@ -35,7 +35,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             section1.Blocks.Add(table);
             // Advanced columns appear only when patient details are loaded and the user level
             // matches the DG enum name, ignoring case.
-            bool HeartDisorder_Show = GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.DG.ToString(), StringComparison.InvariantCultureIgnoreCase);
+            bool HeartDisorder_Show = GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase);
             // The resting column depends on the heart disorder column, so it never appears without
             // it.
             bool RestingIndicator_Show = HeartDisorder_Show && GeneralDeclaration.IsRestIndicatorShow;
@@ -293,23 +293,23 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             {
                 // Grade names are compared to the enum names, ignoring case. A value that matches
                 // no grade is printed as plain text in the default colour.
-                if (value.Equals(WHOGrade.RedZone2.ToString(), StringComparison.InvariantCultureIgnoreCase) || value.Equals(WHOGrade.RedZone3.ToString(), StringComparison.InvariantCultureIgnoreCase) ||
-                    value.Equals(WHOGrade.RedZone4.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                if (value.Equals(WHOGrade.HighNormal.ToString(), StringComparison.InvariantCultureIgnoreCase) || value.Equals(WHOGrade.Normal.ToString(), StringComparison.InvariantCultureIgnoreCase) ||
+                    value.Equals(WHOGrade.Optimum.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     value = "•";
                     sp.ForeColor = Color.FromRgb(101, 194, 148);
                 }
-                else if (value.Equals(WHOGrade.Yellow.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                else if (value.Equals(WHOGrade.Grade2.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     value = "•";
                     sp.ForeColor = Color.FromRgb(249, 164, 80);
                 }
-                else if (value.Equals(WHOGrade.Green.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                else if (value.Equals(WHOGrade.Grade3.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     value = "•";
                     sp.ForeColor = Color.FromRgb(240, 59, 67);
                 }
-                else if (value.Equals(WHOGrade.RedZone1.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                else if (value.Equals(WHOGrade.Grade1.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     value = "•";
                     sp.ForeColor = Color.FromRgb(255, 212, 87);
@@ -334,21 +334,21 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             {
                 // The glucose marker colours come from application resources rather than fixed RGB
                 // values, so they follow the resource definitions.
-                if (value.Equals(GlucoseTargetsGrade.Red.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                if (value.Equals(GlucoseTargetsGrade.AboveTarget.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     value = "•";
                     Brush bColor = (Brush)Application.Current.Resources["WHORedColor"];
                     SolidColorBrush bColor1 = bColor as SolidColorBrush;
                     sp.ForeColor = bColor1.Color;
                 }
-                else if (value.Equals(GlucoseTargetsGrade.Green.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                else if (value.Equals(GlucoseTargetsGrade.WithinTarget.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     value = "•";
                     Brush bColor = (Brush)Application.Current.Resources["WHOGreenColor"];
                     SolidColorBrush bColor1 = bColor as SolidColorBrush;
                     sp.ForeColor = bColor1.Color;
                 }
-                else if (value.Equals(GlucoseTargetsGrade.Orange.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                else if (value.Equals(GlucoseTargetsGrade.BelowTarget.ToString(), StringComparison.InvariantCultureIgnoreCase))
                 {
                     value = "•";
                     Brush bColor = (Brush)Application.Current.Resources["WHOBlueColor"];

@@ -104,7 +104,7 @@ namespace Belrilin.HealthCoach.Client.Modules.Common
             // The medication row appears only when the current user level matches Patient,
             // ignoring case. For every other level the row stays hidden and showMedication keeps
             // its false default.
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Patient.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 brdMedicationData.Visibility = Visibility.Visible;
             }
@@ -219,7 +219,7 @@ namespace Belrilin.HealthCoach.Client.Modules.Common
         /// </summary>
         void chkChartData_Checked(object sender, RoutedEventArgs e)
         {
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Patient.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 if (deviceName.Equals(DeviceClassName.Scale.ToString()))
                 {

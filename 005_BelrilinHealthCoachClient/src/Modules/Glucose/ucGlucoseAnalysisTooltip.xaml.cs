@@ -25,7 +25,7 @@ namespace Belrilin.HealthCoach.Client.Modules.Glucose
         {           
             // Case-insensitive match against the HCP enum name picks the longer comment header;
             // any other user level gets the basic one.
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.HCP.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 dgComment.Header = Application.Current.Resources["Glucose_DG_Comment"].ToString();
             }
