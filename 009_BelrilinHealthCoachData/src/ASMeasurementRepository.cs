@@ -956,7 +956,7 @@ namespace Belrilin.HealthCoach.Data
 
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    List<ASMeasurementDetails> asMeasurementDetailsActs = new List<ASMeasurementDetails>();
+                    List<ASMeasurementDetails> asMeasurementDetailsActs = actMeasureList.Where(d => d.ASMeasurementId == Convert.ToInt32(dt.Rows[0]["ASMeasurementID"])).ToList();
 
                     asmNew = (from data in dt.AsEnumerable()
                               select new ASMeasurements
@@ -1027,13 +1027,12 @@ namespace Belrilin.HealthCoach.Data
 
                     StringBuilder sbUpdate = new StringBuilder();
 
-                    // The day's totals are summed only over the details queued for insert in this
-                    // batch, and they replace the stored totals.
+                    // The day's totals are summed over its stored details and the details queued
+                    // for insert in this batch.
                     asmNew.TotalStepsWalked = asMeasurementDetailsActs.Sum(t => t.StepWalked);
                     asmNew.TotalStepsRun = asMeasurementDetailsActs.Sum(t => t.StepRun);
-                    // Nullable sums: if any queued detail has a null count, that sum stays set but
-                    // its addends drop the null. If nothing was queued, the sums are 0 and the
-                    // master totals become 0.
+                    // Nullable sums: if any detail has a null count, that sum stays set but its
+                    // addends drop the null.
                     asmNew.TotalSteps = asmNew.TotalStepsWalked + asmNew.TotalStepsRun;
                     // Run distance uses the run step total with the run stride, and normal
                     // distance uses walk steps with the walk stride, both taken from the batch

@@ -59,7 +59,7 @@ namespace Belrilin.HealthCoach.Data
                         lstscalemeasurementToInsert.Add(measurement);
                     }
                 }
-                foreach (ScaleMeasurement measurement in lstscaleMeasurement)
+                foreach (ScaleMeasurement measurement in lstscalemeasurementToInsert)
                 {
                     StringBuilder strQuery = new StringBuilder();
 
