@@ -204,11 +204,11 @@ namespace Belrilin.HealthCoach.Service
             List<ChartData> chartAreaData = new List<ChartData>();
 
             //First grade
-            chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade1, SeriesColor = "#aaff0000" });//red color
+            chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade3, SeriesColor = "#aaff0000" });//red color
             // Grades four to six share the same green colour; only grades one to three get
             // distinct colours.
             chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade2, SeriesColor = "#aaffc000" }); //orange
-            chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade3, SeriesColor = "#aaffff00" }); //yellow
+            chartAreaData.Add(new ChartData() { Grade = WHOGrade.Grade1, SeriesColor = "#aaffff00" }); //yellow
             chartAreaData.Add(new ChartData() { Grade = WHOGrade.HighNormal, SeriesColor = "#aa00b050" });//green
             chartAreaData.Add(new ChartData() { Grade = WHOGrade.Normal, SeriesColor = "#aa00b050" });
             chartAreaData.Add(new ChartData() { Grade = WHOGrade.Optimum, SeriesColor = "#aa00b050" });
