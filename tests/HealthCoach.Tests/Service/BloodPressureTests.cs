@@ -108,5 +108,27 @@ namespace HealthCoach.Tests.Service
             Assert.Empty(averages[3]);
             Assert.Null(measurements.SelectMeasurementsByPatientIdAndFiltersForAverage(id, May6.AddDays(5), May6.AddDays(6), true, true, true, true));
         }
+
+        [Fact]
+        public void GraphAndDistributionShowDayAveragesInTheirGradeColour()
+        {
+            int id = Screen.AddUser("Graph");
+            MeasurementsService measurements = new MeasurementsService();
+            measurements.InsertMeasurementsSingle(Reading(id, May6.AddHours(7), 150, 95), true);
+            measurements.InsertMeasurementsSingle(Reading(id, May6.AddHours(8), 170, 95), true);
+            measurements.InsertMeasurementsSingle(Reading(id, May6.AddHours(19), 185, 100), true);
+            measurements.InsertMeasurementsSingle(Reading(id, May6.AddDays(1).AddHours(7), 125, 82), true);
+
+            List<ChartData> graph = measurements.SelectMeasurementsByPatientIdAndFiltersForChart(id, May6, May6.AddDays(1));
+            Assert.Equal(new[] { 160, 185, 125 }, graph.Select(p => p.Systolic));
+            Assert.Equal(new[] { 150, 170 }, measurements.GetChartTooltipData(id, May6, TimePeriod.Morning).Select(t => t.Systolic));
+
+            List<ChartData> pie = measurements.PrepareDataForPieChart(measurements.SelectMeasurementsByPatientIdForDistributedAnalysis(id, May6, May6.AddDays(1)).SelectMany(t => t).ToList());
+            Assert.Equal(6, pie.Count);
+            Assert.Equal((1, "#aaff0000"), (pie.Single(p => p.Grade == WHOGrade.Grade3).SeriesCount, pie.Single(p => p.Grade == WHOGrade.Grade3).SeriesColor));
+            Assert.Equal((1, "#aaffc000"), (pie.Single(p => p.Grade == WHOGrade.Grade2).SeriesCount, pie.Single(p => p.Grade == WHOGrade.Grade2).SeriesColor));
+            Assert.Equal((0, "#aaffff00"), (pie.Single(p => p.Grade == WHOGrade.Grade1).SeriesCount, pie.Single(p => p.Grade == WHOGrade.Grade1).SeriesColor));
+            Assert.Equal(1, pie.Single(p => p.Grade == WHOGrade.Normal).SeriesCount);
+        }
     }
 }

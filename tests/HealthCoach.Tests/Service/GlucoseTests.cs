@@ -106,5 +106,21 @@ namespace HealthCoach.Tests.Service
             Assert.Equal(120m, grades[1].AllData.Single().SugarLevel);
             Assert.Empty(glucose.SelectGlucoseMeasurementsByPatientIdAndFiltersForDistributedChart(GeneralDeclaration.currentSelectedPatientId, July8.AddDays(5), July8.AddDays(6)));
         }
+
+        [Fact]
+        public void GraphHasOnePointPerDayAndBlockAtTheBlocksHour()
+        {
+            Screen.AddUser("Curve");
+            GlucoseMeasurementService glucose = new GlucoseMeasurementService();
+            glucose.InsertManualGlucoseMeasurement(Reading(July8.AddHours(6), 100, "Breakfast"));
+            glucose.InsertManualGlucoseMeasurement(Reading(July8.AddHours(6.5), 140, "Breakfast"));
+            glucose.InsertManualGlucoseMeasurement(Reading(July8.AddHours(12), 200, "Lunch"));
+
+            List<GlucoseChartData> points = glucose.SelectGlucoseMeasurementsByPatientIdAndFiltersForChart(GeneralDeclaration.currentSelectedPatientId, July8, July8);
+
+            Assert.Equal(new decimal?[] { 120m, 200m }, points.Select(p => p.SugarLevel));
+            Assert.Equal(new[] { July8.AddHours(3), July8.AddHours(9) }, points.Select(p => p.MeasurementDate));
+            Assert.True(points[0].IsManually);
+        }
     }
 }

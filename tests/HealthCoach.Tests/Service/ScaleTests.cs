@@ -5,6 +5,7 @@ using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Service;
 using Xunit;
+using BMI = Belrilin.HealthCoach.Core.Enums.BMI;
 using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
 
 namespace HealthCoach.Tests.Service
@@ -126,6 +127,27 @@ namespace HealthCoach.Tests.Service
             Assert.Equal("tape", scale.GetUserWHRByPatientId(id).Single().Comment);
             Assert.Equal(1, scale.DeleteUserWHRList(new List<int> { stored.UserWHRId }));
             Assert.Empty(scale.GetUserWHRByPatientId(id));
+        }
+
+        [Fact]
+        public void OverviewAveragesTheRangeAndAnalysisCountsDaysPerWeight()
+        {
+            int id = Screen.AddUser("Overview");
+            ScaleMeasurementService scale = new ScaleMeasurementService();
+            scale.InsertManualScaleMeasurement(Weighing(id, June3.AddHours(7), 160));
+            scale.InsertManualScaleMeasurement(Weighing(id, June3.AddHours(19), 161));
+            scale.InsertManualScaleMeasurement(Weighing(id, June3.AddDays(1).AddHours(7), 158.4m));
+
+            Assert.Equal(159.8m, scale.GetAvgScaleMeasurementsByPatientIdWithDateRange(id, June3, June3.AddDays(1)).WeightPound);
+            // The BMI bands the client's BodyFatRules.GetBMIValues fills for an adult man.
+            GeneralDeclaration.BMIRangeDictionary = new Dictionary<BMI, List<double>>
+            {
+                { BMI.Underweight, new List<double> { 18.5, 0 } }, { BMI.Normalweight, new List<double> { 25, 18.5 } },
+                { BMI.Overweight, new List<double> { 30, 25 } }, { BMI.Obesity, new List<double> { 60, 30 } },
+            };
+            List<ScaleChartData> days = scale.SelectScaleMeasurementsByPatientIdForDistributedAnalysis(id, June3, June3.AddDays(1));
+            Assert.Equal(new decimal?[] { 158m, 161m }, days.Select(d => d.Weight));
+            Assert.Equal(new[] { 1, 1 }, days.Select(d => d.SeriesCount));
         }
     }
 }
