@@ -32,6 +32,7 @@ using Belrilin.HealthCoach.Client.HelperClasses;
 using System.Xml.Serialization;
 using Belrilin;
 using Belrilin.HealthCoach.ServiceRef.UpdateCheckService;
+using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
 
 namespace Belrilin.HealthCoach.Client
 {
@@ -320,7 +321,7 @@ namespace Belrilin.HealthCoach.Client
             customMessageBox = new chMessageBox();
             customMessage = new CustomMessageBox();
             customMessage.MessageText = strMsgVal;
-            customMessage.MessageButtons = CustomMessageBox.MessageBoxButtons.SaveDontSaveCancel;
+            customMessage.MessageButtons = CustomMessageBox.MessageBoxButtons.SaveDontSaveExit;
             customMessage.MessageIcon = CustomMessageBox.MessageBoxIcon.Question;
             customMessageBox.ShowDialog();
             // The caller gets the button recorded by the dialog, which is how Save and Don't Save
@@ -490,7 +491,7 @@ namespace Belrilin.HealthCoach.Client
                             catch
                             { }
                             break;
-                        case Devices.BM47:
+                        case Devices.BM47Connect:
                             BM47 clientBM47 = new BM47();
                             try
                             {

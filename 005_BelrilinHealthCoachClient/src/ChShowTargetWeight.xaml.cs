@@ -103,7 +103,7 @@ namespace Belrilin.HealthCoach.Client
         private void chShowTargetWeight_Loaded(object sender, RoutedEventArgs e)
         {
             // Set headers based on scale type. 
-            if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, MetricFormat.Imperial.ToString()))
+            if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, Core.Enums.Unit.Imperial.ToString()))
             {
                 dgCurrentWeight.Header = Application.Current.Resources["ShowTargetWeight_HDR_CurrentWeightPound"].ToString();
                 dgTargetWeightColumn.Header = Application.Current.Resources["ShowTargetWeight_HDR_TergetWeightPound"].ToString();
@@ -390,7 +390,7 @@ namespace Belrilin.HealthCoach.Client
                     weight.AverageWeightPound = ((weight.CurrentWeightPound - weight.TargetWeightPound) * 16) / days;
 
                     // Get value in user preffered unit.
-                    if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, MetricFormat.Imperial.ToString()))
+                    if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, Core.Enums.Unit.Imperial.ToString()))
                     {
                         // Weights show one decimal and averages two, using the app culture for
                         // separators.

@@ -243,7 +243,7 @@ namespace Belrilin.HealthCoach.Client
                     // A connected device blocks closing entirely; the user must remove it first.
                     if (App.CheckIfDeviceIsConnected())
                     {
-                        App.messageBoxHelpIcon = Core.Entity.CustomMessageBox.MessageBoxIcon.IMP_CLOSE_NOT_ALLOWED;
+                        App.messageBoxHelpIcon = Core.Entity.CustomMessageBox.MessageBoxIcon.DataTransferExit;
                         App.ShowOkMsg(Application.Current.Resources["DeviceRemove"].ToString());
                         e.Cancel = true;
                     }

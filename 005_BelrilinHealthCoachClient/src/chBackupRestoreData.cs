@@ -1,5 +1,6 @@
 #pragma warning disable 1591
 
+using Enums = Belrilin.HealthCoach.Core.Enums;
 namespace Belrilin.HealthCoach.Client {
     using System;
     using System.IO;

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Belrilin.HealthCoach.Core;
+using Enums = Belrilin.HealthCoach.Core.Enums;
 
 namespace Belrilin.HealthCoach.Client
 {

@@ -6,6 +6,7 @@ using System.Windows.Media.Animation;
 
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.ServiceRef;
+using Enums = Belrilin.HealthCoach.Core.Enums;
 
 namespace Belrilin.HealthCoach.Client
 {
@@ -53,11 +54,11 @@ namespace Belrilin.HealthCoach.Client
             // and every other value shows the default header.
             tbWeight.Text = HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, "Imperial") ? Application.Current.Resources["BMI_LBL_BodyWeightlb_Header"].ToString() : Application.Current.Resources["BMI_LBL_BodyWeight_Header"].ToString();
 
-            tbUnderWeight.Text = "<" + Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.Underweight][0], 2, MidpointRounding.AwayFromZero).ToString();
-            tbNormalWeight.Text = Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.Normalweight][1], 2, MidpointRounding.AwayFromZero).ToString() + " - " + Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.Normalweight][0], 2, MidpointRounding.AwayFromZero).ToString();
+            tbUnderWeight.Text = "<" + Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.UnderWeight][0], 2, MidpointRounding.AwayFromZero).ToString();
+            tbNormalWeight.Text = Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.NormalWeight][1], 2, MidpointRounding.AwayFromZero).ToString() + " - " + Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.NormalWeight][0], 2, MidpointRounding.AwayFromZero).ToString();
             // The 0.1 is added after rounding to two places, so a lower bound of 68.456 shows as
             // 68.56.
-            tbOverWeight.Text = (Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.Overweight][1], 2, MidpointRounding.AwayFromZero) + 0.1).ToString() + " - " + Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.Overweight][0], 2, MidpointRounding.AwayFromZero).ToString();
+            tbOverWeight.Text = (Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.OverWeight][1], 2, MidpointRounding.AwayFromZero) + 0.1).ToString() + " - " + Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.OverWeight][0], 2, MidpointRounding.AwayFromZero).ToString();
             tbObesity.Text = ">" + Convert.ToString(Math.Round(GeneralDeclaration.idealWeightDictionary[Enums.WeightType.Obesity][1], 2, MidpointRounding.AwayFromZero) + 0.1);
 
 

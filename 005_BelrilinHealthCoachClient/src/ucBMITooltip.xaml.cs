@@ -6,6 +6,7 @@ using System.Windows.Media.Animation;
 
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Service;
+using Enums = Belrilin.HealthCoach.Core.Enums;
 namespace Belrilin.HealthCoach.Client
 {
     /// <summary>
@@ -38,13 +39,13 @@ namespace Belrilin.HealthCoach.Client
             // absent from the dictionary leave their row empty.
             foreach (var idealWeight in GeneralDeclaration.idealWeightDictionary)
             {
-                if (idealWeight.Key == Enums.WeightType.Underweight)
+                if (idealWeight.Key == Enums.WeightType.UnderWeight)
                     lblBodyWeight4.Text = Math.Round(idealWeight.Value[1], 1, MidpointRounding.AwayFromZero).ToString()
                                         + "-"+Math.Round(idealWeight.Value[0],1, MidpointRounding.AwayFromZero).ToString();
-                if (idealWeight.Key == Enums.WeightType.Normalweight)
+                if (idealWeight.Key == Enums.WeightType.NormalWeight)
                     lblBodyWeight3.Text = Math.Round(idealWeight.Value[1], 1, MidpointRounding.AwayFromZero).ToString()
                                         + " - " + Math.Round(idealWeight.Value[0], 1, MidpointRounding.AwayFromZero).ToString();
-                if (idealWeight.Key == Enums.WeightType.Overweight)
+                if (idealWeight.Key == Enums.WeightType.OverWeight)
                     lblBodyWeight2.Text = Math.Round(idealWeight.Value[1], 1, MidpointRounding.AwayFromZero).ToString()
                                         + "-"+Math.Round(idealWeight.Value[0], 1, MidpointRounding.AwayFromZero).ToString();
                 if (idealWeight.Key == Enums.WeightType.Obesity)

@@ -57,9 +57,9 @@ namespace Belrilin.HealthCoach.Client
                     if (GeneralDeclaration.currentPatientDetails != null && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(Core.Enums.UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
                         // A rest indicator column is needed only when at least one reading came
-                        // from the WspNT device or was entered manually; other readings have no
+                        // from the BM70 device or was entered manually; other readings have no
                         // rest state to show.
-                        GeneralDeclaration.IsRestIndicatorShow = (currentItem.AllData.Where<ChartData>(x => (x.DeviceId == Convert.ToInt32(Core.Enums.Devices.WspNT) && x.DeviceId != null) || x.IsManually == true).ToList<ChartData>().Count > 0 ? true : false);
+                        GeneralDeclaration.IsRestIndicatorShow = (currentItem.AllData.Where<ChartData>(x => (x.DeviceId == Convert.ToInt32(Core.Enums.Devices.BM70) && x.DeviceId != null) || x.IsManually == true).ToList<ChartData>().Count > 0 ? true : false);
                     }
                     if (GeneralDeclaration.IsRestIndicatorShow)
                     {

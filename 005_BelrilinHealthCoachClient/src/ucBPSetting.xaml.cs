@@ -213,7 +213,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 // A null UserOnDevice also takes this branch. Convert.ToInt32 of a null object
                 // gives 0, so the device is stored with slot 0.
-                if (userDevice.UserOnDevice != 0 || userDevice.UserOnDevice == null || device.DeviceName == DeviceEnum.KettlerGlucoseRadio.ToString())
+                if (userDevice.UserOnDevice != 0 || userDevice.UserOnDevice == null || device.DeviceName == DeviceEnum.BM65.ToString())
                 {
                     if (userDevice.IsSelected)
                     {
@@ -728,7 +728,7 @@ namespace Belrilin.HealthCoach.Client
                 if ((bool)checkBox.IsChecked)
                 {
                     int devicId = Convert.ToInt32(checkBox.Tag);
-                    if (!(devicId==Convert.ToInt32(DeviceEnum.OmronOBP)))
+                    if (!(devicId==Convert.ToInt32(DeviceEnum.BM70)))
                         new HelperClass().ShowMissingDriverInfoOnCheckChange(DeviceClassName.BloodPressure, devicId);
                 }
             }

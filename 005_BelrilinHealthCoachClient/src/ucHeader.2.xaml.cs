@@ -16,6 +16,7 @@ using Belrilin.DeviceCommunicator.SupportLib;
 using Belrilin.DeviceCommunicator.SupportLib.Measure;
 using Belrilin.DeviceCommunicator.SupportLib.Entity;
 using Belrilin.HealthCoach.ServiceRef;
+using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
 
 namespace Belrilin.HealthCoach.Client
 {
@@ -305,17 +306,17 @@ namespace Belrilin.HealthCoach.Client
             switch (selectedDevice)
             {
 #if !TRIAL
-                case Devices.BelrilinSBM45:
+                case Devices.SBM45:
                     DeviceCommunicator.SupportLib.Devices.BloodPressure.SBM45 sbm45 = new DeviceCommunicator.SupportLib.Devices.BloodPressure.SBM45();
                     BPresponse = sbm45.ReadData(GeneralDeclaration.dataTransferPort);
                     ProcessBloodPressureData(BPresponse, userOnDevice);
                     break;
-                case Devices.BelrilinSBF48:
+                case Devices.SBF48:
                     DeviceCommunicator.SupportLib.Devices.DiagnosticScale.SBF48 sbf48 = new DeviceCommunicator.SupportLib.Devices.DiagnosticScale.SBF48();
                     DiaScaleResponse = sbf48.ReadData();
                     ProcessDiagnosticScaleData(DiaScaleResponse, userOnDevice);
                     break;
-                case Devices.BelrilinSBM44:
+                case Devices.SBM44:
                     DeviceCommunicator.SupportLib.Devices.BloodPressure.SBM44 sbm44 = new DeviceCommunicator.SupportLib.Devices.BloodPressure.SBM44();
                     BPresponse = sbm44.ReadData(GeneralDeclaration.dataTransferPort);
                     ProcessBloodPressureData(BPresponse, userOnDevice);
@@ -328,10 +329,10 @@ namespace Belrilin.HealthCoach.Client
             dataTransferDetails = new DataTransferDetails();
             dataTransferService = new DataTransferService();
             dataTransferDetails.BPTransferedDataForAllUsers = new List<AllUsersBloodPresureTransferedData>();
-            dataTransferDetails.connStatus = response.ConnectionStatus;
-            dataTransferDetails.connErrorCode = response.ConnectionErrorCode;
+            dataTransferDetails.connStatus = (ConnectionStatus)response.ConnectionStatus;
+            dataTransferDetails.connErrorCode = (ConnectionErrorCode)response.ConnectionErrorCode;
             dataTransferDetails.deviceClassName = DeviceClassName.BloodPressure;
-            if (response.ConnectionStatus == ConnectionStatus.Success)
+            if (response.ConnectionStatus == General.ConnectionStatus.Success)
             {
                 List<BloodPressure> bpMesurements = new List<BloodPressure>();
                 GeneralDeclaration.dataTransferPort = response.dataTransferPort;

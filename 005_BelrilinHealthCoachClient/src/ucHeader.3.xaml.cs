@@ -36,15 +36,15 @@ namespace Belrilin.HealthCoach.Client
             dataTransferDetails = new DataTransferDetails();
             dataTransferService = new DataTransferService();
             dataTransferDetails.ScaleTransferedDataForAllUsers = new List<AllUsersScaleTransferedData>();
-            dataTransferDetails.connStatus = diagnosticScaleObservation.ConnectionStatus;
-            dataTransferDetails.connErrorCode = diagnosticScaleObservation.ConnectionErrorCode;
+            dataTransferDetails.connStatus = (ConnectionStatus)diagnosticScaleObservation.ConnectionStatus;
+            dataTransferDetails.connErrorCode = (ConnectionErrorCode)diagnosticScaleObservation.ConnectionErrorCode;
             dataTransferDetails.deviceClassName = DeviceClassName.Scale;
             dataTransferDetails.ScaleDeviceName = diagnosticScaleObservation.DeviceName;
 
             // On any status other than Success the result still carries the connection status,
             // error code, class and device name, with an empty user list, so the caller can report
             // the failure.
-            if (diagnosticScaleObservation.ConnectionStatus == ConnectionStatus.Success)
+            if (diagnosticScaleObservation.ConnectionStatus == General.ConnectionStatus.Success)
             {
                  if (diagnosticScaleObservation.AllObservations != null && diagnosticScaleObservation.AllObservations.Any())
                 {
@@ -69,7 +69,7 @@ namespace Belrilin.HealthCoach.Client
                                 // measurements.
                                 transferedDataForAllUsers = new AllUsersScaleTransferedData();
                                 transferedDataForAllUsers.PatientId = patientId.Value;
-                                transferedDataForAllUsers.PatientFullName = GeneralDeclaration.patientList.Where(t => t.PatientId == transferedDataForAllUsers.PatientId).Select(t => t.FullName).FirstOrDefault();
+                                transferedDataForAllUsers.PatientFullName = GeneralDeclaration.patientList.Where(t => t.PatientID == transferedDataForAllUsers.PatientId).Select(t => t.FullName).FirstOrDefault();
                                 transferedDataForAllUsers.UserOnDevice = item.Key;
 
                                 // Only the first entry in UserDetails whose key matches the slot
@@ -85,7 +85,7 @@ namespace Belrilin.HealthCoach.Client
                                         transferedDataForAllUsers.UserDetails.ActivityLevel = activityLevel.Value.ActivityLevel;
                                         transferedDataForAllUsers.UserDetails.Birthday = activityLevel.Value.Birthday;
                                         // Any device gender other than Male is mapped to Female.
-                                        transferedDataForAllUsers.UserDetails.Gender = (activityLevel.Value.Gender == Gender.Male ? GenderEnum.Male : GenderEnum.Female);
+                                        transferedDataForAllUsers.UserDetails.Gender = (activityLevel.Value.Gender == General.Gender.Male ? (int)Gender.Male : (int)Gender.Female);
                                         transferedDataForAllUsers.UserDetails.Height = activityLevel.Value.Height;
                                         transferedDataForAllUsers.UserDetails.NoOfObservations = activityLevel.Value.NoOfObservations;
                                         transferedDataForAllUsers.UserDetails.RemainingObservations = activityLevel.Value.RemainingObservations;
@@ -119,7 +119,7 @@ namespace Belrilin.HealthCoach.Client
                                 {
                                     transferedDataForAllUsers.UserDetails.ActivityLevel = activityLevel.Value.ActivityLevel;
                                     transferedDataForAllUsers.UserDetails.Birthday = activityLevel.Value.Birthday;
-                                    transferedDataForAllUsers.UserDetails.Gender = (activityLevel.Value.Gender == Gender.Male ? GenderEnum.Male : GenderEnum.Female);
+                                    transferedDataForAllUsers.UserDetails.Gender = (activityLevel.Value.Gender == General.Gender.Male ? (int)Gender.Male : (int)Gender.Female);
                                     transferedDataForAllUsers.UserDetails.Height = activityLevel.Value.Height;
                                     transferedDataForAllUsers.UserDetails.NoOfObservations = activityLevel.Value.NoOfObservations;
                                     transferedDataForAllUsers.UserDetails.RemainingObservations = activityLevel.Value.RemainingObservations;
@@ -155,10 +155,10 @@ namespace Belrilin.HealthCoach.Client
         private DataTransferDetails ProcessBloodGlucoseData(BloodGlucoseObservation bloodGlucoseReponse, int userOnDevice, string unit)
         {
             dataTransferDetails = new DataTransferDetails();
-            dataTransferDetails.connStatus = bloodGlucoseReponse.ConnectionStatus;
-            dataTransferDetails.connErrorCode = bloodGlucoseReponse.ConnectionErrorCode;
+            dataTransferDetails.connStatus = (ConnectionStatus)bloodGlucoseReponse.ConnectionStatus;
+            dataTransferDetails.connErrorCode = (ConnectionErrorCode)bloodGlucoseReponse.ConnectionErrorCode;
             dataTransferDetails.deviceClassName = DeviceClassName.Glucose;
-            if (bloodGlucoseReponse.ConnectionStatus == ConnectionStatus.Success)
+            if (bloodGlucoseReponse.ConnectionStatus == General.ConnectionStatus.Success)
             {
                 List<BloodGlucose> allBloodGlucoseMeasurements = new List<BloodGlucose>();
                 // If AllObservations is null this test fails and the foreach below iterates null,
@@ -201,10 +201,10 @@ namespace Belrilin.HealthCoach.Client
         private DataTransferDetails ProcessActivitySensorData(ActivitySensorObservation activitySensorReponse)
         {
             dataTransferDetails = new DataTransferDetails();
-            dataTransferDetails.connStatus = activitySensorReponse.ConnectionStatus;
-            dataTransferDetails.connErrorCode = activitySensorReponse.ConnectionErrorCode;
+            dataTransferDetails.connStatus = (ConnectionStatus)activitySensorReponse.ConnectionStatus;
+            dataTransferDetails.connErrorCode = (ConnectionErrorCode)activitySensorReponse.ConnectionErrorCode;
             dataTransferDetails.deviceClassName = DeviceClassName.ActivitySensor;
-            if (activitySensorReponse.ConnectionStatus == ConnectionStatus.Success)
+            if (activitySensorReponse.ConnectionStatus == General.ConnectionStatus.Success)
             {
                 if ((activitySensorReponse.AllDailyObservations != null && activitySensorReponse.AllDailyObservations.Any()) && (activitySensorReponse.AllHourlyObservations != null && activitySensorReponse.AllHourlyObservations.Any()))
                 {
@@ -241,10 +241,9 @@ namespace Belrilin.HealthCoach.Client
 
                     foreach (var measurement in data.BPMeasurements)
                     {
-                        // A reading counts as a duplicate only when a stored measurement has the
-                        // same time and the same activity key derived from Marking1; the same time
-                        // with a different marking is kept as new.
-                        var existingMeasurement = allMeasurements.Where(d => d.Measurementtime == measurement.MeasurementTime && d.Activity == (int)EnumerationList.GetConstantEnumKeyName(typeof(MarkingKey), Convert.ToString((int)measurement.Marking1))).FirstOrDefault();
+                        // A reading counts as a duplicate when a stored measurement has the same time,
+                        // as the scale and glucose readings are matched below.
+                        var existingMeasurement = allMeasurements.Where(d => d.MeasurementTime == measurement.MeasurementTime).FirstOrDefault();
                         if (existingMeasurement == null)
                         {
                             // Outside test mode the new reading is kept without these fields being
@@ -271,7 +270,7 @@ namespace Belrilin.HealthCoach.Client
                     data.IsSaved = false;
                     // A patient missing from the loaded list, or one with a null password, is
                     // treated as having no password.
-                    string patientPassword = GeneralDeclaration.patientList.Where(d => d.PatientId == data.PatientId).Select(d => d.Password).FirstOrDefault() ?? string.Empty;
+                    string patientPassword = GeneralDeclaration.patientList.Where(d => d.PatientID == data.PatientId).Select(d => d.Password).FirstOrDefault() ?? string.Empty;
                     // A password-protected batch is never preselected; it is only offered once the
                     // password is requested. A batch without a password is preselected only when
                     // it holds at least one new reading.
@@ -344,7 +343,7 @@ namespace Belrilin.HealthCoach.Client
 
                     data.ScaleMeasurements = newTransferedScaleMeasurements;
                     data.IsSaved = false;
-                    string patientPassword = GeneralDeclaration.patientList.Where(d => d.PatientId == data.PatientId).Select(d => d.Password).FirstOrDefault() ?? string.Empty;
+                    string patientPassword = GeneralDeclaration.patientList.Where(d => d.PatientID == data.PatientId).Select(d => d.Password).FirstOrDefault() ?? string.Empty;
                     if (!patientPassword.Equals(string.Empty))
                     {
                         data.PatientPassword = patientPassword;

@@ -59,16 +59,10 @@ namespace Belrilin.HealthCoach.Client
                 foreach (ASMeasurementDetails measurementDetails in measurement.ASMeasurementDetails)
                 {
                     #region condiion for removing measurement
-                    // A row counts as already stored only when all six fields match exactly. A
-                    // reading that differs in any one of them, such as heart rate, is kept as new.
-                    // Duplicates inside the transferred data itself are not compared with each
-                    // other, so both copies are kept.
-                    ASMeasurementDetails mDetails = existingMeasurements.Where(t => t.Event == measurementDetails.Event
-                                                && t.MeasurementTime == measurementDetails.MeasurementTime
-                                                && t.CumulativeSteps == measurementDetails.CumulativeSteps
-                                                && t.Altitude == measurementDetails.Altitude
-                                                && t.HeartRate == measurementDetails.HeartRate
-                                                && t.Calories == measurementDetails.Calories).FirstOrDefault();
+                    // A row counts as already stored when a stored row has the same measurement
+                    // time. Duplicates inside the transferred data itself are not compared with
+                    // each other, so both copies are kept.
+                    ASMeasurementDetails mDetails = existingMeasurements.Where(t => t.MeasurementTime == measurementDetails.MeasurementTime).FirstOrDefault();
                     #endregion
                     // Only unmatched rows are given ids and the patient and are collected. Matched
                     // rows are discarded when the detail list is cleared below.
@@ -260,10 +254,10 @@ namespace Belrilin.HealthCoach.Client
         {
             userOnDevice = selectedDevice.UserOnDevice.Value;
             deviceId = selectedDevice.DeviceId.Value;
-            deviceName = selectedDevice.Devices.DeviceName;
-            unit = selectedDevice.Devices.Unit;
-            deviceNameImagePath = selectedDevice.Devices.ImageName;
-            deviceName = selectedDevice.Devices.DeviceName;
+            deviceName = selectedDevice.DeviceName;
+            unit = selectedDevice.Unit;
+            deviceNameImagePath = selectedDevice.ImageName;
+            deviceName = selectedDevice.DeviceName;
         }
 
         /// <summary>
@@ -272,7 +266,7 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         private void FixDriverVersionAndStartDataTransfer()
         {
-            if (deviceName == Core.Enums.Devices.ONE_TOUCH_Verio_Pro.ToString() || deviceName == Core.Enums.Devices.One_Touch_Verio_Pro_LB.ToString())
+            if (deviceName == Core.Enums.Devices.GL32.ToString() || deviceName == Core.Enums.Devices.GL32_mgdL.ToString())
             {
                 Version requiredOSVersion = new Version(6, 2, 9200, 0);
                 if (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version >= requiredOSVersion)

@@ -8,6 +8,7 @@ using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Service;
 using Belrilin.DeviceCommunicator.SupportLib.HelperMethods;
+using Enums = Belrilin.HealthCoach.Core.Enums;
 
 namespace Belrilin.HealthCoach.Client
 {
@@ -98,7 +99,7 @@ namespace Belrilin.HealthCoach.Client
                         List<Measurements> newTransferedMeasurement = measureService.SelectMeasurements().Take(20).ToList();
                         List<AllUsersBloodPresureTransferedData> bpAllUsersTransferedData = new List<AllUsersBloodPresureTransferedData>();
 
-                        if (deviceName.Equals(Enums.Devices.AndWellness_BPMeter.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        if (deviceName.Equals(Enums.Devices.BM70.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             List<UserDevices> userDeviceList = new List<UserDevices>();
                             userDeviceList = patientService.GetAllUserDevices();
@@ -120,7 +121,7 @@ namespace Belrilin.HealthCoach.Client
                                         AllUsersBloodPresureTransferedData bpUserTransferedData = new AllUsersBloodPresureTransferedData();
                                         bpUserTransferedData.PatientId = patientId;
                                         bpUserTransferedData.PatientFullName =
-                                            GeneralDeclaration.patientList.Where(d => d.PatientId == patientId).FirstOrDefault().FullName;
+                                            GeneralDeclaration.patientList.Where(d => d.PatientID == patientId).FirstOrDefault().FullName;
                                         bpUserTransferedData.UserOnDevice = userOnDevice;
                                         // Only that patient's readings are attached, capped at 20.
                                         // A patient with no readings gets no entry.
@@ -155,7 +156,7 @@ namespace Belrilin.HealthCoach.Client
                         }
                         else
                         {
-                            // Devices other than AndWellness_BPMeter go to the currently selected
+                            // Devices other than BM70 go to the currently selected
                             // patient as a single entry.
                             AllUsersBloodPresureTransferedData bpUserTransferedData = new AllUsersBloodPresureTransferedData();
                             bpUserTransferedData.PatientId = GeneralDeclaration.currentSelectedPatientId;
@@ -171,8 +172,8 @@ namespace Belrilin.HealthCoach.Client
                         bpAllUsersTransferedData = RemoveExistingBloodPressureData(bpAllUsersTransferedData);
 
                         // Single-patient devices show counts and the review window for the first
-                        // entry only. AndWellness_BPMeter uses the multi-user save window instead.
-                        if (!deviceName.Equals(Enums.Devices.AndWellness_BPMeter.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                        // entry only. BM70 uses the multi-user save window instead.
+                        if (!deviceName.Equals(Enums.Devices.BM70.ToString(), StringComparison.InvariantCultureIgnoreCase))
                         {
                             // A result with entries but no new readings is reported as no data
                             // found.
@@ -204,7 +205,7 @@ namespace Belrilin.HealthCoach.Client
                         }
                         else
                         {
-                            // With AndWellness_BPMeter, entries for every device user are passed
+                            // With BM70, entries for every device user are passed
                             // to the shared multi-user save window. That window is flagged as
                             // blood pressure.
                             if (bpAllUsersTransferedData != null && bpAllUsersTransferedData.Count > 0)
@@ -250,7 +251,7 @@ namespace Belrilin.HealthCoach.Client
                                     AllUsersScaleTransferedData scaleUserTransferedData = new AllUsersScaleTransferedData();
                                     scaleUserTransferedData.PatientId = patientId;
                                     scaleUserTransferedData.PatientFullName =
-                                        GeneralDeclaration.patientList.Where(d => d.PatientId == patientId).FirstOrDefault().FullName;
+                                        GeneralDeclaration.patientList.Where(d => d.PatientID == patientId).FirstOrDefault().FullName;
                                     scaleUserTransferedData.UserOnDevice = userOnDevice;
                                     scaleUserTransferedData.ScaleMeasurements = newTransferedScaleMeasurementList.Where(d => d.PatientId == patientId).Take(20).ToList();
                                     scaleUserTransferedData.TotalMeasurements = scaleUserTransferedData.ScaleMeasurements.Count;
@@ -473,9 +474,9 @@ namespace Belrilin.HealthCoach.Client
 
                                     if (dataTransferDetails != null && dataTransferDetails.BPTransferedDataForAllUsers.Count > 0)
                                     {
-                                        // As in test mode, devices other than AndWellness_BPMeter
+                                        // As in test mode, devices other than BM70
                                         // report and review the first entry only.
-                                        if (!deviceName.Equals(Enums.Devices.AndWellness_BPMeter.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                                        if (!deviceName.Equals(Enums.Devices.BM70.ToString(), StringComparison.InvariantCultureIgnoreCase))
                                         {
                                             if (dataTransferDetails != null && dataTransferDetails.BPTransferedDataForAllUsers.FirstOrDefault().NewMeasurements > 0)
                                             {
@@ -499,7 +500,7 @@ namespace Belrilin.HealthCoach.Client
                                         }
                                         else
                                         {
-                                            // AndWellness_BPMeter passes every device user's entry
+                                            // BM70 passes every device user's entry
                                             // to the multi-user save window.
                                             if (dataTransferDetails != null && dataTransferDetails.BPTransferedDataForAllUsers.Count > 0)
                                             {
@@ -587,16 +588,16 @@ namespace Belrilin.HealthCoach.Client
                                 #region Scale
 
                                 // && binds tighter than ||, so three combinations are accepted.
-                                // The first is AndWellness_ScaleBlue when the scale reports
-                                // "BF480". The other two are HFE_Bluetooth or HFE_NFC when the
+                                // The first is SBF48 when the scale reports
+                                // "BF480". The other two are BG64 or BF100 when the
                                 // scale reports any other name. Any other pairing falls through to
                                 // the wrong-scale message. Add parentheses before changing this
                                 // condition.
-                                if (deviceName.Equals(Enums.Devices.AndWellness_ScaleBlue.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
+                                if (deviceName.Equals(Enums.Devices.SBF48.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
                                     dataTransferDetails.ScaleDeviceName.Equals("BF480", StringComparison.InvariantCultureIgnoreCase) ||
-                                    deviceName.Equals(Enums.Devices.HFE_Bluetooth.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
+                                    deviceName.Equals(Enums.Devices.BG64.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
                                     !dataTransferDetails.ScaleDeviceName.Equals("BF480", StringComparison.InvariantCultureIgnoreCase) ||
-                                    deviceName.Equals(Enums.Devices.HFE_NFC.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
+                                    deviceName.Equals(Enums.Devices.BF100.ToString(), StringComparison.InvariantCultureIgnoreCase) &&
                                     !dataTransferDetails.ScaleDeviceName.Equals("BF480", StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     if ((dataTransferDetails.ScaleTransferedDataForAllUsers != null && dataTransferDetails.ScaleTransferedDataForAllUsers.Any()))

@@ -234,7 +234,7 @@ namespace Belrilin.HealthCoach.Client
                 {
                     // Seeds the dictionary with the saved slot so an unchanged scale still passes
                     // validation. When the slot is null, Convert.ToInt32 stores 0.
-                    if (userDevice.UserOnDevice != 0 || userDevice.UserOnDevice == null || device.DeviceName == Belrilin.HealthCoach.Core.Enums.Devices.ACTIVITY_TRACKER.ToString())
+                    if (userDevice.UserOnDevice != 0 || userDevice.UserOnDevice == null || device.DeviceName == Belrilin.HealthCoach.Core.Enums.Devices.BM65.ToString())
                     {
                           // When IsSelected is true, this inner add and the add after it write the
                           // same key with the same value, so only one of them takes effect.

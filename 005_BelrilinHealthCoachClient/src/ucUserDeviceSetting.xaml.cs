@@ -614,9 +614,9 @@ namespace Belrilin.HealthCoach.Client
 
             if (userDevice != null)
             {
-                // A saved slot of 0 is kept only for the weight scale. Other devices with slot 0
+                // A saved slot of 0 is kept only for the BM65, whose users count from 0. Other devices with slot 0
                 // get no entry and must have a slot picked before saving.
-                if (userDevice.UserOnDevice != 0 || device.DeviceName == Belrilin.HealthCoach.Core.Enums.Devices.WeightScale.ToString())
+                if (userDevice.UserOnDevice != 0 || device.DeviceName == Belrilin.HealthCoach.Core.Enums.Devices.BM65.ToString())
                 {
                     if (userDevice.IsSelected)
                     {

@@ -584,6 +584,15 @@ namespace Belrilin.HealthCoach.Core
             ChildWindow
         }
 
+        /// <summary>
+        /// Tab indexes of the activity sensor tab control, in the order of its tabs.
+        /// </summary>
+        public enum TabIndexType
+        {
+            ASTrends = 0,
+            ASData = 1
+        }
+
         public enum SelectedButton
         {
             None,

@@ -10,7 +10,7 @@ using System.CodeDom.Compiler;
 
 namespace Belrilin.HealthCoach.Core
 {
-    public class GeneralMethods
+    public static class GeneralMethods
     {
         #region Variables
 
@@ -52,7 +52,7 @@ namespace Belrilin.HealthCoach.Core
         /// Shows the error message to the user.
         /// </summary>
         /// <param name="ex">The exception.</param>
-        public static void HandleError(Exception ex)
+        public static void HandleError(this Exception ex)
         {
             // The error is logged to file before the message box is shown, so it is recorded even
             // if showing the message fails.
@@ -91,7 +91,7 @@ namespace Belrilin.HealthCoach.Core
         /// Method to fill the Accounts user wise.
         /// </summary>
         /// <returns></returns>
-        public static List<UserDevices> BindCombo(int Count, string ResourceValue, string deviceName = "")
+        public static List<UserDevices> BindCombo(this int Count, string ResourceValue, string deviceName = "")
         {
             List<UserDevices> lstUserDevices = new List<UserDevices>();
 

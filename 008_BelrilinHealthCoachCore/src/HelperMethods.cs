@@ -35,7 +35,7 @@ namespace Belrilin.HealthCoach.Core
         /// </summary>
         /// <param name="objValue">Value that needs to be cheked for Null or empty.</param>
         /// <returns>Returns String or Empty value based on result of condition evaluation</returns>
-        public static string ConvertToString(object objValue)
+        public static string ConvertToString(this object objValue)
         {
             if (objValue == null)
                 return string.Empty;
@@ -50,7 +50,7 @@ namespace Belrilin.HealthCoach.Core
         /// </summary>
         /// <param name="objValue">Value that needs to be cheked for Null or empty.</param>
         /// <returns>Returns int or 0 value based on result of condition evaluation</returns>
-        public static int ConvertToInt(object objValue)
+        public static int ConvertToInt(this object objValue)
         {
             // Blank strings and unparseable text such as "12.5" or "abc" both give 0, because a
             // failed TryParse leaves 0.
@@ -73,7 +73,7 @@ namespace Belrilin.HealthCoach.Core
         /// </summary>
         /// <param name="objValue">Value that needs to be cheked for Null or empty.</param>
         /// <returns>Returns double or 0 value based on result of condition evaluation</returns>
-        public static double ConvertToDouble(object objValue)
+        public static double ConvertToDouble(this object objValue)
         {
             if (objValue == null)
                 return 0;
@@ -140,7 +140,7 @@ namespace Belrilin.HealthCoach.Core
         /// </summary>
         /// <param name="objValue">Value that needs to be cheked for Null or empty.</param>
         /// <returns>Returns Decimal or 0 value based on result of condition evaluation</returns>
-        public static Decimal ConvertToDecimal(object objValue)
+        public static Decimal ConvertToDecimal(this object objValue)
         {
             if (objValue == null)
                 return new Decimal(0);
@@ -1066,7 +1066,7 @@ namespace Belrilin.HealthCoach.Core
 
         #region SettingWindows
 
-        public static bool CheckStringEquality(string str1, string str2)
+        public static bool CheckStringEquality(this string str1, string str2)
         {
             // Null counts as empty and both sides are trimmed before a case-insensitive compare,
             // so null, "" and "  " are all equal, and "None" equals " none ".

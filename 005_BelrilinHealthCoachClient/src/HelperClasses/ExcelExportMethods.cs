@@ -1044,7 +1044,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 String strComment = String.Empty;
 
                 // DRE validations
-                bool hasDreRecords = lstPressure.Where(delegate (Measurements deviceId) { return (deviceId.DeviceId.Value == Convert.ToInt32(Core.Enums.Devices.DigestiveSystem)); }).ToList().Count > 0 ? true : false;
+                bool hasDreRecords = lstPressure.Where(delegate (Measurements deviceId) { return (deviceId.DeviceId.Value == Convert.ToInt32(Core.Enums.Devices.BM70)); }).ToList().Count > 0 ? true : false;
                 if (lstPressure != null && lstPressure.Count > 0)
                 {
                     patienDetailRow = patienDetailRow + 2;

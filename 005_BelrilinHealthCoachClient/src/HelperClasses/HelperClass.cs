@@ -17,6 +17,7 @@ using System.Windows.Input;
 using System.Xml.Serialization;
 using Telerik.Windows.Controls;
 using Microsoft.Win32;
+using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
 
 namespace Belrilin.HealthCoach.Client.HelperClasses
 {
@@ -47,12 +48,12 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             {
                 UserDevices _selectedDevice;
 
-                // Only the Meter360 device counts for glucose, and only when the current user has
+                // Only the GL32 device counts for glucose, and only when the current user has
                 // it selected. Otherwise no driver check or dialog happens.
-                _selectedDevice = GeneralDeclaration.UserDevicesForCurrentUser.Where(d => d.DeviceName == Devices.Meter360.ToString() && d.IsSelected).FirstOrDefault();
+                _selectedDevice = GeneralDeclaration.UserDevicesForCurrentUser.Where(d => d.DeviceName == Devices.GL32.ToString() && d.IsSelected).FirstOrDefault();
                 if (_selectedDevice != null)
                 {
-                    deviceNames.Add(Devices.Meter360.ToString());
+                    deviceNames.Add(Devices.GL32.ToString());
                     driverName = GeneralDeclaration.GLDriverName;
                     driverPath = GeneralDeclaration.CommonApplicationDataPath + "drivers\\" + GeneralDeclaration.gldriverFileName;
                 }
@@ -65,9 +66,9 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             {
                 List<string> selectedDevice;
 
-                // All selected blood-pressure devices except Manual share one driver, so their
+                // All selected blood-pressure devices except the BM70 share one driver, so their
                 // names are shown together in a single dialog entry.
-                selectedDevice = GeneralDeclaration.UserDevicesForCurrentUser.Where(d => d.DeviceClassId == Convert.ToInt32(DeviceClassName.BloodPressure) && d.DeviceName != Devices.Manual.ToString() && d.IsSelected).Select(d => d.DeviceName).ToList();
+                selectedDevice = GeneralDeclaration.UserDevicesForCurrentUser.Where(d => d.DeviceClassId == Convert.ToInt32(DeviceClassName.BloodPressure) && d.DeviceName != Devices.BM70.ToString() && d.IsSelected).Select(d => d.DeviceName).ToList();
                 if (selectedDevice != null && selectedDevice.Any())
                 {
                     foreach (string item in selectedDevice)
@@ -120,7 +121,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // It checks the driver for the device being checked right now.
             if (selectedDeviceClass == DeviceClassName.Glucose)
             {
-                deviceNames.Add(Devices.Meter360.ToString());
+                deviceNames.Add(Devices.GL32.ToString());
                 driverName = GeneralDeclaration.GLDriverName;
                 driverPath = GeneralDeclaration.CommonApplicationDataPath + "drivers\\" + GeneralDeclaration.gldriverFileName;
             }
@@ -448,7 +449,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 // reading entered by hand, either taken from the Manual device or flagged as added
                 // manually. Because && binds tighter than ||, the null check guards only the
                 // DeviceId comparison.
-                GeneralDeclaration.IsRestIndicatorShow = measurements.Where(m => (m.DeviceId != null && m.DeviceId == Convert.ToInt32(Devices.Manual) || m.IsAddedManually)).ToList().Count > 0 ? true : false;
+                GeneralDeclaration.IsRestIndicatorShow = measurements.Where(m => (m.DeviceId != null && m.DeviceId == Convert.ToInt32(Devices.BM70) || m.IsAddedManually)).ToList().Count > 0 ? true : false;
             }
         }
 

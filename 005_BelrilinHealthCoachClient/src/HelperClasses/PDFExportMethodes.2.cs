@@ -9,6 +9,7 @@ using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Service;
+using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
 
 namespace Belrilin.HealthCoach.Client.HelperClasses
 {
@@ -365,10 +366,10 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             if (objBloodPressures != null && objBloodPressures.Count > 0)
             {
                 // The rest indicator column is shown if at least one measurement in the range came
-                // from the HealthKeeper device or was added by hand. With no measurements the flag
+                // from the BM70 device or was added by hand. With no measurements the flag
                 // is set to true. This flag is global state, so whatever reads it afterwards sees
                 // the value from the last call.
-                GeneralDeclaration.IsRestIndicatorShow = (objBloodPressures.Where(deviceId => deviceId.DeviceId.Value == Convert.ToInt32(Devices.HealthKeeper)
+                GeneralDeclaration.IsRestIndicatorShow = (objBloodPressures.Where(deviceId => deviceId.DeviceId.Value == Convert.ToInt32(Devices.BM70)
                     || deviceId.IsAddedManually).ToList().Count > 0 ? true : false);
                 // Rows keep the order in which the service returns them; nothing is sorted here.
                 goalGridPDFValues = objBloodPressures.Select(i => new PDFExportMesurmentData

@@ -128,8 +128,8 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                         {
                             // Only the date part is compared, so readings at any time on the end
                             // day are counted.
-                            dataCount = mesurmentScale.scaleMeasurement.Where(x => x.Date_Time.Date >= startDate
-                             && x.Date_Time.Date <= endDate.Date).Count();
+                            dataCount = mesurmentScale.scaleMeasurement.Where(x => x.MeasurementDate.Date >= startDate
+                             && x.MeasurementDate.Date <= endDate.Date).Count();
 
                             if (dataCount > 0)
                                 break;

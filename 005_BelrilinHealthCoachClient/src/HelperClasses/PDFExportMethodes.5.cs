@@ -540,5 +540,29 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // section and not only to the legend.
             section.HeaderTopMargin = 2000;
         }
+
+        /// <summary>
+        /// Adds one legend entry to the glucose legend row: a dot in the target colour and its
+        /// label, laid out as AddWhoSpecification lays out the W.H.O. legend.
+        /// </summary>
+        private static void AddGlocoseLegendPart(Telerik.Windows.Documents.Model.TableRow tableRow, System.Windows.Media.Color color, string text)
+        {
+            Telerik.Windows.Documents.Model.TableCell cell = new Telerik.Windows.Documents.Model.TableCell();
+            cell.PreferredWidth = new TableWidthUnit(10);
+            Paragraph paragraph = new Paragraph();
+            cell.Blocks.Add(paragraph);
+            Span span = new Span();
+            span.Text = "•";
+            span.ForeColor = color;
+            span.FontWeight = FontWeights.Bold;
+            span.FontSize = 18;
+            paragraph.Inlines.Add(span);
+            tableRow.Cells.Add(cell);
+
+            Telerik.Windows.Documents.Model.TableCell cell1 = new Telerik.Windows.Documents.Model.TableCell();
+            cell1.Padding = new Padding(0, 1, 10, 0);
+            AddHeaderCellValue(cell1, text);
+            tableRow.Cells.Add(cell1);
+        }
     }
 }

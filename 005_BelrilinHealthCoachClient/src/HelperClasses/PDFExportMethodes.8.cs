@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Service;
