@@ -73,7 +73,7 @@ namespace HealthCoach.Tests.Service
         }
 
         [Fact]
-        public void SameReadingInTheSameMinuteIsRefusedOnAddAndEdit()
+        public void SameReadingInTheSameMinuteOrAnEmptyValueIsRefused()
         {
             int id = Screen.AddUser("Twice");
             MeasurementsService measurements = new MeasurementsService();
@@ -84,6 +84,11 @@ namespace HealthCoach.Tests.Service
             Measurements moved = Reading(id, May6.AddHours(8), 130);
             moved.MeasurementID = measurements.SelectMeasurementsByPatientIdWithDateRange(id, May6, May6).Last().MeasurementID;
             Assert.Equal("Duplicate record found.", measurements.UpdateMeasurements(moved));
+            Assert.Equal(2, measurements.SelectMeasurementsByPatientIdWithDateRange(id, May6, May6).Count);
+
+            Measurements empty = Reading(id, May6.AddHours(10), 130);
+            empty.Systolic = null;
+            Assert.Equal("Error occurred.", measurements.InsertMeasurementsSingle(empty, true));
             Assert.Equal(2, measurements.SelectMeasurementsByPatientIdWithDateRange(id, May6, May6).Count);
         }
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Belrilin.DeviceCommunicator.SupportLib.Entity;
+using Belrilin.DeviceCommunicator.SupportLib.Measure;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
@@ -121,6 +123,24 @@ namespace HealthCoach.Tests.Service
             Assert.Equal(new decimal?[] { 120m, 200m }, points.Select(p => p.SugarLevel));
             Assert.Equal(new[] { July8.AddHours(3), July8.AddHours(9) }, points.Select(p => p.MeasurementDate));
             Assert.True(points[0].IsManually);
+        }
+
+        [Theory]
+        [InlineData(630)]
+        [InlineData(20)]
+        public void ReadingOutOfTheMetersRangeIsKeptButLeftOutOfTheGraph(int mgdl)
+        {
+            int id = Screen.AddUser("Range" + mgdl);
+            List<BloodGlucose> fromDevice = new List<BloodGlucose>
+            {
+                new BloodGlucose { Date = July8, Time = July8.AddHours(8), SugarInmgdL = 120, SugarInmmolL = 6.7m, MeasurementType = General.MeasurementType.After_Meal },
+                new BloodGlucose { Date = July8, Time = July8.AddHours(8.5), SugarInmgdL = mgdl, SugarInmmolL = mgdl / 18.02m, MeasurementType = General.MeasurementType.After_Meal },
+            };
+            GlucoseMeasurementService glucose = new GlucoseMeasurementService();
+            Assert.Equal(2, glucose.InsertGlucoseMeasurement(new DataTransferService().PrepareMeasurementsFromRecivedGlucoseData(fromDevice, (int)Belrilin.HealthCoach.Core.Enums.Devices.GL44_mgdL, "mg_dL")));
+
+            Assert.Equal(new[] { false, true }, glucose.GetGlucoseMeasurementsByPatientIdWithDateRange(id, July8, July8, false, "").Select(g => g.IsInvalidData));
+            Assert.Equal(new decimal?[] { 120m }, glucose.SelectGlucoseMeasurementsByPatientIdAndFiltersForChart(id, July8, July8).Select(p => p.SugarLevel));
         }
     }
 }

@@ -151,17 +151,19 @@ namespace HealthCoach.Tests.Service
         }
 
         [Fact]
-        public void MyDevicesAreSavedAndChangedWithTheirSlots()
+        public void MyDevicesAreSavedAndChangedWithTheirSlotsAndDefault()
         {
             int id = Screen.AddUser("Ida");
             Screen.ChooseDevices(id, Devices.SBM45, Devices.BC58);
             PatientService patients = new PatientService();
-            Assert.Equal(new[] { "SBM45", "BC58" }, patients.GetUserDevicesByDeviceClass(id, 1).Select(d => d.DeviceName));
-            Assert.Equal("SBM45", patients.GetDefaultUserDeviceByPatientIDForDeviceClasses(id, 1).DeviceName);
+            var saved = patients.GetUserDevicesByPatientIDWithoutDefault(id).Where(d => d.IsSelected).ToDictionary(d => (Devices)d.DeviceId);
+            Assert.Equal(new[] { "BC58", "SBM45" }, saved.Keys.Select(d => d.ToString()).OrderBy(n => n));
+            Assert.Equal((true, false, 1), (saved[Devices.SBM45].IsDefault, saved[Devices.BC58].IsDefault, saved[Devices.BC58].UserOnDevice.Value));
+            Assert.EndsWith("SBM45_Thumbnail.png", patients.GetDefaultUserDevicesByPatientID(id, ImageSize._Thumbnail).Single(c => c.DeviceClassId == 1).Image);
 
             Screen.ChooseDevices(id, Devices.BC58);
-            Assert.Equal("BC58", patients.GetDefaultUserDeviceByPatientIDForDeviceClasses(id, 1).DeviceName);
-            Assert.Equal(new System.Collections.Generic.HashSet<string>(new[] { "BC58" }), new System.Collections.Generic.HashSet<string>(patients.GetUserDevicesByDeviceClass(id, 1).Select(d => d.DeviceName)));
+            Assert.Equal(new[] { "BC58" }, GeneralDeclaration.UserDevicesForCurrentUser.Select(d => d.DeviceName));
+            Assert.True(GeneralDeclaration.UserDevicesForCurrentUser.Single().IsDefault);
             Assert.Contains("BC58", patients.GetAllSelectedUserDevices());
         }
 
