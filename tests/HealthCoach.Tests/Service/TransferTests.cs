@@ -119,9 +119,13 @@ namespace HealthCoach.Tests.Service
             Assert.Equal(2, activity.InsertASMeasurements(prepared));
             Assert.Equal(0, activity.InsertASMeasurements(new DataTransferService().PrepareMeasurementsFromRecivedActivitySensorData(days, hours, (int)Devices.AS50)));
 
+            Assert.Equal(6000, activity.GetAllMasterChildRecord(id, Oct7, Oct7.AddDays(1)).Single().TotalSteps);
+
+            hours.Add(new ActivitySensorHourlyRecord { Date = Oct7, hourNo = 18, TotalActivityTime = 5, AreobicActivityTime = 0, StepsWalk = 500, StepsRun = 0 });
+            Assert.Equal(1, activity.InsertASMeasurements(new DataTransferService().PrepareMeasurementsFromRecivedActivitySensorData(days, hours, (int)Devices.AS50)));
             ASMeasurements stored = activity.GetAllMasterChildRecord(id, Oct7, Oct7.AddDays(1)).Single();
-            Assert.Equal((6000, 2), (stored.TotalSteps.Value, stored.ASMeasurementDetails.Count));
-            Assert.Equal(new[] { 8, 17 }, stored.ASMeasurementDetails.Select(d => d.MeasurementTime.Value.Hour));
+            Assert.Equal((6500, 65), (stored.TotalSteps.Value, stored.TotalDuration.Value));
+            Assert.Equal(new[] { 8, 17, 18 }, stored.ASMeasurementDetails.Select(d => d.MeasurementTime.Value.Hour));
         }
     }
 }
