@@ -86,6 +86,7 @@ namespace HealthCoach.Tests.Service
 
             GlucoseMeasurementService glucose = new GlucoseMeasurementService();
             Assert.Equal(2, glucose.InsertGlucoseMeasurement(prepared));
+            Assert.Equal(new[] { 168m, 102m }, glucose.GetAllGlucoseMeasurementByPatientId(id).OrderBy(g => g.MeasurementDate).Select(g => g.SugarLevelForSettingsUnit));
             Assert.Equal(0, glucose.InsertGlucoseMeasurement(new DataTransferService().PrepareMeasurementsFromRecivedGlucoseData(fromDevice, (int)Devices.GL44_mgdL, "mg_dL")));
 
             List<GlucoseMeasurement> stored = glucose.GetGlucoseMeasurementsByPatientIdWithDateRange(id, Oct7, Oct7, false, "");
