@@ -25,7 +25,7 @@ namespace HealthCoach.Tests.Service
             GeneralDeclaration.AllUserDevices = patients.GetAllUserDevices();
             GeneralDeclaration.medicationsForAllUsers = new MedicationService().SelectAllMedication();
             GeneralDeclaration.measurementMedicationRefForAllUsers = new MedicationService().SelectMeasurementMedicationRefs();
-            GeneralDeclaration.bloodPresureSearchTimeSlots = Enum.GetValues(typeof(TimePeriod)).Cast<TimePeriod>().ToList();
+            GeneralDeclaration.bloodPresureSearchTimeSlots = new List<TimePeriod> { TimePeriod.Morning, TimePeriod.Daytime, TimePeriod.Evening, TimePeriod.Night };
             GeneralDeclaration.glucoseSearchTimeSlots = Enum.GetValues(typeof(GlucoseTimeBlocks)).Cast<GlucoseTimeBlocks>().ToList();
         }
 
