@@ -135,8 +135,9 @@ INSERT INTO OnlineStorage VALUES ('', '', '');
 INSERT INTO RoleMaster (RoleId, RoleName) VALUES (1, 'Admin'), (2, 'Normal');
 
 -- Ids and names are those of Core's Enums.DeviceClassName and Enums.Devices.
+-- Sequence is the order of the client's device-class list, which it selects by index: BP, scale, glucose, activity sensor.
 INSERT INTO DeviceClasses (DeviceClassID, Name, ImageName, Sequence) VALUES
-  (1, 'BloodPressure', 'BloodPressure', 1), (2, 'Glucose', 'Glucose', 2), (3, 'Scale', 'Scale', 3),
+  (1, 'BloodPressure', 'BloodPressure', 1), (2, 'Glucose', 'Glucose', 3), (3, 'Scale', 'Scale', 2),
   (4, 'ActivitySensor', 'ActivitySensor', 4);
 INSERT INTO Devices (DeviceId, DeviceClassId, DeviceName, Unit, NoOfUserSupported, ImageName, Sequence) VALUES
   (1, 1, 'SBM45', '', 2, 'SBM45', 1), (2, 3, 'SBF48', '', 1, 'SBF48', 2), (3, 1, 'SBM44', '', 2, 'SBM44', 3),
