@@ -59,6 +59,8 @@ namespace Belrilin.HealthCoach.Client
             InitializeComponent();
             this.Loaded += MainWindow_Loaded;
             App.MainPageNavigationBorder = bdrMainPageNavigation;
+            App.ucHeader = new ucHeader();
+            MainWindowMenuControlGrid.Children.Add(App.ucHeader);
             this.Closing += MainWindow_Closing;
 
             HelperMethods.WriteLog("MainWindow : set title start");
@@ -218,6 +220,8 @@ namespace Belrilin.HealthCoach.Client
                     obj.patientsMissingInformation = usersWithMissingInformation;
                     obj.ShowDialog();
                 }
+                App.ucHeader.FillPatientCombo();
+                App.ucHeader.CheckForUsers();
                  ucHomePage objucHomePage = new ucHomePage();
                  NavigateToPage(objucHomePage);
             }

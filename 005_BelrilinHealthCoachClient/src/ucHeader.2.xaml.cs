@@ -116,7 +116,7 @@ namespace Belrilin.HealthCoach.Client
                     ErrorMessage = Application.Current.Resources["TransferError_NoDeviceDriverInstalled"].ToString();
                     break;
                 case ConnectionErrorCode.NoDeviceDetected:
-                    if (GeneralDeclaration.currentSelectedDeviceClass == DeviceClassName.BloodPressure)
+                    if (dataTransferDetails.deviceClassName == DeviceClassName.BloodPressure)
                         ErrorMessage = Application.Current.Resources["TransferError_NoDeviceBloodPressure"].ToString();
                     else
                         ErrorMessage = Application.Current.Resources["TransferError_NoDevice"].ToString();

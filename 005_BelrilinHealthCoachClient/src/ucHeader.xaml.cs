@@ -58,6 +58,48 @@ namespace Belrilin.HealthCoach.Client
             CheckForDefaultImageInCombox(cmbPatientName, GeneralDeclaration.defaultImagePath + "icon_profile.png");
         }
 
+        private void cmbPatientName_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            if (cmbPatientName.SelectedIndex != -1)
+                ValidateAndChangeUser();
+        }
+
+        private void grdUserDevice_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            ValidateAndChangeDeviceClass(((System.Windows.Controls.Grid)sender).Tag.ToString());
+        }
+
+        private void grdSettings_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            ChangeUserSettings(sender);
+        }
+
+        private void btnCockpit_Click(object sender, RoutedEventArgs e)
+        {
+            GeneralDeclaration.currentSelectedTabCategory = Enums.TabControlCatagory.Cockpit;
+            NavigateToPage(new ucDashBoard());
+        }
+
+        private void btnMedication_Click(object sender, RoutedEventArgs e)
+        {
+            GeneralDeclaration.currentSelectedTabCategory = Enums.TabControlCatagory.Medication;
+            NavigateToPage(new ucMedicationData());
+        }
+
+        /// <summary>
+        /// chDeviceSelection leaves the picked device in GeneralDeclaration.selectedDataTransferDevice.
+        /// </summary>
+        private void btnUSBDevice_Click(object sender, RoutedEventArgs e)
+        {
+            GeneralDeclaration.selectedDataTransferDevice = null;
+            new chDeviceSelection().ShowDialog();
+            if (GeneralDeclaration.selectedDataTransferDevice != null)
+            {
+                SetDeviceDetailsFromCurrentSelectedDevice(GeneralDeclaration.selectedDataTransferDevice);
+                FixDriverVersionAndStartDataTransfer();
+            }
+        }
+
         /// <summary>
         /// Reads the device chosen for the transfer on the worker thread; the result is left in
         /// dataTransferDetails for dataTransferWorker_RunWorkerCompleted.
