@@ -83,7 +83,7 @@ namespace Belrilin.HealthCoach.Client {
                     //if chart reload is required it will be performed
                     if (loadGraph) App.asBarChart.DoPageLoad();
                 }
-            } else if (App.asTabControl != null && currentTab == (int)TabIndexType.ASData) //Destination
+            } else if (App.ASData != null && currentTab == (int)TabIndexType.ASData) //Destination
                 App.ASData.DoPageLoad();
         }
 
