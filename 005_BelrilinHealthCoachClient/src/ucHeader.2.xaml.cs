@@ -321,6 +321,50 @@ namespace Belrilin.HealthCoach.Client
                     BPresponse = sbm44.ReadData(GeneralDeclaration.dataTransferPort);
                     ProcessBloodPressureData(BPresponse, userOnDevice);
                     break;
+                case Devices.BM65:
+                    BPresponse = new DeviceCommunicator.SupportLib.Devices.BloodPressure.BM65().ReadData(GeneralDeclaration.dataTransferPort);
+                    ProcessBloodPressureData(BPresponse, userOnDevice);
+                    break;
+                case Devices.BC58:
+                    BPresponse = new DeviceCommunicator.SupportLib.Devices.BloodPressure.BC58().ReadData(GeneralDeclaration.dataTransferPort);
+                    ProcessBloodPressureData(BPresponse, userOnDevice);
+                    break;
+                case Devices.BM47Connect:
+                    BPresponse = new DeviceCommunicator.SupportLib.Devices.BloodPressure.BM47().ReadData(GeneralDeclaration.dataTransferPort);
+                    ProcessBloodPressureData(BPresponse, userOnDevice);
+                    break;
+                case Devices.BM70:
+                    BPresponse = new DeviceCommunicator.SupportLib.Devices.BloodPressure.BM70().ReadData();
+                    ProcessBloodPressureData(BPresponse, userOnDevice);
+                    break;
+                case Devices.BF100:
+                    DiaScaleResponse = new DeviceCommunicator.SupportLib.Devices.DiagnosticScale.BF100().ReadData();
+                    ProcessDiagnosticScaleData(DiaScaleResponse, userOnDevice);
+                    break;
+                case Devices.BG64:
+                    DiaScaleResponse = new DeviceCommunicator.SupportLib.Devices.DiagnosticScale.BG64().ReadData();
+                    ProcessDiagnosticScaleData(DiaScaleResponse, userOnDevice);
+                    break;
+                case Devices.GL32:
+                case Devices.GL32_mgdL:
+                    BGlucoseresponse = new DeviceCommunicator.SupportLib.Devices.BloodGlucose.GL32().ReadData();
+                    ProcessBloodGlucoseData(BGlucoseresponse, userOnDevice, unit);
+                    break;
+                case Devices.GL40:
+                case Devices.GL40_mgdL:
+                    BGlucoseresponse = new DeviceCommunicator.SupportLib.Devices.BloodGlucose.GL40().ReadData();
+                    ProcessBloodGlucoseData(BGlucoseresponse, userOnDevice, unit);
+                    break;
+                case Devices.GL44:
+                case Devices.GL44_mgdL:
+                    BGlucoseresponse = new DeviceCommunicator.SupportLib.Devices.BloodGlucose.GL44().ReadData();
+                    ProcessBloodGlucoseData(BGlucoseresponse, userOnDevice, unit);
+                    break;
+                case Devices.GL50:
+                case Devices.GL50_mgdL:
+                    BGlucoseresponse = new DeviceCommunicator.SupportLib.Devices.BloodGlucose.GL50().ReadData();
+                    ProcessBloodGlucoseData(BGlucoseresponse, userOnDevice, unit);
+                    break;
 #endif
             }
         }
