@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using Belrilin.HealthCoach.Client.HelperClasses;
+using Belrilin.HealthCoach.Client.Modules.Common;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Service;
@@ -84,6 +85,42 @@ namespace Belrilin.HealthCoach.Client
         {
             GeneralDeclaration.currentSelectedTabCategory = Enums.TabControlCatagory.Medication;
             NavigateToPage(new ucMedicationData());
+        }
+
+        /// <summary>
+        /// Offers the parts of the current device class's report, builds it with PDFExportMethodes
+        /// and shows it in the preview, which prints it or saves it as PDF.
+        /// </summary>
+        private void btnPrint_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Enums.DeviceClassName deviceClass = GeneralDeclaration.CurrentSelectedDeviceClassName;
+                chPrintPDFReports reports = new chPrintPDFReports();
+                reports.print = true;
+                reports.deviceName = deviceClass.ToString();
+                reports.showDistributedAnalysisRow = deviceClass == Enums.DeviceClassName.BloodPressure;
+                reports.showOverviewAnalysisRow = deviceClass == Enums.DeviceClassName.Scale;
+                reports.showAnalysis = deviceClass == Enums.DeviceClassName.BloodPressure || deviceClass == Enums.DeviceClassName.Scale;
+                reports.ShowDialog();
+                if (!reports.showprintPDFPreviewDialog)
+                    return;
+
+                App.printPreviewDialog = new chPrintPreview();
+                if (deviceClass == Enums.DeviceClassName.BloodPressure)
+                    App.printPreviewDialog.RadRichTextBox1.Document = PDFExportMethodes.CreateBPDocument(reports.showUserData, reports.showMedication, reports.showDataGrid, reports.showChart, reports.showMAD, reports.showDistributedAnalysis, reports.showAnalysis);
+                else if (deviceClass == Enums.DeviceClassName.Scale)
+                    App.printPreviewDialog.RadRichTextBox1.Document = PDFExportMethodes.CreateScaleDocument(reports.showUserData, reports.showMedication, reports.showDataGrid, reports.showChart, reports.scaleType, reports.showDistributedAnalysis, reports.showAnalysis, reports.showOverview);
+                else if (deviceClass == Enums.DeviceClassName.Glucose)
+                    App.printPreviewDialog.RadRichTextBox1.Document = PDFExportMethodes.CreateGlucoseDocument(reports.showUserData, reports.showMedication, reports.showDataGrid);
+                else
+                    App.printPreviewDialog.RadRichTextBox1.Document = PDFExportMethodes.CreateActivityDocument(reports.showUserData, reports.showMedication, reports.showDataGrid, reports.showChart, reports.asType);
+                App.printPreviewDialog.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                GeneralMethods.HandleError(ex);
+            }
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Service;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -165,6 +166,141 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 doc.Sections.Add(AddScaleAnalysis());
 
             return doc;
+        }
+        #endregion
+
+        #region BP, glucose and activity documents
+        /// <summary>
+        /// Builds the blood pressure report from its parts in the order of the scale report.
+        /// </summary>
+        public static RadDocument CreateBPDocument(bool showUserData, bool showMedicationData, bool showDataGrid,
+            bool showChart, bool showMAD, bool showDistributedAnalysis, bool showAnalysis)
+        {
+            RadDocument doc = new RadDocument();
+            if (showUserData)
+                FillPatientDetailsForPrintPDF(doc, DeviceClassName.BloodPressure);
+            if (showMedicationData)
+                CreateMedicationDocument(doc);
+            if (showDataGrid)
+            {
+                PDFExportMesurment mesurment = new PDFExportMesurment();
+                mesurment.Measurments = populateBPGridData(false);
+                if (mesurment.Measurments.Any())
+                {
+                    CreateGridDocument(doc, mesurment, true);
+                    CreateWHOSpecification(doc.Sections.Last());
+                }
+                else
+                    SetNoMeasurementsFound(LastSection(doc), Application.Current.Resources["PatientDetail_LB_Msg"].ToString());
+            }
+            if (showChart)
+                AddGraph(doc, GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, showMAD);
+            if (showDistributedAnalysis)
+                doc.Sections.Add(AddBPDistibutedGrpah());
+            if (showAnalysis)
+                doc.Sections.Add(AddBPAnanlysis());
+            return doc;
+        }
+
+        /// <summary>
+        /// Builds the glucose report: patient details, medication, readings table with its legend.
+        /// </summary>
+        public static RadDocument CreateGlucoseDocument(bool showUserData, bool showMedicationData, bool showDataGrid)
+        {
+            RadDocument doc = new RadDocument();
+            if (showUserData)
+                FillPatientDetailsForPrintPDF(doc, DeviceClassName.Glucose);
+            if (showMedicationData)
+                CreateMedicationDocument(doc);
+            if (showDataGrid)
+            {
+                PDFExportMesurmentGlucose mesurment = new PDFExportMesurmentGlucose();
+                GlucoseMeasurementService service = new GlucoseMeasurementService();
+                mesurment.glucoseMeasurement = (service.GetGlucoseMeasurementsByPatientIdWithDateRange(GeneralDeclaration.currentSelectedPatientId, GeneralDeclaration.FromDate, GeneralDeclaration.ToDate) ?? new List<GlucoseMeasurement>())
+                    .Select(i => new PDFExportGlucoseMeasurementData
+                    {
+                        MeasurementDate = i.MeasurementDate,
+                        Date = i.MeasurementDate.ToShortDateString(),
+                        Time = i.Time,
+                        DayDuration = Application.Current.Resources[HelperMethods.GetDurationForGlucoseMeasurements(i.DeviceClassDurationSettingId, (int)i.Marking).ToString()].ToString(),
+                        ImageForSports = i.Marking == Convert.ToInt16(GlucoseMealTiming.Post) ? "true" : string.Empty,
+                        SugarLeval = GeneralMethods.GetSugarLevelDisplayValue(i.SugarLevelForSettingsUnit, ""),
+                        GlucoseTargetImage = HelperMethods.GetGlucoseTargetsGrade(i.SugarLevelForSettingsUnit, GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit),
+                        ImageForIsManually = i.IsAddedManually || i.IsUpdatedManually ? "true" : string.Empty,
+                        IncludeInGraph = i.IncludeInGraph ? "true" : string.Empty,
+                        Comment = i.CommentWithMedication
+                    }).ToList();
+                if (mesurment.glucoseMeasurement.Any())
+                {
+                    CreateGridDocumentGlucose(doc, mesurment, true);
+                    CreateGlucoseLegend(doc.Sections.Last());
+                }
+                else
+                    SetNoMeasurementsFound(LastSection(doc), Application.Current.Resources["PatientDetail_LB_Msg"].ToString());
+            }
+            return doc;
+        }
+
+        /// <summary>
+        /// Builds the activity report: patient details, medication, days with their entries, chart.
+        /// </summary>
+        public static RadDocument CreateActivityDocument(bool showUserData, bool showMedicationData, bool showDataGrid,
+            bool showChart, ASType asType)
+        {
+            RadDocument doc = new RadDocument();
+            if (showUserData)
+                FillPatientDetailsForPrintPDF(doc, DeviceClassName.ActivitySensor);
+            if (showMedicationData)
+                CreateMedicationDocument(doc);
+            if (showDataGrid)
+            {
+                PDFExportMesurmentActivity mesurment = new PDFExportMesurmentActivity();
+                mesurment.ActivityMeasurement = (GetFilteredActivityData(GeneralDeclaration.FromDate, GeneralDeclaration.ToDate) ?? new List<ASMeasurements>())
+                    .Select(i => new PDFExportActivityMasterMeasurementData
+                    {
+                        MeasurementDate = i.MeasurementDate,
+                        TotalStepsWalked = i.TotalStepsWalked,
+                        TotalStepsRun = i.TotalStepsRun,
+                        TotalNormalDuration = i.TotalNormalDuration,
+                        TotalIntensiveDuration = i.TotalIntensiveDuration,
+                        TotalNormalDistanceKm = i.TotalNormalDistanceKm,
+                        TotalIntensiveDistanceKm = i.TotalIntensiveDistanceKm,
+                        TotalNormalDistanceMile = i.TotalNormalDistanceMile,
+                        TotalIntensiveDistanceMile = i.TotalIntensiveDistanceMile,
+                        FatBurnt = i.FatBurntToDisplay,
+                        DailyKKcal = i.DailyKKcal,
+                        SmileLevelImage = i.SmileLevelImage,
+                        ASMeasurementDetails = i.ASMeasurementDetails.Select(d => new PDFExportActivityDetailMeasurementData
+                        {
+                            MeasurementDate = d.MeasurementDate,
+                            MeasurementTime = d.MeasurementTime,
+                            NormalDuration = d.NormalDuration,
+                            IntensiveDuration = d.IntensiveDuration,
+                            StepWalked = d.StepWalked,
+                            StepRun = d.StepRun,
+                            IncludeInGraph = d.IncludeInGraph,
+                            CommentWithMedication = d.CommentWithMedication,
+                            ImageForIsManually = d.ShowImageForIsManualy ? "true" : string.Empty
+                        }).ToList()
+                    }).ToList();
+                if (mesurment.ActivityMeasurement.Any())
+                    CreateActivityGridDocument(doc, mesurment, true);
+                else
+                    SetNoMeasurementsFound(LastSection(doc), Application.Current.Resources["ASChart_TB_NoDataMsg"].ToString());
+            }
+            if (showChart)
+                AddActivityGraph(doc, GeneralDeclaration.FromDate, GeneralDeclaration.ToDate, asType);
+            return doc;
+        }
+
+        /// <summary>
+        /// The document's last section, added first when the document has none.
+        /// </summary>
+        static Section LastSection(RadDocument doc)
+        {
+            if (!doc.Sections.Any())
+                doc.Sections.Add(new Section());
+            return doc.Sections.Last();
         }
         #endregion
     }

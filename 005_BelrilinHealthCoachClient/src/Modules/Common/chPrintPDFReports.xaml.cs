@@ -96,6 +96,7 @@ namespace Belrilin.HealthCoach.Client.Modules.Common
             if (showAnalysis)
             {
                 brdAnalysis.Visibility = Visibility.Visible;
+                showAnalysis = chkAnalysisData.IsChecked.Value;
             }
             else
             {
