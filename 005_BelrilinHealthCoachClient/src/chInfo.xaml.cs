@@ -22,6 +22,9 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         public chInfo()
         {
+            // The BMI tooltip reads the current user's BMI bands and ideal weights when it is built.
+            HelperClasses.BMIRules.GetBMIValues();
+            Core.HelperMethods.GetIdealWeightFromHeight(Core.GeneralDeclaration.currentPatientDetails.HeightCm.Value);
             this.InitializeComponent();
 
             try

@@ -81,6 +81,8 @@ namespace Belrilin.HealthCoach.Client
 
         public List<ScaleChartData> PrepareDataForChart()
         {
+            // The weight distribution reads the BMI bands of the current user.
+            HelperClasses.BMIRules.GetBMIValues();
             ScaleMeasurementService scaleMeasurementService = new ScaleMeasurementService();
             return scaleMeasurementService.SelectScaleMeasurementsByPatientIdForDistributedAnalysis(GeneralDeclaration.currentSelectedPatientId, GeneralDeclaration.FromDate, GeneralDeclaration.ToDate);
         }

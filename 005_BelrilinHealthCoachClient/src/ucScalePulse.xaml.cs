@@ -940,6 +940,7 @@ namespace Belrilin.HealthCoach.Client
                 // it to decide whether to enlarge the charts.
                 chartDataCount = chartData.Where(c => c.Weight != null || c.BodyFatPct != null).Count();
                 BodyFatRules.SetAgeIndexValue();
+                MuscleRules.SetAgeIndexValue();
                 SetVisibility(chartData.Count);
                 // Target weights are queried for the global filter period, not for the fromDate
                 // and toDate fields used by print layout.
