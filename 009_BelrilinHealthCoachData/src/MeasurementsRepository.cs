@@ -654,6 +654,7 @@ namespace Belrilin.HealthCoach.Data
                     DeviceId = data.Field<int?>("DeviceId"),
                     IsAddedManually = data.Field<bool>("IsAddedManually"),
                     IsUpdatedManually = data.Field<bool>("IsUpdatedManually"),
+                    ImageForWHO = HelperMethods.GetWHOSpecificationImage(data.Field<int?>("Systolic"), data.Field<int?>("Diastolic")),
                     MAD = GeneralMethods.CalculateMADValue(data.Field<int?>("Systolic").Value, data.Field<int?>("Diastolic").Value),
                     CheckAll = false,
                     CommentWithMedication = GeneralMethods.GetCommentWithMedication(data.Field<int>("MeasurementID"), data.Field<string>("Comment")),
