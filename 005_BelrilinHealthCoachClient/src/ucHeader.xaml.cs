@@ -68,6 +68,7 @@ namespace Belrilin.HealthCoach.Client
         private void grdUserDevice_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             ValidateAndChangeDeviceClass(((System.Windows.Controls.Grid)sender).Tag.ToString());
+            CheckForUsers();
         }
 
         private void grdSettings_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
