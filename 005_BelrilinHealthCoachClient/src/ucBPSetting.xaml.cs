@@ -722,7 +722,7 @@ namespace Belrilin.HealthCoach.Client
             }
 
             // The missing-driver hint is shown only when event arguments are supplied and the box
-            // has just been checked. OmronOBP is excluded from it.
+            // has just been checked. The BM70 is excluded from it.
             if (e != null)
             {
                 if ((bool)checkBox.IsChecked)

@@ -261,7 +261,7 @@ namespace Belrilin.HealthCoach.Client
         }
 
         /// <summary>
-        /// Only the two Verio Pro meters on Windows 8 (NT 6.2) or newer are checked for the serial
+        /// Only the GL32 (in either unit) on Windows 8 (NT 6.2) or newer are checked for the serial
         /// driver. Every other case goes straight to the transfer.
         /// </summary>
         private void FixDriverVersionAndStartDataTransfer()
@@ -272,7 +272,7 @@ namespace Belrilin.HealthCoach.Client
                 if (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version >= requiredOSVersion)
                 {
                     // The helper is passed the port name and driver version to check for. The
-                    // transfer starts directly for any result other than NotInstalled.
+                    // transfer starts directly for any result other than WrongVersion.
                     ProlificDriverVersionCheck prolificDriverVersionCheck = HelperMethods.CheckValidProlificDeviceDrivers("Prolific USB-to-Serial Comm Port", "3.3.11.152");
                     if (prolificDriverVersionCheck != ProlificDriverVersionCheck.WrongVersion)
                     {

@@ -221,7 +221,7 @@ namespace Belrilin.HealthCoach.Client
                                     // unmapped, with an empty name.
                                     AllUsersBloodPresureTransferedData bpUserTransferedData = new AllUsersBloodPresureTransferedData();
 
-                                    //Unmapped Data from Andwellness BPM
+                                    //Unmapped Data from the BM70
                                     bpUserTransferedData.PatientId = 0;
                                     bpUserTransferedData.PatientFullName = string.Empty;
                                     bpUserTransferedData.UserOnDevice = userOnDevice;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace Belrilin.HealthCoach.Client.HelperClasses
 {
     /// <summary>
-    /// Sorts a body fat percentage into Low, Normal, Borderline or High by the patient's age band
+    /// Sorts a body fat percentage into Low, Normal, High or VeryHigh by the patient's age band
     /// and gender. Call SetAgeIndexValue first, because both lookups read the age index it stores.
     /// </summary>
     public static class BodyFatRules
@@ -76,7 +76,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
 
         public static BodyFatValues GetBodyFatValue(decimal bf)
         {
-            // A missing age band or a zero or negative reading is reported as BelowRange rather
+            // A missing age band or a zero or negative reading is reported as None rather
             // than looked up.
             if (ageIndex < 0 || bf <= 0)
                 return BodyFatValues.None;
@@ -85,7 +85,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             if (GeneralDeclaration.currentPatientDetails.Gender == Convert.ToInt16(Gender.Male))
             {
                 // Take a 30-year-old man (row 3: 14, 19, 24). A reading of 13.9 is Low, 19 is
-                // Normal, 24 is Borderline and 24.1 is High.
+                // Normal, 24 is High and 24.1 is VeryHigh.
                 if (bf < _MAN[ageIndex, 0]) //i.e less than low 
                     return BodyFatValues.Low;
                 else if (bf <= _MAN[ageIndex, 1]) //normal
