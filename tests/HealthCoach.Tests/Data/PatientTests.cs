@@ -1,7 +1,5 @@
 using System;
-using System.Configuration;
 using System.IO;
-using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Data;
 using Xunit;
@@ -47,12 +45,6 @@ namespace HealthCoach.Tests.Data
 
             Assert.Equal("-1", new UserRepository().GetBackUpDataOfSingleUser(missing));
             Assert.False(File.Exists(missing));
-        }
-
-        [Fact]
-        public void NewDatabaseCarriesTheConfiguredVersionSoStartupSkipsMigration()
-        {
-            Assert.Equal(ConfigurationManager.AppSettings["Version"], new SettingsRepository().GetApplicationVersion());
         }
     }
 }

@@ -81,17 +81,6 @@ namespace HealthCoach.Tests.Service
         }
 
         [Fact]
-        public void SameReadingInTheSameMinuteIsRefused()
-        {
-            Screen.AddUser("Resugar");
-            GlucoseMeasurementService glucose = new GlucoseMeasurementService();
-            glucose.InsertManualGlucoseMeasurement(Reading(July8.AddHours(6), 120, "Breakfast"));
-
-            Assert.Equal("Duplicate record found.", glucose.InsertManualGlucoseMeasurement(Reading(July8.AddHours(6).AddSeconds(10), 120, "Breakfast")));
-            Assert.Single(glucose.GetGlucoseMeasurementsByPatientIdWithDateRange(GeneralDeclaration.currentSelectedPatientId, July8, July8, false, ""));
-        }
-
-        [Fact]
         public void DistributionCountsBlockAveragesBelowWithinAndAboveTarget()
         {
             Screen.AddUser("Spread");

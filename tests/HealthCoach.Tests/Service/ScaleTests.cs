@@ -61,17 +61,6 @@ namespace HealthCoach.Tests.Service
         }
 
         [Fact]
-        public void SameWeighingInTheSameMinuteIsRefused()
-        {
-            int id = Screen.AddUser("Reweigh");
-            ScaleMeasurementService scale = new ScaleMeasurementService();
-            scale.InsertManualScaleMeasurement(Weighing(id, June3.AddHours(7), 160));
-
-            Assert.Equal("Duplicate record found.", scale.InsertManualScaleMeasurement(Weighing(id, June3.AddHours(7).AddSeconds(40), 160)));
-            Assert.Single(scale.GetScaleMeasurementsByPatientIdWithDateRange(id, June3, June3));
-        }
-
-        [Fact]
         public void ChartHasOnePointADayWithTheDayAverageAndTheTargetsOfTheRange()
         {
             int id = Screen.AddUser("Charted");

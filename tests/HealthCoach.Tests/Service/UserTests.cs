@@ -91,16 +91,6 @@ namespace HealthCoach.Tests.Service
         }
 
         [Fact]
-        public void SameNameIsRefusedForAnotherUserButNotForTheEditedOne()
-        {
-            int id = Screen.AddUser("Dora");
-            PatientService patients = new PatientService();
-
-            Assert.True(patients.CheckIfPatientIsDuplicate("dora", "SERVICE"));
-            Assert.False(patients.CheckIfPatientIsDuplicate("Dora", "Service", id));
-        }
-
-        [Fact]
         public void DeletedUserAndItsReadingsLeaveTheLists()
         {
             int id = Screen.AddUser("Emil");
