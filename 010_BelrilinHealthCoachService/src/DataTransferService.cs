@@ -10,7 +10,6 @@ namespace Belrilin.HealthCoach.Service
     using Belrilin.HealthCoach.Core.Enums;
     using Belrilin.HealthCoach.Core.Entity;
     using Belrilin.DeviceCommunicator.SupportLib.Measure;
-    using static Belrilin.DeviceCommunicator.SupportLib.Entity.General;
     using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
     using MeasurementType = Belrilin.DeviceCommunicator.SupportLib.Entity.General.MeasurementType;
 

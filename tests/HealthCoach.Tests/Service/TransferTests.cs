@@ -5,7 +5,6 @@ using Belrilin.DeviceCommunicator.SupportLib.Entity;
 using Belrilin.DeviceCommunicator.SupportLib.Measure;
 using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
-using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Service;
 using Xunit;
 using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
