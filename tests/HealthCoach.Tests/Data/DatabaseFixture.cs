@@ -7,6 +7,9 @@ using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Data;
 using Xunit;
 
+// The program keeps its state in statics (GeneralDeclaration): its tests run one at a time, as its jobs do.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace HealthCoach.Tests.Data
 {
     [CollectionDefinition("Database")]
