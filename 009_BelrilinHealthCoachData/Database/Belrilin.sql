@@ -135,6 +135,7 @@ INSERT INTO OnlineStorage VALUES ('', '', '');
 INSERT INTO RoleMaster (RoleId, RoleName) VALUES (1, 'Admin'), (2, 'Normal');
 
 -- Ids and names are those of Core's Enums.DeviceClassName and Enums.Devices.
+-- A glucose meter's mg/dL row has the name of its mmol/L row (Unit tells them apart): the client pairs them by name.
 -- Sequence is the order of the client's device-class list, which it selects by index: BP, scale, glucose, activity sensor.
 INSERT INTO DeviceClasses (DeviceClassID, Name, ImageName, Sequence) VALUES
   (1, 'BloodPressure', 'BloodPressure', 1), (2, 'Glucose', 'Glucose', 3), (3, 'Scale', 'Scale', 2),
@@ -143,9 +144,9 @@ INSERT INTO Devices (DeviceId, DeviceClassId, DeviceName, Unit, NoOfUserSupporte
   (1, 1, 'SBM45', '', 2, 'SBM45', 1), (2, 3, 'SBF48', '', 1, 'SBF48', 2), (3, 1, 'SBM44', '', 2, 'SBM44', 3),
   (4, 1, 'BM65', '', 2, 'BM65', 4), (5, 3, 'BF100', '', 1, 'BF100', 5), (6, 3, 'BG64', '', 10, 'BG64', 6),
   (7, 2, 'GL40', 'mmol_L', 1, 'GL40', 7), (8, 2, 'GL32', 'mmol_L', 1, 'GL32', 8), (9, 2, 'GL50', 'mmol_L', 1, 'GL50', 9),
-  (10, 2, 'GL44', 'mmol_L', 1, 'GL44', 10), (11, 2, 'GL40_mgdL', 'mg_dL', 1, 'GL40', 11),
-  (12, 2, 'GL32_mgdL', 'mg_dL', 1, 'GL32', 12), (13, 2, 'GL50_mgdL', 'mg_dL', 1, 'GL50', 13),
-  (14, 2, 'GL44_mgdL', 'mg_dL', 1, 'GL44', 14), (15, 1, 'BC58', '', 2, 'BC58', 15), (16, 4, 'AS50', '', 1, 'AS50', 16),
+  (10, 2, 'GL44', 'mmol_L', 1, 'GL44', 10), (11, 2, 'GL40', 'mg_dL', 1, 'GL40', 11),
+  (12, 2, 'GL32', 'mg_dL', 1, 'GL32', 12), (13, 2, 'GL50', 'mg_dL', 1, 'GL50', 13),
+  (14, 2, 'GL44', 'mg_dL', 1, 'GL44', 14), (15, 1, 'BC58', '', 2, 'BC58', 15), (16, 4, 'AS50', '', 1, 'AS50', 16),
   (17, 1, 'BM47Connect', '', 2, 'BM47Connect', 17), (18, 1, 'BM70', '', 2, 'BM70', 18),
   (19, 1, 'PBM77_Plus_BP', '', 2, 'PBM77_Plus_BP', 19);
 

@@ -129,7 +129,7 @@ namespace HealthCoach.Tests.Service
 
             Screen.Select(gina);
             Assert.Equal(gina, GeneralDeclaration.GlucoseSettingForCurrentUser.PatientId);
-            Assert.Equal(new[] { "BM70", "GL44_mgdL" }, GeneralDeclaration.UserDevicesForCurrentUser.Select(d => d.DeviceName).OrderBy(n => n));
+            Assert.Equal(new[] { "BM70", "GL44" }, GeneralDeclaration.UserDevicesForCurrentUser.Select(d => d.DeviceName).OrderBy(n => n));
             var images = new PatientService().GetDefaultUserDevicesByPatientID(gina, ImageSize._Large).ToDictionary(c => c.DeviceClassName, c => c.Image);
             Assert.Equal(GeneralDeclaration.deviceImagePath + "BM70_Large.png", images["BloodPressure"]);
             Assert.Equal(GeneralDeclaration.deviceImagePath + "GL44_Large.png", images["Glucose"]);
