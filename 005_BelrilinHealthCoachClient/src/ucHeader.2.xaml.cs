@@ -346,22 +346,18 @@ namespace Belrilin.HealthCoach.Client
                     ProcessDiagnosticScaleData(DiaScaleResponse, userOnDevice);
                     break;
                 case Devices.GL32:
-                case Devices.GL32_mgdL:
                     BGlucoseresponse = new DeviceCommunicator.SupportLib.Devices.BloodGlucose.GL32().ReadData();
                     ProcessBloodGlucoseData(BGlucoseresponse, userOnDevice, unit);
                     break;
                 case Devices.GL40:
-                case Devices.GL40_mgdL:
                     BGlucoseresponse = new DeviceCommunicator.SupportLib.Devices.BloodGlucose.GL40().ReadData();
                     ProcessBloodGlucoseData(BGlucoseresponse, userOnDevice, unit);
                     break;
                 case Devices.GL44:
-                case Devices.GL44_mgdL:
                     BGlucoseresponse = new DeviceCommunicator.SupportLib.Devices.BloodGlucose.GL44().ReadData();
                     ProcessBloodGlucoseData(BGlucoseresponse, userOnDevice, unit);
                     break;
                 case Devices.GL50:
-                case Devices.GL50_mgdL:
                     BGlucoseresponse = new DeviceCommunicator.SupportLib.Devices.BloodGlucose.GL50().ReadData();
                     ProcessBloodGlucoseData(BGlucoseresponse, userOnDevice, unit);
                     break;

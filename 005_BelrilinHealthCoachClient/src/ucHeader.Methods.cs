@@ -266,7 +266,7 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         private void FixDriverVersionAndStartDataTransfer()
         {
-            if (deviceName == Core.Enums.Devices.GL32.ToString() || deviceName == Core.Enums.Devices.GL32_mgdL.ToString())
+            if (deviceName == Core.Enums.Devices.GL32.ToString())
             {
                 Version requiredOSVersion = new Version(6, 2, 9200, 0);
                 if (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version >= requiredOSVersion)

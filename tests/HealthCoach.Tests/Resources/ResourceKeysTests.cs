@@ -53,7 +53,8 @@ namespace HealthCoach.Tests.Resources
                 .Concat(Matches(@"FindResource\(\s*""([^""]+)""\s*\)", "*.cs"))
                 .Concat(Matches(@"Resources\[\s*Core\.Enums\.ExcelExportPageName\.(\w+)\.ToString\(\)\s*\]", "*.cs"))
                 .Concat(Matches(@"\{(?:Dynamic|Static)Resource\s+([^}\s,]+)\s*\}", "*.xaml"));
-            var built = Enum.GetNames(typeof(Devices))
+            // Device names are the Devices members but the glucose meters' mg/dL ones, whose rows have the mmol/L name.
+            var built = Enum.GetNames(typeof(Devices)).Where(n => !n.EndsWith("_mgdL"))
                 .Concat(Enum.GetNames(typeof(DeviceClassName)))
                 .Concat(Enum.GetNames(typeof(GlucoseTimeBlocks)))
                 .Concat(Enum.GetNames(typeof(TimePeriod)).Select(n => "PatientDetail_CHK_" + n));
