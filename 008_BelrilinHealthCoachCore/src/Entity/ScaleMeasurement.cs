@@ -99,37 +99,50 @@ namespace Belrilin.HealthCoach.Core.Entity
 
         public string MedicineIds { get; set; }
 
-        public string WeightDisplayString { get; set; }
+        // The display strings follow the reading's own values in the user's unit, with the app culture
+        // as chShowTargetWeight and chShowWHR format theirs (weights and percentages one decimal,
+        // circumferences none, WHR two); a missing value shows blank.
+        static bool IsImperial
+        {
+            get { return HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, "Imperial"); }
+        }
 
-        public string BodyFatPctString { get; set; }
+        static string Display(decimal? value, string format)
+        {
+            return value.HasValue ? value.Value.ToString(format, GeneralDeclaration.CurrentAppCultureInfo) : string.Empty;
+        }
 
-        public string BodyFatPctUpperString { get; set; }
+        public string WeightDisplayString { get { return Display(IsImperial ? WeightPound : WeightKg, "N1"); } }
 
-        public string BodyFatPctLowerString { get; set; }
+        public string BodyFatPctString { get { return Display(BodyFatPct, "N1"); } }
 
-        public string WaterPctString { get; set; }
+        public string BodyFatPctUpperString { get { return Display(BodyFatPctUpper, "N1"); } }
 
-        public string MusclePctString { get; set; }
+        public string BodyFatPctLowerString { get { return Display(BodyFatPctLower, "N1"); } }
 
-        public string MusclePctUpperString { get; set; }
+        public string WaterPctString { get { return Display(WaterPct, "N1"); } }
 
-        public string MusclePctLowerString { get; set; }
+        public string MusclePctString { get { return Display(MusclePct, "N1"); } }
 
-        public string BoneMassDisplayString { get; set; }
+        public string MusclePctUpperString { get { return Display(MusclePctUpper, "N1"); } }
 
-        public string BMIString { get; set; }
+        public string MusclePctLowerString { get { return Display(MusclePctLower, "N1"); } }
 
-        public string AMRKcalString { get; set; }
+        public string BoneMassDisplayString { get { return Display(IsImperial ? BoneMassPound : BoneMassKg, "N1"); } }
 
-        public string ActivityGradeString { get; set; }
+        public string BMIString { get { return Display(BMI, "N1"); } }
 
-        public string WaistCircumferenceDisplayString { get; set; }
+        public string AMRKcalString { get { return AMRKCal.ToString(GeneralDeclaration.CurrentAppCultureInfo); } }
 
-        public string HipCircumferenceDisplayString { get; set; }
+        public string ActivityGradeString { get { return ActivityGrade.ToString(GeneralDeclaration.CurrentAppCultureInfo); } }
 
-        public string WHRString { get; set; }
+        public string WaistCircumferenceDisplayString { get { return Display(IsImperial ? WaistCircumferenceInches : WaistCircumferenceCm, "N0"); } }
 
-        public string TargetWeightDisplayString { get; set; }
+        public string HipCircumferenceDisplayString { get { return Display(IsImperial ? HipCircumferenceInches : HipCircumferenceCm, "N0"); } }
+
+        public string WHRString { get { return Display(WHR, "N2"); } }
+
+        public string TargetWeightDisplayString { get { return Display(IsImperial ? TargetWeightPound : TargetWeightKg, "N1"); } }
 
         public bool ShowImageForIsManualy
         {
