@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -52,7 +53,8 @@ namespace Belrilin.HealthCoach.Client
         {
             txtblkDate.Text = fromDate.ToShortDateString() + " - " + toDate.ToShortDateString();
             ScaleMeasurementService scaleMeasurementService = new ScaleMeasurementService();
-            ScaleMeasurement average = scaleMeasurementService.GetAvgScaleMeasurementsByPatientIdWithDateRange(GeneralDeclaration.currentSelectedPatientId, fromDate, toDate);
+            // The averages the chart and grid take: readings kept out of the graph and blank (0) values are skipped.
+            ScaleMeasurement average = scaleMeasurementService.GetScaleMeasurementsByPatientIdWithDateRange(GeneralDeclaration.currentSelectedPatientId, fromDate, toDate, true).FirstOrDefault();
             bool hasData = average != null && (average.WeightKg > 0 || average.BodyFatPct > 0 || average.WaterPct > 0 || average.MusclePct > 0);
             grdOverview.Visibility = hasData ? Visibility.Visible : Visibility.Collapsed;
             lblMsg.Visibility = hasData ? Visibility.Collapsed : Visibility.Visible;
