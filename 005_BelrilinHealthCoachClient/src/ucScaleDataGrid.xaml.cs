@@ -97,8 +97,8 @@ namespace Belrilin.HealthCoach.Client
             }
 
 
-            // Only the headers change with the unit setting. The column bindings are the same in
-            // both branches.
+            // Only the headers change with the unit setting. The weight, bone mass and target weight
+            // columns bind the display strings, which follow the unit themselves.
             if (GeneralDeclaration.settings.MetricFormat.CheckStringEquality("Imperial"))
             {
                 dgWeight.Header = SetGridHeader("/Images\\icon_scaleWeight_PDF.png", Application.Current.Resources["Scale_DG_Pound"].ToString(), Application.Current.Resources["ScaleAddEdit_TB_Weight1"].ToString());
