@@ -61,6 +61,21 @@ namespace HealthCoach.Tests.Service
         }
 
         [Fact]
+        public void EditDialogShowsTheStoredReadingInTheUsersUnit()
+        {
+            int id = Screen.AddUser("Shown");
+            ScaleMeasurementService scale = new ScaleMeasurementService();
+            scale.InsertManualScaleMeasurement(Weighing(id, June3.AddHours(7), 160));
+
+            // ucScaleDataGrid.GetFilteredData's list, whose row the double-click hands to chAddEditScaleMeasurement.AssignValues.
+            ScaleMeasurement row = scale.GetScaleMeasurementsByPatientIdWithDateRange(id, June3, June3, false).Single();
+            GeneralDeclaration.settings.MetricFormat = "Metric";
+            Assert.Equal(("72.6", "22.5", "55.0", "38.0", "24.1"), (row.WeightDisplayString, row.BodyFatPctString, row.WaterPctString, row.MusclePctString, row.BMIString));
+            GeneralDeclaration.settings.MetricFormat = "Imperial";
+            Assert.Equal("160.0", row.WeightDisplayString);
+        }
+
+        [Fact]
         public void ChartHasOnePointADayWithTheDayAverageAndTheTargetsOfTheRange()
         {
             int id = Screen.AddUser("Charted");
@@ -125,9 +140,17 @@ namespace HealthCoach.Tests.Service
             ScaleMeasurementService scale = new ScaleMeasurementService();
             scale.InsertManualScaleMeasurement(Weighing(id, June3.AddHours(7), 160));
             scale.InsertManualScaleMeasurement(Weighing(id, June3.AddHours(19), 161));
-            scale.InsertManualScaleMeasurement(Weighing(id, June3.AddDays(1).AddHours(7), 158.4m));
+            ScaleMeasurement blankWater = Weighing(id, June3.AddDays(1).AddHours(7), 158.4m);
+            blankWater.WaterPct = 0;
+            scale.InsertManualScaleMeasurement(blankWater);
+            ScaleMeasurement keptOut = Weighing(id, June3.AddDays(1).AddHours(19), 190);
+            keptOut.IncludeInGraph = false;
+            keptOut.WaterPct = 20;
+            scale.InsertManualScaleMeasurement(keptOut);
 
-            Assert.Equal(159.8m, scale.GetAvgScaleMeasurementsByPatientIdWithDateRange(id, June3, June3.AddDays(1)).WeightPound);
+            // ucOverviewOfScale.FillData: the graph's readings only, a blank (0) value left out of its average.
+            ScaleMeasurement average = scale.GetScaleMeasurementsByPatientIdWithDateRange(id, June3, June3.AddDays(1), true).Single();
+            Assert.Equal((159.8m, 55m), (average.WeightPound.Value, average.WaterPct.Value));
             // The BMI bands the client's BodyFatRules.GetBMIValues fills for an adult man.
             GeneralDeclaration.BMIRangeDictionary = new Dictionary<BMI, List<double>>
             {
