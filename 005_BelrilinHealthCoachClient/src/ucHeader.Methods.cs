@@ -365,9 +365,8 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         public void FillSettingsCombo()
         {
-            // Per-patient BP and scale settings entries only appear once a patient is selected (id
-            // greater than 0). ChangeUserSettings also handles Glucose and AS tags, but those
-            // entries are not added to this list.
+            // Per-patient BP, scale, glucose and AS settings entries only appear once a patient is
+            // selected (id greater than 0).
             List<ComboBoxImage> lstCmbs = new List<ComboBoxImage>();
             lstCmbs.Add(GetComboboxImage("MyProfile", App.Current.Resources["Header_BT_MyProfile"].ToString(), @"/Images\icon_profile.png"));
             lstCmbs.Add(GetComboboxImage("Settings", App.Current.Resources["Header_BT_Settings"].ToString(), GeneralDeclaration.defaultSettingsHoverImagePath));
@@ -376,6 +375,8 @@ namespace Belrilin.HealthCoach.Client
             {
                 lstCmbs.Add(GetComboboxImage("BPSetting", App.Current.Resources["Header_BT_BPSettings"].ToString(), @"/Images\icon_bpSetting.png"));
                 lstCmbs.Add(GetComboboxImage("ScaleSettings", App.Current.Resources["Header_BT_ScaleSettings"].ToString(), @"/Images\icon_scaleSetting.png"));
+                lstCmbs.Add(GetComboboxImage("GlucoseSettings", App.Current.Resources["Header_BT_GlucoseSettings"].ToString(), @"/Images\icon_glucoseSetting.png"));
+                lstCmbs.Add(GetComboboxImage("ASSettings", App.Current.Resources["Header_BT_ASSettings"].ToString(), @"/Images\icon_asSetting.png"));
             }
 
             lstCmbs.Add(GetComboboxImage("BackUpRestoreSettings", App.Current.Resources["Header_BT_BackupRestoreSettings"].ToString(), @"/Images\icon_backupRestoreSetting.png"));
