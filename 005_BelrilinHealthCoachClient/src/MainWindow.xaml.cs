@@ -127,6 +127,9 @@ namespace Belrilin.HealthCoach.Client
                 {
                     chStartupGuide obj = new chStartupGuide();
                     obj.ShowDialog();
+                    // Stored once shown, so the guide opens at the first start only.
+                    GeneralDeclaration.settings.IsShowStartupGuide = true;
+                    new SettingsService().UpdateSettings(GeneralDeclaration.settings);
                 }
 
 

@@ -130,7 +130,7 @@ CREATE TRIGGER PatientDeleted AFTER DELETE ON Patient BEGIN
 END;
 
 -- Vesrion equals the Version appSetting of HealthCoach.exe.config.
-INSERT INTO Settings VALUES (1, 'MM/dd/yyyy', '12-hours', 'Imperial', 'en-US', 0, 1, '1.3');
+INSERT INTO Settings VALUES (1, 'MM/dd/yyyy', '12-hours', 'Imperial', 'en-US', 0, 0, '1.3');
 INSERT INTO OnlineStorage VALUES ('', '', '');
 INSERT INTO RoleMaster (RoleId, RoleName) VALUES (1, 'Admin'), (2, 'Normal');
 

@@ -37,6 +37,27 @@ namespace HealthCoach.Tests.Service
         }
 
         [Fact]
+        public void StartupGuideShowsAtTheFirstStartOnly()
+        {
+            // MainWindow_Loaded: the guide opens while IsShowStartupGuide is false, then stores it true.
+            SettingsService settingsService = new SettingsService();
+            Screen.Start();
+            Assert.False(GeneralDeclaration.settings.IsShowStartupGuide);
+            try
+            {
+                GeneralDeclaration.settings.IsShowStartupGuide = true;
+                Assert.Equal(1, settingsService.UpdateSettings(GeneralDeclaration.settings));
+                Screen.Start();
+                Assert.True(GeneralDeclaration.settings.IsShowStartupGuide);
+            }
+            finally
+            {
+                GeneralDeclaration.settings.IsShowStartupGuide = false;
+                settingsService.UpdateSettings(GeneralDeclaration.settings);
+            }
+        }
+
+        [Fact]
         public void MainWindowSelectsTheUserLastLeftAtExit()
         {
             int anna = Screen.AddUser("Anna");
