@@ -83,6 +83,8 @@ namespace Belrilin.HealthCoach.Client
         {
             try
             {
+                // Recalculates the analysis for the search filter's dates, as DoPageLoad does.
+                FillData(GeneralDeclaration.FromDate, GeneralDeclaration.ToDate);
             }
             catch (Exception ex)
             {
