@@ -50,6 +50,10 @@ namespace Belrilin.HealthCoach.Client
         {
             if (sender != null && !isPrintLayout)
                 App.BPPulse = sender as ucBPPulse;
+            // The graph loads each time the page is shown, once it has registered; the print
+            // layout already loaded in its constructor.
+            if (!isPrintLayout)
+                DoPageLoad();
         }
 
         public void DoPageLoad()

@@ -34,6 +34,8 @@ namespace Belrilin.HealthCoach.Client
             if (sender != null)
                 App.glucosePulse = sender as ucGlucosePulse;
             txtblkGlucoseUnit.Text = GeneralDeclaration.GlucoseSettingForCurrentUser.DisplayUnit.Replace("_", "/");
+            // The graph loads each time the page is shown, once it has registered.
+            DoPageLoad();
         }
 
         public void DoPageLoad()

@@ -53,8 +53,8 @@ namespace Belrilin.HealthCoach.Client
             // falls through to the next index check, so nothing reloads for that tab.
             if (App.glucosePulse != null && currentTab == 0)
             {
-                // The pulse view reloads only when a caller asks for it; a plain tab switch leaves
-                // its existing graph as it is.
+                // The pulse view loads its graph itself each time it is shown
+                // (ucGlucosePulse_Loaded), so here it reloads only when a caller asks for it.
                 if (loadGraph)
                     App.glucosePulse.DoPageLoad();
             }

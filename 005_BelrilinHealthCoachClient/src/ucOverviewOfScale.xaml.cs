@@ -36,6 +36,10 @@ namespace Belrilin.HealthCoach.Client
             bool imperial = HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, "Imperial");
             txtblkWeightTitle.Text = Application.Current.Resources[imperial ? "Scale_DG_WeightPound" : "Scale_DG_WeightKG"].ToString();
             txtblkBoneMassTitle.Text = Application.Current.Resources[imperial ? "Scale_DG_BoneMassPound" : "Scale_DG_BoneMassKG"].ToString();
+            // The overview loads each time the page is shown, once it has registered; the print
+            // layout is loaded by its caller.
+            if (!isPrintLayout)
+                DoPageLoad();
         }
 
         public void DoPageLoad()

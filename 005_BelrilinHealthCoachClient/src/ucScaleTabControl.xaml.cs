@@ -102,8 +102,9 @@ namespace Belrilin.HealthCoach.Client
             // it has already been created.
             ShowScaleDefaultImage();
 
-            // This is a separate if, not part of the else-if chain. The overview graph reloads
-            // only when loadGraph is true, while the other pages always reload.
+            // This is a separate if, not part of the else-if chain. The overview loads itself each
+            // time it is shown (ucOverviewOfScale_Loaded), so here it reloads only when loadGraph
+            // is true, while the other pages always reload.
             if (App.overviewOfScale != null && currentTab == 0)
             {
                 // The date range is shown only on the overview page and hidden on the other three.

@@ -111,9 +111,9 @@ namespace Belrilin.HealthCoach.Client
             /// Check if index is 0 - For BPPulse.
             if (currentTab == 0 && App.BPPulse != null)
             {
-                // The BP/Pulse tab reloads its graph only when loadGraph is true; the selection
-                // handler never passes it, so switching to this tab only refreshes the device
-                // image.
+                // The BP/Pulse page loads its graph itself each time it is shown
+                // (ucBPPulse_Loaded), so the selection handler does not pass loadGraph; callers
+                // that reload the graph already shown pass it.
                 if(loadGraph)
                     App.BPPulse.DoPageLoad();
             }
