@@ -57,12 +57,27 @@ namespace Belrilin.HealthCoach.Client {
                     // tab index.
                     if (tbASMainControl.SelectedIndex < 0) return;
                     GeneralDeclaration.currentSelectedTabIndex = tbASMainControl.SelectedIndex;
-                    // Passing false skips the chart reload when the trends tab is chosen; only the
-                    // device image is refreshed for it.
-                    LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, false);
+                    // WPF raises SelectionChanged before the selected tab's page is loaded and has
+                    // registered itself in App, so the page is loaded from tabPage_Loaded.
+                    ((tbASMainControl.SelectedItem as TabItem).Content as FrameworkElement).Loaded += new RoutedEventHandler(tabPage_Loaded);
                 } else {
                     GeneralDeclaration.isGridSelectionChange = false;
                 }
+            } catch (Exception ex) {
+                GeneralMethods.HandleError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Runs once, on the Loaded of the page that was selected, after the page's own Loaded
+        /// handler (added first, in its constructor) has registered it in App.
+        /// </summary>
+        private void tabPage_Loaded(object sender, RoutedEventArgs e) {
+            try {
+                (sender as FrameworkElement).Loaded -= tabPage_Loaded;
+                // Passing false skips the chart reload when the trends tab is chosen; only the
+                // device image is refreshed for it.
+                LoadUserControl(GeneralDeclaration.currentSelectedTabIndex, false);
             } catch (Exception ex) {
                 GeneralMethods.HandleError(ex);
             }

@@ -112,11 +112,29 @@ namespace Belrilin.HealthCoach.Client
                     if (tbGlucoseMainControl.SelectedIndex >= 0)
                     {
                         GeneralDeclaration.currentSelectedTabIndex = tbGlucoseMainControl.SelectedIndex;
-                        LoadUserControl(GeneralDeclaration.currentSelectedTabIndex);
+                        // WPF raises SelectionChanged before the selected tab's page is loaded and
+                        // has registered itself in App, so the page is loaded from tabPage_Loaded.
+                        ((tbGlucoseMainControl.SelectedItem as TabItem).Content as FrameworkElement).Loaded += new RoutedEventHandler(tabPage_Loaded);
                     }
                 }
                 else
                     GeneralDeclaration.isGridSelectionChange = false;
+            }
+            catch (Exception ex)
+            {
+                GeneralMethods.HandleError(ex);
+            }
+        }
+        /// <summary>
+        /// Runs once, on the Loaded of the page that was selected, after the page's own Loaded
+        /// handler (added first, in its constructor) has registered it in App.
+        /// </summary>
+        private void tabPage_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                (sender as FrameworkElement).Loaded -= tabPage_Loaded;
+                LoadUserControl(GeneralDeclaration.currentSelectedTabIndex);
             }
             catch (Exception ex)
             {

@@ -65,13 +65,32 @@ namespace Belrilin.HealthCoach.Client
                     if (tbScaleMainControl.SelectedIndex >= 0)
                     {
                         GeneralDeclaration.currentSelectedTabIndex = tbScaleMainControl.SelectedIndex;
-                        LoadUserControl(GeneralDeclaration.currentSelectedTabIndex);
+                        // WPF raises SelectionChanged before the selected tab's page is loaded and
+                        // has registered itself in App, so the page is loaded from tabPage_Loaded.
+                        ((tbScaleMainControl.SelectedItem as TabItem).Content as FrameworkElement).Loaded += new RoutedEventHandler(tabPage_Loaded);
                     }                    
                 }
                 else
                 {
                     GeneralDeclaration.isGridSelectionChange = false;
                 }
+            }
+            catch (Exception err)
+            {
+                GeneralMethods.HandleError(err);
+            }
+        }
+
+        /// <summary>
+        /// Runs once, on the Loaded of the page that was selected, after the page's own Loaded
+        /// handler (added first, in its constructor) has registered it in App.
+        /// </summary>
+        private void tabPage_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                (sender as FrameworkElement).Loaded -= tabPage_Loaded;
+                LoadUserControl(GeneralDeclaration.currentSelectedTabIndex);
             }
             catch (Exception err)
             {
