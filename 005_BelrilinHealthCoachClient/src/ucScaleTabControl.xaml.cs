@@ -65,13 +65,32 @@ namespace Belrilin.HealthCoach.Client
                     if (tbScaleMainControl.SelectedIndex >= 0)
                     {
                         GeneralDeclaration.currentSelectedTabIndex = tbScaleMainControl.SelectedIndex;
-                        LoadUserControl(GeneralDeclaration.currentSelectedTabIndex);
+                        // WPF raises SelectionChanged before the selected tab's page is loaded and
+                        // has registered itself in App, so the page is loaded from tabPage_Loaded.
+                        ((tbScaleMainControl.SelectedItem as TabItem).Content as FrameworkElement).Loaded += new RoutedEventHandler(tabPage_Loaded);
                     }                    
                 }
                 else
                 {
                     GeneralDeclaration.isGridSelectionChange = false;
                 }
+            }
+            catch (Exception err)
+            {
+                GeneralMethods.HandleError(err);
+            }
+        }
+
+        /// <summary>
+        /// Runs once, on the Loaded of the page that was selected, after the page's own Loaded
+        /// handler (added first, in its constructor) has registered it in App.
+        /// </summary>
+        private void tabPage_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                (sender as FrameworkElement).Loaded -= tabPage_Loaded;
+                LoadUserControl(GeneralDeclaration.currentSelectedTabIndex);
             }
             catch (Exception err)
             {
@@ -102,8 +121,9 @@ namespace Belrilin.HealthCoach.Client
             // it has already been created.
             ShowScaleDefaultImage();
 
-            // This is a separate if, not part of the else-if chain. The overview graph reloads
-            // only when loadGraph is true, while the other pages always reload.
+            // This is a separate if, not part of the else-if chain. The overview loads itself each
+            // time it is shown (ucOverviewOfScale_Loaded), so here it reloads only when loadGraph
+            // is true, while the other pages always reload.
             if (App.overviewOfScale != null && currentTab == 0)
             {
                 // The date range is shown only on the overview page and hidden on the other three.

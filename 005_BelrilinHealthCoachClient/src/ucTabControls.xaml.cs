@@ -73,7 +73,9 @@ namespace Belrilin.HealthCoach.Client
                         /// Store the user selected tab value to temporary memory.
                         GeneralDeclaration.currentSelectedTabIndex = tbMainControl.SelectedIndex;
 
-                        LoadUserControl(GeneralDeclaration.currentSelectedTabIndex);
+                        // WPF raises SelectionChanged before the selected tab's page is loaded and
+                        // has registered itself in App, so the page is loaded from tabPage_Loaded.
+                        ((tbMainControl.SelectedItem as TabItem).Content as FrameworkElement).Loaded += new RoutedEventHandler(tabPage_Loaded);
                     }
                 }
                 else
@@ -82,6 +84,23 @@ namespace Belrilin.HealthCoach.Client
                     // selection-change flag instead of reloading a view.
                     GeneralDeclaration.isGridSelectionChange = false;
                 }
+            }
+            catch (Exception ex)
+            {
+                GeneralMethods.HandleError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Runs once, on the Loaded of the page that was selected, after the page's own Loaded
+        /// handler (added first, in its constructor) has registered it in App.
+        /// </summary>
+        private void tabPage_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                (sender as FrameworkElement).Loaded -= tabPage_Loaded;
+                LoadUserControl(GeneralDeclaration.currentSelectedTabIndex);
             }
             catch (Exception ex)
             {
@@ -111,9 +130,9 @@ namespace Belrilin.HealthCoach.Client
             /// Check if index is 0 - For BPPulse.
             if (currentTab == 0 && App.BPPulse != null)
             {
-                // The BP/Pulse tab reloads its graph only when loadGraph is true; the selection
-                // handler never passes it, so switching to this tab only refreshes the device
-                // image.
+                // The BP/Pulse page loads its graph itself each time it is shown
+                // (ucBPPulse_Loaded), so the selection handler does not pass loadGraph; callers
+                // that reload the graph already shown pass it.
                 if(loadGraph)
                     App.BPPulse.DoPageLoad();
             }
