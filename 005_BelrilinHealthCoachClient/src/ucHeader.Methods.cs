@@ -551,19 +551,39 @@ namespace Belrilin.HealthCoach.Client
         }
 
         /// <summary>
-        /// Makes the selected patient current. With a scale view open, that patient must have a
-        /// valid height and age, or the app moves to My Profile. The patient id is updated either
-        /// way, and the selected index is stored last in every path.
+        /// Makes the selected patient current once its password, if any, is entered. With a scale
+        /// view open, that patient must have a valid height and age, or the app moves to My
+        /// Profile. The patient id is updated either way, and the selected index is stored last.
         /// </summary>
         public void ValidateAndChangeUser()
         {
             int recentPatientId = Convert.ToInt32(cmbPatientName.SelectedValue);
             string recentPatientName = (cmbPatientName.SelectedItem as Patient).FullName;
+            Patient recentPatient = patientService.SelectPatientByID(recentPatientId);
+            // As chSelectUser does, the chosen user's password is asked unless alreadySavedPassword
+            // is set; a wrong or cancelled entry puts the previous selection back, none at start.
+            if (!GeneralDeclaration.alreadySavedPassword && !String.IsNullOrEmpty(recentPatient.Password))
+            {
+                chUserCredentials chPassword = new chUserCredentials();
+                chPassword.password = recentPatient.Password;
+                chPassword.userName = recentPatientName;
+                chPassword.ShowDialog();
+                if (!chPassword.validPassword)
+                {
+                    GeneralDeclaration.alreadySavedPassword = true;
+                    cmbPatientName.SelectedIndex = GeneralDeclaration.currentPatientSelectedIndex;
+                    GeneralDeclaration.alreadySavedPassword = false;
+                    if (cmbPatientName.SelectedIndex == -1)
+                        GeneralDeclaration.currentSelectedPatientId = -1;
+                    return;
+                }
+            }
+            GeneralDeclaration.alreadySavedPassword = false;
             // The global id is set before the height and age check, so the check runs against this
             // patient's details, which are loaded just below.
             GeneralDeclaration.currentSelectedPatientId = Convert.ToInt32(cmbPatientName.SelectedValue);
             txtblkUserName.Text = HelperMethods.GetSpecificLengthString(recentPatientName, 20, "...");
-            GeneralDeclaration.currentPatientDetails = patientService.SelectPatientByID(recentPatientId);
+            GeneralDeclaration.currentPatientDetails = recentPatient;
 
             if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.DeviceClassTab &&
                 GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.Scale)
