@@ -81,9 +81,8 @@ namespace Belrilin.HealthCoach.Client
                     rowPatientHeight.Height = new GridLength(0);
                 }
 
-                // LastName is trimmed without a null check, so a patient with a null LastName
-                // cannot pass through here.
-                if (!Patient.LastName.Trim().Equals(string.Empty))
+                // A NULL last name counts as blank, so its row stays shown.
+                if (!String.IsNullOrWhiteSpace(Patient.LastName))
                 {
                     rowPatientLastName.MinHeight = 0;
                     rowPatientLastName.Height = new GridLength(0);
@@ -133,8 +132,8 @@ namespace Belrilin.HealthCoach.Client
                 }
             }
             // The last name box is copied as typed, without trimming, and only when the stored
-            // name is blank.
-            if (Patient.LastName.Trim().Equals(string.Empty)) Patient.LastName = txtLastName.Text;
+            // name is blank or NULL.
+            if (String.IsNullOrWhiteSpace(Patient.LastName)) Patient.LastName = txtLastName.Text;
             return Patient;
         }
 

@@ -1789,7 +1789,7 @@ namespace Belrilin.HealthCoach.Data
                         isBoth = true;
                     }
 
-                    if (!patient.LastName.Trim().Equals(string.Empty))
+                    if (!String.IsNullOrWhiteSpace(patient.LastName))
                     {
                         if (isBoth)
                             queries.Append(", ");

@@ -6,6 +6,7 @@ using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Core.Enums;
 using Belrilin.HealthCoach.Service;
+using Mono.Data.Sqlite;
 using Xunit;
 using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
 
@@ -65,6 +66,27 @@ namespace HealthCoach.Tests.Service
         }
 
         [Fact]
+        public void UserWithoutLastNameGetsTheOneTypedAtStart()
+        {
+            int id = Screen.AddUser("Nameless");
+            using (SqliteConnection connection = new SqliteConnection("Data Source=" + GeneralDeclaration.LocalApplicationDataPath + "Database/Belrilin.mdb"))
+            {
+                connection.Open();
+                SqliteCommand command = new SqliteCommand("Update Patient set LastName = Null where PatientID = @id", connection);
+                command.Parameters.AddWithValue("@id", id);
+                command.ExecuteNonQuery();
+            }
+            PatientService patients = new PatientService();
+
+            // chAddMissingInformation: ucPatientMissingDetails takes the NULL name as blank and reads the typed one back.
+            Patient missing = patients.FindUsersWithMissingDetails().Single(p => p.PatientID == id);
+            Assert.Null(missing.LastName);
+            missing.LastName = "Typed";
+            Assert.Equal(1, patients.UpdateMissingDetails(new System.Collections.Generic.List<Patient> { missing }));
+            Assert.Equal("Nameless Typed", patients.SelectPatientByID(id).FullName);
+        }
+
+        [Fact]
         public void NewProfileGetsDefaultSettingsAndRolesAndIsEdited()
         {
             int id = Screen.AddUser("Carla", "Advanced");
@@ -118,6 +140,30 @@ namespace HealthCoach.Tests.Service
             Assert.Equal("it's-me", patients.SelectPatientFullName().Single(p => p.PatientID == id).Password);
             Assert.Equal(1, patients.UpdatePatientPassword(id, ""));
             Assert.Equal("", patients.SelectPatientByID(id).Password);
+        }
+
+        // The header's user choice (ucHeader.ValidateAndChangeUser): SelectPatientByID, then, unless alreadySavedPassword
+        // is set, chUserCredentials compares the entry with the user's password; a wrong one keeps the previous user.
+        static bool ChooseInHeader(int patientId, string entry)
+        {
+            Patient chosen = new PatientService().SelectPatientByID(patientId);
+            if (!GeneralDeclaration.alreadySavedPassword && !string.IsNullOrEmpty(chosen.Password) && entry != chosen.Password)
+                return false;
+            Screen.Select(patientId);
+            return true;
+        }
+
+        [Fact]
+        public void HeaderAsksTheChosenUsersPasswordAndAWrongEntryKeepsThePreviousUser()
+        {
+            int lena = Screen.AddUser("Lena");
+            Assert.Equal(1, new PatientService().UpdatePatientPassword(lena, "secret"));
+            int max = Screen.AddUser("Max");
+
+            Assert.False(ChooseInHeader(lena, "wrong"));
+            Assert.Equal((max, "Max Service"), (GeneralDeclaration.currentSelectedPatientId, GeneralDeclaration.currentPatientDetails.FullName));
+            Assert.True(ChooseInHeader(lena, "secret"));
+            Assert.Equal(lena, GeneralDeclaration.currentSelectedPatientId);
         }
 
         [Fact]
