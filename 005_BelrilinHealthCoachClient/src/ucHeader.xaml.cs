@@ -554,9 +554,8 @@ namespace Belrilin.HealthCoach.Client
 
                                     if (dataTransferDetails != null && dataTransferDetails.BPTransferedDataForAllUsers.Count > 0)
                                     {
-                                        // As in test mode, devices other than BM70
-                                        // report and review the first entry only.
-                                        if (!deviceName.Equals(Enums.Devices.BM70.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                                        // A single entry is reported and reviewed on its own.
+                                        if (dataTransferDetails.BPTransferedDataForAllUsers.Count == 1)
                                         {
                                             if (dataTransferDetails != null && dataTransferDetails.BPTransferedDataForAllUsers.FirstOrDefault().NewMeasurements > 0)
                                             {
@@ -580,8 +579,8 @@ namespace Belrilin.HealthCoach.Client
                                         }
                                         else
                                         {
-                                            // BM70 passes every device user's entry
-                                            // to the multi-user save window.
+                                            // Several entries go to the multi-user
+                                            // save window.
                                             if (dataTransferDetails != null && dataTransferDetails.BPTransferedDataForAllUsers.Count > 0)
                                             {
                                                 chSaveScaleAllUserTransferredData chBPSaveDataTransfer = new chSaveScaleAllUserTransferredData();
