@@ -286,6 +286,8 @@ namespace Belrilin.HealthCoach.Client
                         data.AskForPassword = false;
                         data.PatientPassword = string.Empty;
                     }
+                    // Only a known user's batch with new readings can be picked for saving.
+                    data.IsCheckBoxEnabled = newTransferedMeasurements.Count > 0;
                 }
                 else
                 {
@@ -356,6 +358,7 @@ namespace Belrilin.HealthCoach.Client
                         data.AskForPassword = false;
                         data.PatientPassword = string.Empty;
                     }
+                    data.IsCheckBoxEnabled = newTransferedScaleMeasurements.Count > 0;
                 }
                 else
                 {
