@@ -52,10 +52,10 @@ namespace Belrilin.HealthCoach.Client
                     allUserDevices = patientService.GetAllUserDevices();
                     foreach (var item in diagnosticScaleObservation.AllObservations)
                     {
-                        // Every registered patient whose device slot equals this observation key
-                        // is collected; the list is empty when the slot is not linked to any
-                        // patient, which sends the slot to the unknown-user branch.
-                        var patientIdList = allUserDevices.Where(t=> t.UserOnDevice == item.Key).Select(t => t.PatientId).ToList();
+                        // Every registered patient on this slot of this scale is collected; the
+                        // list is empty when the slot is not linked to any patient, which sends
+                        // the slot to the unknown-user branch.
+                        var patientIdList = allUserDevices.Where(t=> t.DeviceId == deviceId && t.UserOnDevice == item.Key).Select(t => t.PatientId).ToList();
 
                         AllUsersScaleTransferedData transferedDataForAllUsers = new AllUsersScaleTransferedData();
                         transferedDataForAllUsers.UserDetails = new UserDetailsFromDevice();
