@@ -241,9 +241,9 @@ namespace Belrilin.HealthCoach.Client
 
                     foreach (var measurement in data.BPMeasurements)
                     {
-                        // A reading counts as a duplicate when a stored measurement has the same time,
-                        // as the scale and glucose readings are matched below.
-                        var existingMeasurement = allMeasurements.Where(d => d.MeasurementTime == measurement.MeasurementTime).FirstOrDefault();
+                        // A reading counts as a duplicate when a stored measurement has the same date
+                        // and time of day; stored times come back as a time of day only.
+                        var existingMeasurement = allMeasurements.Where(d => d.MeasurementDate.Value.Date == measurement.MeasurementDate.Value.Date && d.MeasurementTime.Value.TimeOfDay == measurement.MeasurementTime.Value.TimeOfDay).FirstOrDefault();
                         if (existingMeasurement == null)
                         {
                             // Outside test mode the new reading is kept without these fields being
@@ -389,7 +389,7 @@ namespace Belrilin.HealthCoach.Client
             int tempMeasurementId = 1;
             foreach (var measurement in transferedMeasurements)
             {
-                var existingMeasurement = allMeasurements.Where(d => d.MeasurementTime == measurement.MeasurementTime).FirstOrDefault();
+                var existingMeasurement = allMeasurements.Where(d => d.MeasurementDate.Date == measurement.MeasurementDate.Date && d.MeasurementTime.TimeOfDay == measurement.MeasurementTime.TimeOfDay).FirstOrDefault();
                 if (existingMeasurement == null)
                 {
                     if (GeneralDeclaration.testMode)
