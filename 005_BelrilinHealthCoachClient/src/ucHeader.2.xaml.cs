@@ -303,6 +303,8 @@ namespace Belrilin.HealthCoach.Client
             BloodGlucoseObservation BGlucoseresponse=new BloodGlucoseObservation ();
             ActivitySensorObservation ASresponse = new ActivitySensorObservation();
 #endif
+            // A device without a case below leaves this empty result, reported as a failed transfer.
+            dataTransferDetails = new DataTransferDetails();
             switch (selectedDevice)
             {
 #if !TRIAL
