@@ -80,7 +80,8 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
                 {
                     
                     dtobj.connStatus = Enums.Enums.ConnectionStatus.Failure;
-                    dtobj.connErrorCode = Enums.Enums.ConnectionErrorCode.NoDeviceDetected;
+                    // No serial port at all means the device's USB-serial driver is missing.
+                    dtobj.connErrorCode = GeneralDeclaration.SpManager.CurrentSerialSettings.PortNameCollection.Any() ? Enums.Enums.ConnectionErrorCode.NoDeviceDetected : Enums.Enums.ConnectionErrorCode.NoDeviceDriverDetected;
                     
                 }
                 // The status and error code are logged on every normal return, so the memory log
@@ -185,7 +186,8 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
                 {
 
                     dtobj.connStatus = Enums.Enums.ConnectionStatus.Failure;
-                    dtobj.connErrorCode = Enums.Enums.ConnectionErrorCode.NoDeviceDetected;
+                    // No serial port at all means the device's USB-serial driver is missing.
+                    dtobj.connErrorCode = GeneralDeclaration.SpManager.CurrentSerialSettings.PortNameCollection.Any() ? Enums.Enums.ConnectionErrorCode.NoDeviceDetected : Enums.Enums.ConnectionErrorCode.NoDeviceDriverDetected;
 
                 }
                 HelperMethods.WriteIntoMemoryLog("Status : " + dtobj.connStatus);
@@ -783,7 +785,8 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
                 {
                   
                     dtobj.connStatus = Enums.Enums.ConnectionStatus.Failure;
-                    dtobj.connErrorCode = Enums.Enums.ConnectionErrorCode.NoDeviceDetected;
+                    // No serial port at all means the device's USB-serial driver is missing.
+                    dtobj.connErrorCode = GeneralDeclaration.SpManager.CurrentSerialSettings.PortNameCollection.Any() ? Enums.Enums.ConnectionErrorCode.NoDeviceDetected : Enums.Enums.ConnectionErrorCode.NoDeviceDriverDetected;
                     
                 }
                 HelperMethods.WriteIntoMemoryLog("Status : " + dtobj.connStatus);
