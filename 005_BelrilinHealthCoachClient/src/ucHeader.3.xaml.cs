@@ -52,10 +52,10 @@ namespace Belrilin.HealthCoach.Client
                     allUserDevices = patientService.GetAllUserDevices();
                     foreach (var item in diagnosticScaleObservation.AllObservations)
                     {
-                        // Every registered patient whose device slot equals this observation key
-                        // is collected; the list is empty when the slot is not linked to any
-                        // patient, which sends the slot to the unknown-user branch.
-                        var patientIdList = allUserDevices.Where(t=> t.UserOnDevice == item.Key).Select(t => t.PatientId).ToList();
+                        // Every registered patient on this slot of this scale is collected; the
+                        // list is empty when the slot is not linked to any patient, which sends
+                        // the slot to the unknown-user branch.
+                        var patientIdList = allUserDevices.Where(t=> t.DeviceId == deviceId && t.UserOnDevice == item.Key).Select(t => t.PatientId).ToList();
 
                         AllUsersScaleTransferedData transferedDataForAllUsers = new AllUsersScaleTransferedData();
                         transferedDataForAllUsers.UserDetails = new UserDetailsFromDevice();
@@ -241,9 +241,9 @@ namespace Belrilin.HealthCoach.Client
 
                     foreach (var measurement in data.BPMeasurements)
                     {
-                        // A reading counts as a duplicate when a stored measurement has the same time,
-                        // as the scale and glucose readings are matched below.
-                        var existingMeasurement = allMeasurements.Where(d => d.MeasurementTime == measurement.MeasurementTime).FirstOrDefault();
+                        // A reading counts as a duplicate when a stored measurement has the same date
+                        // and time of day; stored times come back as a time of day only.
+                        var existingMeasurement = allMeasurements.Where(d => d.MeasurementDate.Value.Date == measurement.MeasurementDate.Value.Date && d.MeasurementTime.Value.TimeOfDay == measurement.MeasurementTime.Value.TimeOfDay).FirstOrDefault();
                         if (existingMeasurement == null)
                         {
                             // Outside test mode the new reading is kept without these fields being
@@ -286,6 +286,8 @@ namespace Belrilin.HealthCoach.Client
                         data.AskForPassword = false;
                         data.PatientPassword = string.Empty;
                     }
+                    // Only a known user's batch with new readings can be picked for saving.
+                    data.IsCheckBoxEnabled = newTransferedMeasurements.Count > 0;
                 }
                 else
                 {
@@ -356,6 +358,7 @@ namespace Belrilin.HealthCoach.Client
                         data.AskForPassword = false;
                         data.PatientPassword = string.Empty;
                     }
+                    data.IsCheckBoxEnabled = newTransferedScaleMeasurements.Count > 0;
                 }
                 else
                 {
@@ -386,7 +389,7 @@ namespace Belrilin.HealthCoach.Client
             int tempMeasurementId = 1;
             foreach (var measurement in transferedMeasurements)
             {
-                var existingMeasurement = allMeasurements.Where(d => d.MeasurementTime == measurement.MeasurementTime).FirstOrDefault();
+                var existingMeasurement = allMeasurements.Where(d => d.MeasurementDate.Date == measurement.MeasurementDate.Date && d.MeasurementTime.TimeOfDay == measurement.MeasurementTime.TimeOfDay).FirstOrDefault();
                 if (existingMeasurement == null)
                 {
                     if (GeneralDeclaration.testMode)
