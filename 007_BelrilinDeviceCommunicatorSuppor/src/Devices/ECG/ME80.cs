@@ -235,8 +235,13 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
                         {
                             StringBuilder strbDeviceString = new StringBuilder(260);
                             // Tries each enumerated device in turn and stops at the first one that
-                            // opens. When no devices are found, the loop does not run and
-                            // connectionStatus keeps its previous value.
+                            // opens.
+                            if (uintDeviceCount == 0)
+                            {
+                                HelperMethods.WriteIntoMemoryLog("Device not found");
+                                connectionStatus = General.ConnectionStatus.Failure;
+                                connectionErrorCode = General.ConnectionErrorCode.NoDeviceDetected;
+                            }
                             for (uint uintCounter = 0; uintCounter < uintDeviceCount; uintCounter++)
                             {
                                 if (HIDUARTNativeMethods.HidUart_IsOpened(devicePointer, ref iCounter) != (int)HIDUARTNativeMethods.HidUart_Status.HID_UART_SUCCESS)
