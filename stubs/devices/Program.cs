@@ -4,6 +4,7 @@
 //   StubDevice <port> bp|sbm44 <device name> [user,yyyy-MM-ddTHH:mm,systolic,diastolic,pulse[,status]]...
 //   StubDevice <port> gl32 [yyyy-MM-ddTHH:mm,mg/dL]...
 // Users count from 1. It writes "ready" once the port is open and runs until the port closes.
+// The USB HID devices' modes are in Hid.cs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,7 +13,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 
-static class Program
+static partial class Program
 {
     static Stream input, output;
     static int byteTime;
@@ -28,8 +29,10 @@ static class Program
             {
                 if (args[1] == "gl32")
                     GlucoseMeter(args.Skip(2).Select(r => r.Split(',')).ToList());
-                else
+                else if (args[1] == "bp" || args[1] == "sbm44")
                     BloodPressureMonitor(args[1] == "sbm44", args[2], args.Skip(3).Select(r => r.Split(',')).ToList());
+                else
+                    HidDevice(args[1], args.Skip(2).ToArray());
             }
             catch (EndOfStreamException)
             {
