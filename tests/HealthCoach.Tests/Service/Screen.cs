@@ -64,14 +64,16 @@ namespace HealthCoach.Tests.Service
         }
 
         // ucUserDeviceSetting.GetUserDevicesToSave: every device, the chosen ones on their slot, the first of each class the default.
-        public static void ChooseDevices(int patientId, params Devices[] chosen)
+        public static void ChooseDevices(int patientId, params Devices[] chosen) => ChooseDevices(patientId, 1, chosen);
+
+        public static void ChooseDevices(int patientId, int slot, params Devices[] chosen)
         {
             var devices = new PatientService().GetAllDevices().OrderBy(device => device.DeviceClassId).ToList();
             List<int> defaults = chosen.GroupBy(d => devices.Single(x => x.DeviceId == (int)d).DeviceClassId).Select(g => (int)g.First()).ToList();
             List<UserDevices> userDevices = devices.Select(device => new UserDevices
             {
                 PatientId = patientId, DeviceId = device.DeviceId, IsSelected = chosen.Contains((Devices)device.DeviceId), IsDefault = defaults.Contains(device.DeviceId),
-                UserOnDevice = chosen.Contains((Devices)device.DeviceId) ? 1 : 0, UpdatedDate = DateTime.Now, Revision = 0,
+                UserOnDevice = chosen.Contains((Devices)device.DeviceId) ? slot : 0, UpdatedDate = DateTime.Now, Revision = 0,
             }).ToList();
             new PatientService().UserDevicesInsertUpdate(userDevices);
             Select(patientId);

@@ -1,3 +1,4 @@
+using System;
 using Belrilin.DeviceCommunicator.SupportLib.Devices.BloodGlucose;
 using Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure;
 using Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale;
@@ -7,9 +8,13 @@ using Xunit;
 
 namespace HealthCoach.Tests.Usb
 {
-    // No USB HID device is attached here: the device classes enumerate through HidSharp and find none.
-    public class HidDeviceTests
+    // No USB HID device is attached: the device classes enumerate an empty HID device folder and find none.
+    public class HidDeviceTests : IDisposable
     {
+        readonly HidLink noDevice = new HidLink();
+
+        public void Dispose() => noDevice.Dispose();
+
         [Fact]
         public void CheckIfDeviceIsConnected_IsFalse_WhenNoDeviceIsPresent()
         {
@@ -25,6 +30,7 @@ namespace HealthCoach.Tests.Usb
         {
             BloodGlucoseObservation glucose = new GL44().ReadData();
             BloodPressureObservation pressure = new BM70().ReadData();
+            ECGObservations ecg = new ME80().Download();
 
             Assert.Equal(General.ConnectionStatus.Failure, glucose.ConnectionStatus);
             Assert.Equal(General.ConnectionErrorCode.NoDeviceDetected, glucose.ConnectionErrorCode);
@@ -32,6 +38,8 @@ namespace HealthCoach.Tests.Usb
             Assert.Equal(General.ConnectionStatus.Failure, pressure.ConnectionStatus);
             Assert.Equal(General.ConnectionErrorCode.NoDeviceDetected, pressure.ConnectionErrorCode);
             Assert.Empty(pressure.AllObservations);
+            Assert.Equal((General.ConnectionStatus.Failure, General.ConnectionErrorCode.NoDeviceDetected), (ecg.ConnectionStatus, ecg.ConnectionErrorCode));
+            Assert.Empty(ecg.ECGMeasurements);
         }
     }
 }

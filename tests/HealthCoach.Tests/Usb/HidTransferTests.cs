@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Belrilin.DeviceCommunicator.SupportLib.Devices.BloodGlucose;
+using Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure;
+using Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale;
+using Belrilin.DeviceCommunicator.SupportLib.Devices.ECG;
+using Belrilin.DeviceCommunicator.SupportLib.Entity;
+using Belrilin.HealthCoach.Core;
+using Belrilin.HealthCoach.Core.Entity;
+using Belrilin.HealthCoach.Service;
+using HealthCoach.Tests.Service;
+using Xunit;
+using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
+using Gender = Belrilin.HealthCoach.Core.Enums.Gender;
+
+namespace HealthCoach.Tests.Usb
+{
+    // The USB HID device classes read the stand-in device through the HidSharp stand-in, and the readings go
+    // the header's way (ucHeader.StartDataTransfer): the class's ReadData, Process*Data (the patients set up on
+    // each device user, DataTransferService.PrepareMeasurementsFromRecived*Data), RemoveExisting*Data (the
+    // stored readings) and the save window's Insert*.
+    [Collection("Database")]
+    public class HidTransferTests
+    {
+        [Fact]
+        public void BM70ReadingsOfEachDeviceUserAreStoredForThePatientOnIt()
+        {
+            int ann = Screen.AddUser("Ann");
+            Screen.ChooseDevices(ann, Devices.BM70);
+            int ben = Screen.AddUser("Ben");
+            Screen.ChooseDevices(ben, 2, Devices.BM70);
+            int year = DateTime.Now.Year; // the BM70 keeps no year: a January reading is this year's
+            using (new HidLink("0B0C-2329", "bm70", $"1,{year}-01-02T07:15,142,91,77,160", $"2,{year}-01-03T19:00,121,79,64", $"1,{year}-01-04T21:40,128,84,70"))
+            {
+                BloodPressureObservation response = new BM70().ReadData();
+
+                Assert.Equal(General.ConnectionStatus.Success, response.ConnectionStatus);
+                List<UserDevices> userDevices = new PatientService().GetAllUserDevices();
+                MeasurementsService measurements = new MeasurementsService();
+                foreach (var zone in response.AllObservations)
+                    foreach (int? patient in userDevices.Where(t => t.PatientId != null && t.DeviceId == (int)Devices.BM70 && t.UserOnDevice == zone.Key).Select(t => t.PatientId))
+                    {
+                        List<Measurements> prepared = new DataTransferService().PrepareMeasurementsFromRecivedBloodPressureData(zone.Value, patient.Value, (int)Devices.BM70);
+                        List<DateTime?> stored = measurements.SelectMeasurementsByPatientId(patient.Value).Select(m => m.MeasurementTime).ToList();
+                        measurements.InsertMeasurements(prepared.Where(m => !stored.Contains(m.MeasurementTime)).ToList());
+                    }
+            }
+
+            Func<int, IEnumerable<string>> readings = patient => new MeasurementsService().SelectMeasurementsByPatientId(patient).OrderBy(m => m.MeasurementDate)
+                .Select(m => $"{m.MeasurementDate:MM-dd HH:mm} {m.Systolic}/{m.Diastolic} {m.Pulse} {m.HeartRhythmDisturbance}");
+            Assert.Equal(new[] { "01-02 07:15 142/91 77 True", "01-04 21:40 128/84 70 False" }, readings(ann));
+            Assert.Equal(new[] { "01-03 19:00 121/79 64 False" }, readings(ben));
+        }
+
+        // A BF100 is read as an SBF48; the header takes a scale named BF480 as an SBF48 only, any other as a BF100.
+        [Theory]
+        [InlineData(Devices.SBF48, "BF480")]
+        [InlineData(Devices.BF100, "BF100")]
+        public void ScaleReadingIsStoredForThePatientSetUpOnItsUserSlot(Devices model, string name)
+        {
+            int cara = Screen.AddUser("Cara");
+            Screen.ChooseDevices(cara, model);
+            int dan = Screen.AddUser("Dan");
+            Screen.ChooseDevices(dan, 2, model);
+            using (new HidLink("04D9-8010", "sbf48", name, "2=182,1975-09-30,m,4,80",
+                "1,2025-02-03T07:30,61.4,28.5,52.1,33.0", "2,2025-02-03T07:45,82.3,19.8,58.2,41.5", "2,2025-02-04T07:40,82.0,19.6,58.4,41.6"))
+            {
+                DiagnosticScaleObservation response = (model == Devices.SBF48 ? new SBF48() : new BF100()).ReadData();
+
+                Assert.Equal(name, response.DeviceName);
+                Assert.Equal(4, response.UserDetails[2].ActivityLevel);
+                SaveScaleReadings(response, model);
+            }
+
+            Assert.Equal(new[] { "2025-02-03 07:30 61.4 kg 28.5 52.1 33.0" }, ScaleReadings(cara));
+            Assert.Equal(new[] { "2025-02-03 07:45 82.3 kg 19.8 58.2 41.5", "2025-02-04 07:40 82.0 kg 19.6 58.4 41.6" }, ScaleReadings(dan));
+            Assert.Equal(4, new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(dan)[0].ActivityGrade);
+        }
+
+        [Fact]
+        public void BG64ReadingIsStoredWithItsBodyParts()
+        {
+            int eva = Screen.AddUser("Eva");
+            Screen.ChooseDevices(eva, Devices.BG64);
+            using (new HidLink("04D9-8010", "bg64", "BG64", "1,2025-03-10,70.5,25.1,55.0,35.2,2.9,27.0,23.4,33.1,37.0,1520,2280"))
+            {
+                DiagnosticScaleObservation response = new BG64().ReadData();
+
+                Assert.Equal(General.ConnectionStatus.Success, response.ConnectionStatus);
+                SaveScaleReadings(response, Devices.BG64);
+            }
+
+            Assert.Equal(new[] { "2025-03-10 00:00 70.5 kg 25.1 55.0 35.2" }, ScaleReadings(eva));
+            ScaleMeasurement stored = new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(eva).Single();
+            Assert.Equal((2.9m, 27.0m, 23.4m, 33.1m, 37.0m, 1520, 2280), (stored.BoneMassKg.Value, stored.BodyFatPctUpper.Value, stored.BodyFatPctLower.Value,
+                stored.MusclePctUpper.Value, stored.MusclePctLower.Value, stored.BMRKCal, stored.AMRKCal));
+        }
+
+        [Fact]
+        public void GL44ReadingsAreStoredForTheCurrentUserWithTheirMealMark()
+        {
+            int finn = Screen.AddUser("Finn");
+            Screen.ChooseDevices(finn, Devices.GL44_mgdL);
+            using (new HidLink("04D9-F095", "gl44", "2025-04-01T07:05,95,before", "2025-04-01T09:10,168,after", "2025-04-02T18:30,112,sports", "2025-04-03T12:00,104"))
+            {
+                BloodGlucoseObservation response = new GL44().ReadData();
+
+                Assert.Equal(General.ConnectionStatus.Success, response.ConnectionStatus);
+                Assert.Equal(new[] { General.MeasurementType.Before_Meal, General.MeasurementType.After_Meal, General.MeasurementType.Sports, General.MeasurementType.None },
+                    response.AllObservations[1].Select(g => g.MeasurementType).ToArray());
+                List<GlucoseMeasurement> prepared = new DataTransferService().PrepareMeasurementsFromRecivedGlucoseData(response.AllObservations.Single().Value, (int)Devices.GL44_mgdL, "mg_dL");
+                GlucoseMeasurementService glucose = new GlucoseMeasurementService();
+                List<DateTime> stored = glucose.GetAllGlucoseMeasurementByPatientId(finn).Select(g => g.MeasurementTime).ToList();
+                glucose.InsertGlucoseMeasurement(prepared.Where(g => !stored.Contains(g.MeasurementTime)).ToList());
+            }
+
+            Assert.Equal(new[] { "04-01 07:05 95", "04-01 09:10 168", "04-02 18:30 112", "04-03 12:00 104" },
+                new GlucoseMeasurementService().GetAllGlucoseMeasurementByPatientId(finn).OrderBy(g => g.MeasurementDate).Select(g => $"{g.MeasurementDate:MM-dd HH:mm} {g.SugarLevelMgDL:0}"));
+        }
+
+        [Fact]
+        public void ME80DownloadGivesEachRecording()
+        {
+            using (new HidLink("10C4-EA80", "me80", "2025-05-06T08:30:15,72,100,-200", "2025-05-07T21:05:00,104"))
+            {
+                ECGObservations observations = new ME80().Download();
+
+                Assert.Equal(General.ConnectionStatus.Success, observations.ConnectionStatus);
+                Assert.Equal(new[] { "2025-05-06 08:30:15 72", "2025-05-07 21:05:00 104" },
+                    observations.ECGMeasurements.Select(m => $"{m.MeasurementDate:yyyy-MM-dd} {m.MeasurementTime:HH:mm:ss} {m.HeartRate}"));
+                Assert.Equal(new short[] { 100, -200, 0 }, new[] { 0, 2, 4 }.Select(i => BitConverter.ToInt16(observations.ECGMeasurements[0].RawData, i)));
+            }
+        }
+
+        // ProcessDiagnosticScaleData: each user slot to the patients on it, with the slot's profile;
+        // RemoveExistingDiagnosticScaleData; chSaveScaleAllUserTransferredData.SaveScaleMeasurements.
+        static void SaveScaleReadings(DiagnosticScaleObservation response, Devices device)
+        {
+            List<UserDevices> userDevices = new PatientService().GetAllUserDevices();
+            ScaleMeasurementService scale = new ScaleMeasurementService();
+            foreach (var slot in response.AllObservations)
+                foreach (int? patient in userDevices.Where(t => t.UserOnDevice == slot.Key).Select(t => t.PatientId))
+                {
+                    UserDetail profile = response.UserDetails[slot.Key];
+                    UserDetailsFromDevice details = new UserDetailsFromDevice
+                    {
+                        UserID = patient.Value, ActivityLevel = profile.ActivityLevel, Birthday = profile.Birthday, Gender = (int)(profile.Gender == General.Gender.Male ? Gender.Male : Gender.Female), Height = profile.Height,
+                        NoOfObservations = profile.NoOfObservations, RemainingObservations = profile.RemainingObservations, TargetWeight = profile.TargetWeight,
+                    };
+                    List<ScaleMeasurement> prepared = new DataTransferService().PrepareMeasurementsFromRecivedDiagnosticScaleData(slot.Value, response.Unit, details.ActivityLevel, patient.Value, (int)device);
+                    List<DateTime> stored = scale.GetAllScaleMeasurementByPatientId(patient.Value).Select(m => m.MeasurementTime).ToList();
+                    scale.InsertScaleMeasurement(prepared.Where(m => !stored.Contains(m.MeasurementTime)).ToList(), details);
+                }
+        }
+
+        static IEnumerable<string> ScaleReadings(int patient)
+        {
+            return new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(patient).OrderBy(m => m.MeasurementDate).ThenBy(m => m.MeasurementTime)
+                .Select(m => $"{m.MeasurementDate:yyyy-MM-dd} {m.MeasurementTime:HH:mm} {m.WeightKg:0.0} kg {m.BodyFatPct:0.0} {m.WaterPct:0.0} {m.MusclePct:0.0}");
+        }
+    }
+}
