@@ -326,7 +326,8 @@ namespace Belrilin.HealthCoach.Client
                     int tempMeasurementId = 1;
                     foreach (var measurement in data.ScaleMeasurements)
                     {
-                        var existingMeasurement = allMeasurements.Where(d => d.MeasurementTime == measurement.MeasurementTime).FirstOrDefault();
+                        // Date and time of day, as ScaleMeasurementRepository's duplicate check: a BG64 keeps no time.
+                        var existingMeasurement = allMeasurements.Where(d => d.MeasurementDate.Date == measurement.MeasurementDate.Date && d.MeasurementTime.TimeOfDay == measurement.MeasurementTime.TimeOfDay).FirstOrDefault();
                         if (existingMeasurement == null)
                         {
                             if (GeneralDeclaration.testMode)

@@ -11,6 +11,7 @@ using Belrilin.HealthCoach.Service;
 using HealthCoach.Tests.Serial;
 using Xunit;
 using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
+using Gender = Belrilin.HealthCoach.Core.Enums.Gender;
 
 namespace HealthCoach.Tests.Service
 {
@@ -166,7 +167,8 @@ namespace HealthCoach.Tests.Service
                     var batch = new AllUsersScaleTransferedData
                     {
                         PatientId = patientId, UserOnDevice = item.Key, UserDetails = new UserDetailsFromDevice { UserID = patientId, ActivityLevel = device.ActivityLevel,
-                        Birthday = device.Birthday, Gender = (int)device.Gender, Height = device.Height, TargetWeight = device.TargetWeight },
+                        Birthday = device.Birthday, Gender = device.Gender == General.Gender.Male ? (int)Gender.Male : (int)Gender.Female, Height = device.Height,
+                        NoOfObservations = device.NoOfObservations, RemainingObservations = device.RemainingObservations, TargetWeight = device.TargetWeight },
                     };
                     batch.ScaleMeasurements = service.PrepareMeasurementsFromRecivedDiagnosticScaleData(item.Value, observation.Unit, device.ActivityLevel, patientId, deviceId);
                     batch.TotalMeasurements = batch.ScaleMeasurements.Count;
@@ -178,10 +180,10 @@ namespace HealthCoach.Tests.Service
         }
 
         // ProcessBloodGlucoseData: the single device user's readings, for the header's user.
-        public static List<GlucoseMeasurement> ProcessBloodGlucoseData(BloodGlucoseObservation response, int deviceId)
+        public static List<GlucoseMeasurement> ProcessBloodGlucoseData(BloodGlucoseObservation response, int deviceId, string unit = "mmol_L")
         {
             Assert.Equal(General.ConnectionStatus.Success, response.ConnectionStatus);
-            return new DataTransferService().PrepareMeasurementsFromRecivedGlucoseData(response.AllObservations.Single().Value, deviceId, "mmol_L");
+            return new DataTransferService().PrepareMeasurementsFromRecivedGlucoseData(response.AllObservations.Single().Value, deviceId, unit);
         }
 
         // RemoveExistingBloodPressureData: a known user's batch keeps the readings not stored for that user.
@@ -210,7 +212,7 @@ namespace HealthCoach.Tests.Service
                 if (data.PatientId > 0)
                 {
                     List<ScaleMeasurement> stored = new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(data.PatientId);
-                    data.ScaleMeasurements = data.ScaleMeasurements.Where(m => !stored.Any(d => d.MeasurementTime == m.MeasurementTime)).ToList();
+                    data.ScaleMeasurements = data.ScaleMeasurements.Where(m => !stored.Any(d => d.MeasurementDate.Date == m.MeasurementDate.Date && d.MeasurementTime.TimeOfDay == m.MeasurementTime.TimeOfDay)).ToList();
                     data.IsChecked = data.IsCheckBoxEnabled = data.ScaleMeasurements.Count > 0;
                 }
                 data.NewMeasurements = data.ScaleMeasurements.Count;

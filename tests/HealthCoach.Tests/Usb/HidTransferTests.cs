@@ -6,13 +6,11 @@ using Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure;
 using Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale;
 using Belrilin.DeviceCommunicator.SupportLib.Devices.ECG;
 using Belrilin.DeviceCommunicator.SupportLib.Entity;
-using Belrilin.HealthCoach.Core;
 using Belrilin.HealthCoach.Core.Entity;
 using Belrilin.HealthCoach.Service;
 using HealthCoach.Tests.Service;
 using Xunit;
 using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
-using Gender = Belrilin.HealthCoach.Core.Enums.Gender;
 
 namespace HealthCoach.Tests.Usb
 {
@@ -35,16 +33,7 @@ namespace HealthCoach.Tests.Usb
             {
                 BloodPressureObservation response = new BM70().ReadData();
 
-                Assert.Equal(General.ConnectionStatus.Success, response.ConnectionStatus);
-                List<UserDevices> userDevices = new PatientService().GetAllUserDevices();
-                MeasurementsService measurements = new MeasurementsService();
-                foreach (var zone in response.AllObservations)
-                    foreach (int? patient in userDevices.Where(t => t.PatientId != null && t.DeviceId == (int)Devices.BM70 && t.UserOnDevice == zone.Key).Select(t => t.PatientId))
-                    {
-                        List<Measurements> prepared = new DataTransferService().PrepareMeasurementsFromRecivedBloodPressureData(zone.Value, patient.Value, (int)Devices.BM70);
-                        List<DateTime?> stored = measurements.SelectMeasurementsByPatientId(patient.Value).Select(m => m.MeasurementTime).ToList();
-                        measurements.InsertMeasurements(prepared.Where(m => !stored.Contains(m.MeasurementTime)).ToList());
-                    }
+                Header.SaveBloodPressure(Header.RemoveExistingBloodPressureData(Header.ProcessBloodPressureData(response, (int)Devices.BM70)));
             }
 
             Func<int, IEnumerable<string>> readings = patient => new MeasurementsService().SelectMeasurementsByPatientId(patient).OrderBy(m => m.MeasurementDate)
@@ -78,21 +67,24 @@ namespace HealthCoach.Tests.Usb
             Assert.Equal(4, new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(dan)[0].ActivityGrade);
         }
 
+        // The BG64 keeps a date without a time: a later transfer's new day is not taken for the stored one.
         [Fact]
-        public void BG64ReadingIsStoredWithItsBodyParts()
+        public void BG64ReadingsAreStoredWithTheirBodyPartsAndALaterDayIsNew()
         {
             int eva = Screen.AddUser("Eva");
             Screen.ChooseDevices(eva, Devices.BG64);
-            using (new HidLink("04D9-8010", "bg64", "BG64", "1,2025-03-10,70.5,25.1,55.0,35.2,2.9,27.0,23.4,33.1,37.0,1520,2280"))
-            {
-                DiagnosticScaleObservation response = new BG64().ReadData();
+            string march10 = "1,2025-03-10,70.5,25.1,55.0,35.2,2.9,27.0,23.4,33.1,37.0,1520,2280";
+            foreach (string[] readings in new[] { new[] { march10 }, new[] { march10, "1,2025-03-11,70.1,25.0,55.2,35.3,2.9,26.9,23.3,33.2,37.1,1515,2270" } })
+                using (new HidLink("04D9-8010", new[] { "bg64", "BG64" }.Concat(readings).ToArray()))
+                {
+                    DiagnosticScaleObservation response = new BG64().ReadData();
 
-                Assert.Equal(General.ConnectionStatus.Success, response.ConnectionStatus);
-                SaveScaleReadings(response, Devices.BG64);
-            }
+                    Assert.Equal(General.ConnectionStatus.Success, response.ConnectionStatus);
+                    SaveScaleReadings(response, Devices.BG64);
+                }
 
-            Assert.Equal(new[] { "2025-03-10 00:00 70.5 kg 25.1 55.0 35.2" }, ScaleReadings(eva));
-            ScaleMeasurement stored = new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(eva).Single();
+            Assert.Equal(new[] { "2025-03-10 00:00 70.5 kg 25.1 55.0 35.2", "2025-03-11 00:00 70.1 kg 25.0 55.2 35.3" }, ScaleReadings(eva));
+            ScaleMeasurement stored = new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(eva).OrderBy(m => m.MeasurementDate).First();
             Assert.Equal((2.9m, 27.0m, 23.4m, 33.1m, 37.0m, 1520, 2280), (stored.BoneMassKg.Value, stored.BodyFatPctUpper.Value, stored.BodyFatPctLower.Value,
                 stored.MusclePctUpper.Value, stored.MusclePctLower.Value, stored.BMRKCal, stored.AMRKCal));
         }
@@ -109,10 +101,7 @@ namespace HealthCoach.Tests.Usb
                 Assert.Equal(General.ConnectionStatus.Success, response.ConnectionStatus);
                 Assert.Equal(new[] { General.MeasurementType.Before_Meal, General.MeasurementType.After_Meal, General.MeasurementType.Sports, General.MeasurementType.None },
                     response.AllObservations[1].Select(g => g.MeasurementType).ToArray());
-                List<GlucoseMeasurement> prepared = new DataTransferService().PrepareMeasurementsFromRecivedGlucoseData(response.AllObservations.Single().Value, (int)Devices.GL44_mgdL, "mg_dL");
-                GlucoseMeasurementService glucose = new GlucoseMeasurementService();
-                List<DateTime> stored = glucose.GetAllGlucoseMeasurementByPatientId(finn).Select(g => g.MeasurementTime).ToList();
-                glucose.InsertGlucoseMeasurement(prepared.Where(g => !stored.Contains(g.MeasurementTime)).ToList());
+                new GlucoseMeasurementService().InsertGlucoseMeasurement(Header.RemoveExistingGlucoseData(Header.ProcessBloodGlucoseData(response, (int)Devices.GL44_mgdL, "mg_dL")));
             }
 
             Assert.Equal(new[] { "04-01 07:05 95", "04-01 09:10 168", "04-02 18:30 112", "04-03 12:00 104" },
@@ -133,25 +122,12 @@ namespace HealthCoach.Tests.Usb
             }
         }
 
-        // ProcessDiagnosticScaleData: each user slot to the patients on it, with the slot's profile;
-        // RemoveExistingDiagnosticScaleData; chSaveScaleAllUserTransferredData.SaveScaleMeasurements.
+        // The header's scale steps (ProcessDiagnosticScaleData, RemoveExistingDiagnosticScaleData) and
+        // chSaveScaleAllUserTransferredData.SaveScaleMeasurements.
         static void SaveScaleReadings(DiagnosticScaleObservation response, Devices device)
         {
-            List<UserDevices> userDevices = new PatientService().GetAllUserDevices();
-            ScaleMeasurementService scale = new ScaleMeasurementService();
-            foreach (var slot in response.AllObservations)
-                foreach (int? patient in userDevices.Where(t => t.UserOnDevice == slot.Key).Select(t => t.PatientId))
-                {
-                    UserDetail profile = response.UserDetails[slot.Key];
-                    UserDetailsFromDevice details = new UserDetailsFromDevice
-                    {
-                        UserID = patient.Value, ActivityLevel = profile.ActivityLevel, Birthday = profile.Birthday, Gender = (int)(profile.Gender == General.Gender.Male ? Gender.Male : Gender.Female), Height = profile.Height,
-                        NoOfObservations = profile.NoOfObservations, RemainingObservations = profile.RemainingObservations, TargetWeight = profile.TargetWeight,
-                    };
-                    List<ScaleMeasurement> prepared = new DataTransferService().PrepareMeasurementsFromRecivedDiagnosticScaleData(slot.Value, response.Unit, details.ActivityLevel, patient.Value, (int)device);
-                    List<DateTime> stored = scale.GetAllScaleMeasurementByPatientId(patient.Value).Select(m => m.MeasurementTime).ToList();
-                    scale.InsertScaleMeasurement(prepared.Where(m => !stored.Contains(m.MeasurementTime)).ToList(), details);
-                }
+            Header.SaveAllUsers(Header.RemoveExistingDiagnosticScaleData(Header.ProcessDiagnosticScaleData(response, (int)device)), b => b.IsCheckBoxEnabled, b => b.IsChecked,
+                b => new ScaleMeasurementService().InsertScaleMeasurement(b.ScaleMeasurements, b.UserDetails));
         }
 
         static IEnumerable<string> ScaleReadings(int patient)
