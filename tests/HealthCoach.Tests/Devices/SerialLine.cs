@@ -19,10 +19,19 @@ namespace HealthCoach.Tests.Serial
         public readonly string Port;
 
         public SerialLine(params string[] deviceArgs)
+            : this(Id(), deviceArgs)
         {
-            string id = Process.GetCurrentProcess().Id + "x" + Interlocked.Increment(ref count);
-            Port = "/dev/ttyUSBhc" + id;
-            end = Path.Combine(Path.GetTempPath(), "hc-device-" + id);
+        }
+
+        SerialLine(string id, string[] deviceArgs)
+            : this("/dev/ttyUSBhc" + id, Path.Combine(Path.GetTempPath(), "hc-device-" + id), deviceArgs)
+        {
+        }
+
+        public SerialLine(string port, string end, string[] deviceArgs)
+        {
+            Port = port;
+            this.end = end;
             socat = Start("socat", "pty,raw,echo=0,link=" + Port + " pty,raw,echo=0,link=" + end);
             for (int i = 0; i < 100 && !(File.Exists(Port) && File.Exists(end)); i++)
                 Thread.Sleep(50);
@@ -31,6 +40,11 @@ namespace HealthCoach.Tests.Serial
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StubDevice.exe");
             device = Start("mono", string.Join(" ", new[] { exe, end }.Concat(deviceArgs).Select(a => "\"" + a + "\"")));
             device.StandardOutput.ReadLine();
+        }
+
+        public static string Id()
+        {
+            return Process.GetCurrentProcess().Id + "x" + Interlocked.Increment(ref count);
         }
 
         static Process Start(string file, string arguments)
