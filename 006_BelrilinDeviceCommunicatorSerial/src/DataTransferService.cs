@@ -80,8 +80,7 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
                 {
                     
                     dtobj.connStatus = Enums.Enums.ConnectionStatus.Failure;
-                    // No serial port at all means the device's USB-serial driver is missing.
-                    dtobj.connErrorCode = GeneralDeclaration.SpManager.CurrentSerialSettings.PortNameCollection.Any() ? Enums.Enums.ConnectionErrorCode.NoDeviceDetected : Enums.Enums.ConnectionErrorCode.NoDeviceDriverDetected;
+                    dtobj.connErrorCode = NoDeviceErrorCode();
                     
                 }
                 // The status and error code are logged on every normal return, so the memory log
@@ -186,8 +185,7 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
                 {
 
                     dtobj.connStatus = Enums.Enums.ConnectionStatus.Failure;
-                    // No serial port at all means the device's USB-serial driver is missing.
-                    dtobj.connErrorCode = GeneralDeclaration.SpManager.CurrentSerialSettings.PortNameCollection.Any() ? Enums.Enums.ConnectionErrorCode.NoDeviceDetected : Enums.Enums.ConnectionErrorCode.NoDeviceDriverDetected;
+                    dtobj.connErrorCode = NoDeviceErrorCode();
 
                 }
                 HelperMethods.WriteIntoMemoryLog("Status : " + dtobj.connStatus);
@@ -696,6 +694,14 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
         /// with COM1, COM2, COM3 and COM3 given, the order becomes COM3, COM2, COM1. A name that is
         /// not in the list leaves the order unchanged.
         /// </summary>
+        /// <summary>
+        /// No serial port at all means the device's USB-serial driver is missing.
+        /// </summary>
+        private static Enums.Enums.ConnectionErrorCode NoDeviceErrorCode()
+        {
+            return GeneralDeclaration.SpManager.CurrentSerialSettings.PortNameCollection.Any() ? Enums.Enums.ConnectionErrorCode.NoDeviceDetected : Enums.Enums.ConnectionErrorCode.NoDeviceDriverDetected;
+        }
+
         private void ChangePortOrder(string portName)
         {
             HelperMethods.WriteIntoMemoryLog("Changing port order");
@@ -785,8 +791,7 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
                 {
                   
                     dtobj.connStatus = Enums.Enums.ConnectionStatus.Failure;
-                    // No serial port at all means the device's USB-serial driver is missing.
-                    dtobj.connErrorCode = GeneralDeclaration.SpManager.CurrentSerialSettings.PortNameCollection.Any() ? Enums.Enums.ConnectionErrorCode.NoDeviceDetected : Enums.Enums.ConnectionErrorCode.NoDeviceDriverDetected;
+                    dtobj.connErrorCode = NoDeviceErrorCode();
                     
                 }
                 HelperMethods.WriteIntoMemoryLog("Status : " + dtobj.connStatus);
