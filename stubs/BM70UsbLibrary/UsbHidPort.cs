@@ -72,7 +72,12 @@ namespace Belrilin.DeviceCommunicator.BM70UsbLibrary
         {
             try
             {
-                while (true) DataRecieved?.Invoke(this, new DataRecievedEventArgs(stream.Read()));
+                while (true)
+                {
+                    // Read first: the handlers are those subscribed when the report arrives.
+                    byte[] report = stream.Read();
+                    DataRecieved?.Invoke(this, new DataRecievedEventArgs(report));
+                }
             }
             catch (Exception)
             {

@@ -34,6 +34,9 @@ namespace HealthCoach.Tests.Usb
                 BloodPressureObservation response = new BM70().ReadData();
 
                 Header.SaveBloodPressure(Header.RemoveExistingBloodPressureData(Header.ProcessBloodPressureData(response, (int)Devices.BM70)));
+                // A second transfer without unplugging reads them all again, all stored.
+                var again = Header.RemoveExistingBloodPressureData(Header.ProcessBloodPressureData(new BM70().ReadData(), (int)Devices.BM70));
+                Assert.Equal(new[] { 0 }, again.Select(b => b.NewMeasurements).Distinct());
             }
 
             Func<int, IEnumerable<string>> readings = patient => new MeasurementsService().SelectMeasurementsByPatientId(patient).OrderBy(m => m.MeasurementDate)
@@ -67,14 +70,15 @@ namespace HealthCoach.Tests.Usb
             Assert.Equal(4, new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(dan)[0].ActivityGrade);
         }
 
-        // The BG64 keeps a date without a time: a later transfer's new day is not taken for the stored one.
+        // The BG64 keeps a date without a time: a later transfer's new day, or new weighing of a stored day, is not
+        // taken for the stored one.
         [Fact]
         public void BG64ReadingsAreStoredWithTheirBodyPartsAndALaterDayIsNew()
         {
             int eva = Screen.AddUser("Eva");
             Screen.ChooseDevices(eva, Devices.BG64);
             string march10 = "1,2025-03-10,70.5,25.1,55.0,35.2,2.9,27.0,23.4,33.1,37.0,1520,2280";
-            foreach (string[] readings in new[] { new[] { march10 }, new[] { march10, "1,2025-03-11,70.1,25.0,55.2,35.3,2.9,26.9,23.3,33.2,37.1,1515,2270" } })
+            foreach (string[] readings in new[] { new[] { march10 }, new[] { march10, "1,2025-03-10,70.8,25.2,54.9,35.1,2.9,27.1,23.5,33.0,36.9,1522,2284", "1,2025-03-11,70.1,25.0,55.2,35.3,2.9,26.9,23.3,33.2,37.1,1515,2270" } })
                 using (new HidLink("04D9-8010", new[] { "bg64", "BG64" }.Concat(readings).ToArray()))
                 {
                     DiagnosticScaleObservation response = new BG64().ReadData();
@@ -83,8 +87,9 @@ namespace HealthCoach.Tests.Usb
                     SaveScaleReadings(response, Devices.BG64);
                 }
 
-            Assert.Equal(new[] { "2025-03-10 00:00 70.5 kg 25.1 55.0 35.2", "2025-03-11 00:00 70.1 kg 25.0 55.2 35.3" }, ScaleReadings(eva));
-            ScaleMeasurement stored = new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(eva).OrderBy(m => m.MeasurementDate).First();
+            Assert.Equal(new[] { "2025-03-10 00:00 70.5 kg 25.1 55.0 35.2", "2025-03-10 00:00 70.8 kg 25.2 54.9 35.1", "2025-03-11 00:00 70.1 kg 25.0 55.2 35.3" },
+                ScaleReadings(eva).OrderBy(r => r));
+            ScaleMeasurement stored = new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(eva).OrderBy(m => m.MeasurementDate).ThenBy(m => m.WeightKg).First();
             Assert.Equal((2.9m, 27.0m, 23.4m, 33.1m, 37.0m, 1520, 2280), (stored.BoneMassKg.Value, stored.BodyFatPctUpper.Value, stored.BodyFatPctLower.Value,
                 stored.MusclePctUpper.Value, stored.MusclePctLower.Value, stored.BMRKCal, stored.AMRKCal));
         }
