@@ -554,8 +554,8 @@ namespace Belrilin.HealthCoach.Client
 
                                     if (dataTransferDetails != null && dataTransferDetails.BPTransferedDataForAllUsers.Count > 0)
                                     {
-                                        // A single entry is reported and reviewed on its own.
-                                        if (dataTransferDetails.BPTransferedDataForAllUsers.Count == 1)
+                                        // A single entry of the header's user is reported and reviewed on its own.
+                                        if (dataTransferDetails.BPTransferedDataForAllUsers.Count == 1 && dataTransferDetails.BPTransferedDataForAllUsers[0].PatientId == GeneralDeclaration.currentSelectedPatientId)
                                         {
                                             if (dataTransferDetails != null && dataTransferDetails.BPTransferedDataForAllUsers.FirstOrDefault().NewMeasurements > 0)
                                             {
@@ -579,8 +579,8 @@ namespace Belrilin.HealthCoach.Client
                                         }
                                         else
                                         {
-                                            // Several entries go to the multi-user
-                                            // save window.
+                                            // Several entries, or one of another user, go
+                                            // to the multi-user save window.
                                             if (dataTransferDetails != null && dataTransferDetails.BPTransferedDataForAllUsers.Count > 0)
                                             {
                                                 chSaveScaleAllUserTransferredData chBPSaveDataTransfer = new chSaveScaleAllUserTransferredData();

@@ -80,6 +80,24 @@ namespace HealthCoach.Tests.Service
             Assert.Equal(new[] { "03-03 08:30 128" }, Stored(anna, march3, march3));
         }
 
+        // A lone batch of a device user that no one is on goes to the multi-user window, which stores it under nobody.
+        [Fact]
+        public void LoneBatchOfAnotherDeviceUserGoesToTheMultiUserWindow()
+        {
+            var (anna, ben) = Family.Value;
+            Screen.Select(anna);
+            // What a two-user monitor's ReadData returns when only its device user 3 holds a reading.
+            DateTime at = new DateTime(2026, 3, 6, 8, 30, 0);
+            BloodPressureObservation monitor = new BloodPressureObservation
+            {
+                ConnectionStatus = General.ConnectionStatus.Success,
+                AllObservations = new Dictionary<int, List<BloodPressure>> { { 1, new List<BloodPressure>() }, { 3, new List<BloodPressure> { new BloodPressure { Date = at.Date, Time = at, Systolic = 150, Diastolic = 95, Pulse = 80 } } } },
+            };
+
+            Assert.Equal(-2, Header.SaveBloodPressure(Header.RemoveExistingBloodPressureData(Header.ProcessBloodPressureData(monitor, (int)Devices.SBM45))));
+            Assert.Empty(new MeasurementsService().SelectMeasurementsByPatientId(0));
+        }
+
         [Fact]
         public void ScaleUsersReadingsLandUnderTheScalesUser()
         {
@@ -212,7 +230,8 @@ namespace HealthCoach.Tests.Service
                 if (data.PatientId > 0)
                 {
                     List<ScaleMeasurement> stored = new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(data.PatientId);
-                    data.ScaleMeasurements = data.ScaleMeasurements.Where(m => !stored.Any(d => d.MeasurementDate.Date == m.MeasurementDate.Date && d.MeasurementTime.TimeOfDay == m.MeasurementTime.TimeOfDay)).ToList();
+                    data.ScaleMeasurements = data.ScaleMeasurements.Where(m => !stored.Any(d => d.MeasurementDate.Date == m.MeasurementDate.Date && d.MeasurementTime.TimeOfDay == m.MeasurementTime.TimeOfDay
+                        && d.WeightKg == m.WeightKg && d.WeightPound == m.WeightPound && d.ActivityGrade == m.ActivityGrade)).ToList();
                     data.IsChecked = data.IsCheckBoxEnabled = data.ScaleMeasurements.Count > 0;
                 }
                 data.NewMeasurements = data.ScaleMeasurements.Count;
@@ -228,13 +247,13 @@ namespace HealthCoach.Tests.Service
             return transferred.Where(m => !stored.Any(d => d.MeasurementDate.Date == m.MeasurementDate.Date && d.MeasurementTime.TimeOfDay == m.MeasurementTime.TimeOfDay)).ToList();
         }
 
-        // dataTransferWorker_RunWorkerCompleted, blood pressure: a single batch with new readings goes to
-        // chBPShowDataTransfer, whose Save inserts it; several go to chSaveScaleAllUserTransferredData.
+        // dataTransferWorker_RunWorkerCompleted, blood pressure: a single batch of the header's user goes to
+        // chBPShowDataTransfer, whose Save inserts its new readings; any other to chSaveScaleAllUserTransferredData.
         public static int SaveBloodPressure(List<AllUsersBloodPresureTransferedData> batches)
         {
-            if (batches.Count > 1)
-                return SaveAllUsers(batches, b => b.IsCheckBoxEnabled, b => b.IsChecked, b => new MeasurementsService().InsertMeasurements(b.BPMeasurements));
-            return batches.Count == 1 && batches[0].NewMeasurements > 0 ? new MeasurementsService().InsertMeasurements(batches[0].BPMeasurements) : 0;
+            if (batches.Count == 1 && batches[0].PatientId == GeneralDeclaration.currentSelectedPatientId)
+                return batches[0].NewMeasurements > 0 ? new MeasurementsService().InsertMeasurements(batches[0].BPMeasurements) : 0;
+            return SaveAllUsers(batches, b => b.IsCheckBoxEnabled, b => b.IsChecked, b => new MeasurementsService().InsertMeasurements(b.BPMeasurements));
         }
 
         // chSaveScaleAllUserTransferredData's Save (SaveBPMeasurements, SaveScaleMeasurements): -2 when no box
