@@ -309,8 +309,8 @@ namespace Belrilin.HealthCoach.Client
             return transferedMeasurements;
         }
         /// <summary>
-        /// Same rules as for blood pressure, except that a scale reading is a duplicate on a time
-        /// match alone.
+        /// Same rules as for blood pressure, except that a scale reading is a duplicate when a stored
+        /// one has its date, time of day, weights and activity grade.
         /// </summary>
         private List<AllUsersScaleTransferedData> RemoveExistingDiagnosticScaleData(List<AllUsersScaleTransferedData> transferedMeasurements)
         {
@@ -326,8 +326,8 @@ namespace Belrilin.HealthCoach.Client
                     int tempMeasurementId = 1;
                     foreach (var measurement in data.ScaleMeasurements)
                     {
-                        // Date and time of day, as ScaleMeasurementRepository's duplicate check: a BG64 keeps no time.
-                        var existingMeasurement = allMeasurements.Where(d => d.MeasurementDate.Date == measurement.MeasurementDate.Date && d.MeasurementTime.TimeOfDay == measurement.MeasurementTime.TimeOfDay).FirstOrDefault();
+                        // As ScaleMeasurementRepository's duplicate check: a BG64 keeps no time.
+                        var existingMeasurement = allMeasurements.Where(d => d.MeasurementDate.Date == measurement.MeasurementDate.Date && d.MeasurementTime.TimeOfDay == measurement.MeasurementTime.TimeOfDay && d.WeightKg == measurement.WeightKg && d.WeightPound == measurement.WeightPound && d.ActivityGrade == measurement.ActivityGrade).FirstOrDefault();
                         if (existingMeasurement == null)
                         {
                             if (GeneralDeclaration.testMode)
