@@ -101,7 +101,7 @@ namespace Belrilin.HealthCoach.Core.Entity
 
         // The display strings follow the reading's own values in the user's unit, with the app culture
         // as chShowTargetWeight and chShowWHR format theirs (weights and percentages one decimal,
-        // circumferences none, WHR two); a missing value shows blank.
+        // circumferences none, WHR two); a missing value, or 0 as the edit dialog stores a blank box, shows blank.
         static bool IsImperial
         {
             get { return HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, "Imperial"); }
@@ -109,7 +109,7 @@ namespace Belrilin.HealthCoach.Core.Entity
 
         static string Display(decimal? value, string format)
         {
-            return value.HasValue ? value.Value.ToString(format, GeneralDeclaration.CurrentAppCultureInfo) : string.Empty;
+            return value.HasValue && value.Value != 0 ? value.Value.ToString(format, GeneralDeclaration.CurrentAppCultureInfo) : string.Empty;
         }
 
         public string WeightDisplayString { get { return Display(IsImperial ? WeightPound : WeightKg, "N1"); } }

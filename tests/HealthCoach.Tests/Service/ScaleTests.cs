@@ -73,6 +73,13 @@ namespace HealthCoach.Tests.Service
             Assert.Equal(("72.6", "22.5", "55.0", "38.0", "24.1"), (row.WeightDisplayString, row.BodyFatPctString, row.WaterPctString, row.MusclePctString, row.BMIString));
             GeneralDeclaration.settings.MetricFormat = "Imperial";
             Assert.Equal("160.0", row.WeightDisplayString);
+
+            // A weight-only reading: the dialog stores each blank box as 0, and the grid shows it blank.
+            ScaleMeasurement weightOnly = Weighing(id, June3.AddDays(1).AddHours(7), 158);
+            weightOnly.BodyFatPct = weightOnly.WaterPct = weightOnly.MusclePct = weightOnly.BoneMassKg = weightOnly.BoneMassPound = HelperMethods.ConvertToDecimal(string.Empty);
+            scale.InsertManualScaleMeasurement(weightOnly);
+            row = scale.GetScaleMeasurementsByPatientIdWithDateRange(id, June3.AddDays(1), June3.AddDays(1), false).Single();
+            Assert.Equal(("158.0", "", "", "", ""), (row.WeightDisplayString, row.BodyFatPctString, row.WaterPctString, row.MusclePctString, row.BoneMassDisplayString));
         }
 
         [Fact]
