@@ -690,11 +690,6 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
             }
         }
         /// <summary>
-        /// Swaps the given port with the first entry instead of shifting the others. For example,
-        /// with COM1, COM2, COM3 and COM3 given, the order becomes COM3, COM2, COM1. A name that is
-        /// not in the list leaves the order unchanged.
-        /// </summary>
-        /// <summary>
         /// No serial port at all means the device's USB-serial driver is missing.
         /// </summary>
         private static Enums.Enums.ConnectionErrorCode NoDeviceErrorCode()
@@ -702,6 +697,11 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
             return GeneralDeclaration.SpManager.CurrentSerialSettings.PortNameCollection.Any() ? Enums.Enums.ConnectionErrorCode.NoDeviceDetected : Enums.Enums.ConnectionErrorCode.NoDeviceDriverDetected;
         }
 
+        /// <summary>
+        /// Swaps the given port with the first entry instead of shifting the others. For example,
+        /// with COM1, COM2, COM3 and COM3 given, the order becomes COM3, COM2, COM1. A name that is
+        /// not in the list leaves the order unchanged.
+        /// </summary>
         private void ChangePortOrder(string portName)
         {
             HelperMethods.WriteIntoMemoryLog("Changing port order");

@@ -234,14 +234,14 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
                         if (devicePointer == IntPtr.Zero)
                         {
                             StringBuilder strbDeviceString = new StringBuilder(260);
-                            // Tries each enumerated device in turn and stops at the first one that
-                            // opens.
                             if (uintDeviceCount == 0)
                             {
                                 HelperMethods.WriteIntoMemoryLog("Device not found");
                                 connectionStatus = General.ConnectionStatus.Failure;
                                 connectionErrorCode = General.ConnectionErrorCode.NoDeviceDetected;
                             }
+                            // Tries each enumerated device in turn and stops at the first one that
+                            // opens.
                             for (uint uintCounter = 0; uintCounter < uintDeviceCount; uintCounter++)
                             {
                                 if (HIDUARTNativeMethods.HidUart_IsOpened(devicePointer, ref iCounter) != (int)HIDUARTNativeMethods.HidUart_Status.HID_UART_SUCCESS)
