@@ -84,8 +84,7 @@ namespace HealthCoach.Tests.Service
         [Fact]
         public void LoneBatchOfAnotherDeviceUserGoesToTheMultiUserWindow()
         {
-            var (anna, ben) = Family.Value;
-            Screen.Select(anna);
+            Screen.Select(Family.Value.anna);
             // What a two-user monitor's ReadData returns when only its device user 3 holds a reading.
             DateTime at = new DateTime(2026, 3, 6, 8, 30, 0);
             BloodPressureObservation monitor = new BloodPressureObservation
