@@ -116,13 +116,15 @@ namespace CustomControlsLib
                     // after this.
                     if(e.Key == Key.P)
                     {
-                        SelectedTime = SelectedTime.Add(new TimeSpan(12, 0, 0));
+                        if (SelectedTime.Hours < 12)
+                            SelectedTime = SelectedTime.Add(new TimeSpan(12, 0, 0));
                         ampmTextBox.Text = string.Empty; 
                         ampmTextBox.Text = "PM"; 
                     }
                     else if (e.Key == Key.A)
                     {
-                        SelectedTime = SelectedTime.Add(new TimeSpan(-12, 0, 0));
+                        if (SelectedTime.Hours >= 12)
+                            SelectedTime = SelectedTime.Add(new TimeSpan(-12, 0, 0));
                         ampmTextBox.Text = string.Empty;
                         ampmTextBox.Text = "AM";
                     }
@@ -139,22 +141,28 @@ namespace CustomControlsLib
             // Wheel direction is ignored; each notch over the focused box toggles AM/PM.
             if ((sender as TextBox).IsFocused == true)
             {
-                if (ampmTextBox.Text == "AM")
+                string ampm = ampmTextBox.Text;
+                if (ampm == "AM")
                 {
                     SelectedTime = SelectedTime.Add(new TimeSpan(12, 0, 0));
                 }
-                if (ampmTextBox.Text == "PM")
+                else if (ampm == "PM")
                 {
                     SelectedTime = SelectedTime.Add(new TimeSpan(-12, 0, 0));
                 }
 
                 // toggle AM/PM
-                ampmTextBox.Text = (ampmTextBox.Text == "AM") ? "PM" : "AM";
+                ampmTextBox.Text = (ampm == "AM") ? "PM" : "AM";
             }
         }
 
         private void hourTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
+            int parsedValue;
+            if (!(sender as TextBox).Text.Trim().Equals(string.Empty) && !int.TryParse((sender as TextBox).Text, out parsedValue))
+            {
+                (sender as TextBox).Text = ((sender == hourTextBox) ? SelectedTimeValue.Hours : SelectedTimeValue.Minutes).ToString().PadLeft(2, '0');
+            }
             // This handler is shared by the hour and minute boxes, which are told apart by Name,
             // so the two template parts must carry different names.
             if ((sender as TextBox).Name.Equals(hourTextBox.Name))
@@ -528,10 +536,10 @@ namespace CustomControlsLib
         {
             // Handlers are attached only on the first call, which keeps the repeated SetControls
             // calls from the Is24Hours and DisableMinute setters from adding duplicates. The flag
-            // is set whatever parts were found, so no later call attaches anything.
+            // stays clear while no part was found, so a later call can still attach them.
             if (AllEventsRegistered == false)
             {
-                AllEventsRegistered = true;
+                AllEventsRegistered = hourTextBox != null || minuteTextBox != null || ampmTextBox != null || incrementButton != null || decrementButton != null;
                 if (hourTextBox != null)
                 {
                     hourTextBox.GotKeyboardFocus += SelectTextBox;
@@ -582,7 +590,7 @@ namespace CustomControlsLib
             set { SetValue(MaxTimeProperty, value); }
         }
         /// <summary>
-        /// Only its Hours are read, in SelectedTimeValue, where they mark the last AM hour: 11 in
+        /// Its Hours mark the last AM hour: 11 in
         /// 12-hour mode, 23 in 24-hour mode.
         /// </summary>
         public static TimeSpan MaxValidTime  
@@ -642,10 +650,10 @@ namespace CustomControlsLib
             {
                 if (Is24Hours == false)
                 {
-                    // In 12-hour mode MaxValidTime.Hours is 11, so 12:00 to 23:59 fold to PM with
+                    // In 12-hour mode 12:00 to 23:59 fold to PM with
                     // 12 hours taken off. For example 14:30 shows "02" and "30" with PM, and 12:05
                     // shows "00" and "05".
-                    if (value.Hours > MaxValidTime.Hours)
+                    if (value.Hours >= 12)
                     {
                         if (ampmTextBox != null)
                         {
