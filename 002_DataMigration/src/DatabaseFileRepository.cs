@@ -84,6 +84,7 @@ namespace DataMigration
                             // The recursive result is discarded, but matches still land in the
                             // shared field.
                             Search_For_Registry_Keys(registryKey.OpenSubKey(subKeyName), searchValue);
+                            Search_For_Registry_Value(registryKey.OpenSubKey(subKeyName), searchValue);
                         }
                         else
                         {
