@@ -11,7 +11,7 @@ namespace DataMigration
     {
         /// <summary>
         /// Expects "livePath*templatePath*flag" split on '*'; fewer than three parts throws, and
-        /// every failure is swallowed silently.
+        /// every failure is passed on to the caller.
         /// </summary>
         public static void DoDataMigration(string installationPath)
         {
@@ -44,6 +44,7 @@ namespace DataMigration
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
