@@ -578,9 +578,9 @@ namespace Belrilin.HealthCoach.Client
                     // count toward the minimum. The time of day is dropped before comparing.
                     if (Convert.ToDateTime(list.MeasurementDate.Value.Date) >= fromDate && Convert.ToDateTime(list.MeasurementDate.Value.Date) <= toDateDate)
                     {
-                        lstSytolic.Add(list.Systolic.Value);
-                        lstDiastolic.Add(list.Diastolic.Value);
-                        lstPulse.Add(list.Pulse.Value);
+                        if (list.Systolic.HasValue) lstSytolic.Add(list.Systolic.Value);
+                        if (list.Diastolic.HasValue) lstDiastolic.Add(list.Diastolic.Value);
+                        if (list.Pulse.HasValue) lstPulse.Add(list.Pulse.Value);
                     }
                 }
             }
