@@ -204,8 +204,7 @@ namespace Belrilin.HealthCoach.Client
         /// <param name="e"></param>
         private void txtSugarLevel_KeyDown(object sender, KeyEventArgs e)
         {
-            // For mg/dL only whole numbers may be typed, which matches the Convert.ToInt32 range
-            // check in ValidateControls. For mmol/L a decimal point is allowed.
+            // For mg/dL only whole numbers may be typed. For mmol/L a decimal point is allowed.
             if (rdmgdl.IsChecked.HasValue && rdmgdl.IsChecked.Value)
             {
                 // only number should be allowed
@@ -632,10 +631,9 @@ namespace Belrilin.HealthCoach.Client
                     {                                                                                                                    
                         if (rdmgdl.IsChecked == true)
                         {
-                            // This also parses the text as Int32. A decimal such as "100.5" passes
-                            // TryParse but throws a FormatException here. Allowed range is 20 to
+                            // Uses the value already parsed above. Allowed range is 20 to
                             // 630 mg/dL inclusive.
-                            if (Convert.ToInt32(txtSugarLevel.Text) < 20 || Convert.ToInt32(txtSugarLevel.Text) > 630)
+                            if (sugarLevel < 20 || sugarLevel > 630)
                             {
                                 strInvalidValue = strInvalidValue + "\n" + txtblkSugarLevel.Text + " " + Application.Current.Resources["Range"] + "\n";
                                 // Fills the [val1] placeholder of the Range message with the
@@ -801,9 +799,8 @@ namespace Belrilin.HealthCoach.Client
             else if (operationMode == OperationMode.Edit)
             {
                 glucoseMeasurement.UpdatedDate = DateTime.Now;
-                // glucoseMeasurement is a new entity, so this reads its default Revision, not the
-                // stored one.
-                glucoseMeasurement.Revision = glucoseMeasurement.Revision + 1;
+                // The revision follows on from the stored reading.
+                glucoseMeasurement.Revision = glucoseMeasurementToInsert.Revision + 1;
                 glucoseMeasurement.IsAddedManually = glucoseMeasurementToInsert.IsAddedManually;
                 glucoseMeasurement.GlucoseMeasurementID = glucoseMeasurementToInsert.GlucoseMeasurementID;
                 // A device reading becomes manually updated once its date or time is changed, and
