@@ -74,7 +74,9 @@ namespace Belrilin.HealthCoach.Client
             App.ShowHideBusyIndicator(false);
             // Chooses the singular or plural message from the count of ids sent, while e.Result
             // holds the count the service returned.
-            if (targetWeightsToDelete.Count == 1)
+            if (e.Error != null)
+                GeneralMethods.HandleError(e.Error);
+            else if (targetWeightsToDelete.Count == 1)
                 App.ShowOkMsg(e.Result + " " + Application.Current.Resources["SingleMeasurementDelete"].ToString());
             else
                 App.ShowOkMsg(e.Result + " " + Application.Current.Resources["MultipleMeasurementDelete"].ToString());
