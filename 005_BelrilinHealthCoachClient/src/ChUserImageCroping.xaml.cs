@@ -62,7 +62,7 @@ namespace Belrilin.HealthCoach.Client
             }
             catch (Exception exp)
             {
-               
+                Core.GeneralMethods.HandleError(exp);
             }
 
         }
@@ -99,7 +99,9 @@ namespace Belrilin.HealthCoach.Client
             System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
             encoder.Frames.Add(BitmapFrame.Create(wpfBitmap));
             encoder.Save(memoryStream);
-            System.Drawing.Bitmap gdiBitmap = new System.Drawing.Bitmap(memoryStream);
+            System.Drawing.Bitmap gdiBitmap;
+            using (System.Drawing.Bitmap streamBitmap = new System.Drawing.Bitmap(memoryStream))
+                gdiBitmap = new System.Drawing.Bitmap(streamBitmap);
             memoryStream.Close();
             memoryStream.Dispose();
             return gdiBitmap;
