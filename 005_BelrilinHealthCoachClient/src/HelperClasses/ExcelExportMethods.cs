@@ -218,7 +218,8 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             catch (Exception ex)
             {
                 HelperMethods.ExcelErrorLog(GeneralDeclaration.excelErrorLogFileName.ToString(), ex,strVersion);
-                objExcelReport.CloseExcelApplication();
+                if (objExcelReport != null)
+                    objExcelReport.CloseExcelApplication();
             }
             finally
             {
@@ -1158,7 +1159,8 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             catch (Exception ex)
             {
                 HelperMethods.ExcelErrorLog(GeneralDeclaration.excelErrorLogFileName.ToString(), ex, "");
-                objExcelReport.CloseExcelApplication();
+                if (objExcelReport != null)
+                    objExcelReport.CloseExcelApplication();
             }
             return document;
         }
@@ -1379,7 +1381,8 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             catch (Exception ex)
             {
                 HelperMethods.ExcelErrorLog(GeneralDeclaration.excelErrorLogFileName.ToString(), ex, "");
-                objExcelReport.CloseExcelApplication();
+                if (objExcelReport != null)
+                    objExcelReport.CloseExcelApplication();
             }
             return document;
         }
@@ -1518,7 +1521,8 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             catch (Exception ex)
             {
                 HelperMethods.ExcelErrorLog(GeneralDeclaration.excelErrorLogFileName.ToString(), ex, "");
-                objExcelReport.CloseExcelApplication();
+                if (objExcelReport != null)
+                    objExcelReport.CloseExcelApplication();
             }
             return document;
         }
@@ -1690,7 +1694,8 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             catch (Exception ex)
             {
                 HelperMethods.ExcelErrorLog(GeneralDeclaration.excelErrorLogFileName.ToString(), ex, "");
-                objExcelReport.CloseExcelApplication();
+                if (objExcelReport != null)
+                    objExcelReport.CloseExcelApplication();
             }
             return document;
         }
