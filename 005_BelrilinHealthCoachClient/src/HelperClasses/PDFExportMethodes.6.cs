@@ -426,8 +426,8 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                         celldetail.Padding = new Telerik.Windows.Documents.Layout.Padding(2, 5, 2, 0);
                         // This AddCellValue overload takes a column key instead of a bool, so the
                         // manual-entry marker is rendered by the key's own rule. In detail rows,
-                        // only this column and the chart column set a preferred width. The other
-                        // columns take their widths from the rows above.
+                        // only this column, the chart column and the comment column set a preferred
+                        // width. The other columns take their widths from the rows above.
                         AddCellValue(celldetail, detailitem.ImageForIsManually != null ? detailitem.ImageForIsManually.ToString() : string.Empty, "ImageForIsManually");
                         celldetail.PreferredWidth = new TableWidthUnit(measurmen.ImageForIsManually_Size);
                         rowDetail.Cells.Add(celldetail);
@@ -448,7 +448,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                         celldetail.Padding = new Telerik.Windows.Documents.Layout.Padding(2, 5, 2, 0);
                         // A comment that is null prints as an empty cell.
                         AddCellValue(celldetail,detailitem.CommentWithMedication != null ? detailitem.CommentWithMedication.ToString(): string.Empty, false);
-                        cell.PreferredWidth = new TableWidthUnit((int)measurmen.Comment_SubAlignment);
+                        celldetail.PreferredWidth = new TableWidthUnit(measurmen.SmileLevel_Size);
                         rowDetail.Cells.Add(celldetail);
                     }
 
