@@ -168,9 +168,9 @@ namespace Belrilin.HealthCoach.Client.Modules.User
         {
             // Saving again makes the returned file match the current band.
             SaveCroppedImage();
-            // tempFileName is null only before the first save. In that case the original image
-            // path is returned.
-            if (tempFileName != null)
+            // tempFileName is null before the first save and empty when no band remains. In that
+            // case the original image path is returned.
+            if (!string.IsNullOrEmpty(tempFileName))
                 CropedImageUrl = tempFileName;
             else
                 CropedImageUrl = ImgUrl;
