@@ -16,7 +16,7 @@ namespace Ralvovan
 
             // The year is tested as a string in the app culture, so 1900 matches only if that
             // culture formats the year with those digits.
-            if (dtValue.Year.ToString(GeneralDeclaration.CurrentAppCulture, GeneralDeclaration.CurrentAppCultureInfo).Equals("1900")) return string.Empty;
+            if (dtValue.Year.ToString(GeneralDeclaration.CurrentAppCultureInfo).Equals("1900")) return string.Empty;
 
             if (dtValue.CompareTo(DateTime.MinValue) == 0) return string.Empty;
             if (GeneralDeclaration.CurrentAppCulture.Equals(GeneralDeclaration.englishCulture, StringComparison.InvariantCultureIgnoreCase)) return dtValue.ToString("yyyy-MM-dd");
@@ -42,7 +42,7 @@ namespace Ralvovan
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             DateTime dtValue = System.Convert.ToDateTime(value, GeneralDeclaration.CurrentAppCultureInfo);
-            if (dtValue.Year.ToString(GeneralDeclaration.CurrentAppCulture, GeneralDeclaration.CurrentAppCultureInfo).Equals("1900")) return string.Empty;
+            if (dtValue.Year.ToString(GeneralDeclaration.CurrentAppCultureInfo).Equals("1900")) return string.Empty;
             if (dtValue.CompareTo(DateTime.MinValue) == 0) return string.Empty;
             if (GeneralDeclaration.CurrentAppCulture.Equals(GeneralDeclaration.englishCulture, StringComparison.InvariantCultureIgnoreCase)) return dtValue.ToString("yyyy-MM-dd HH:mm:ss");
             return dtValue.ToString();
