@@ -46,7 +46,7 @@ namespace Belrilin.HealthCoach.Client
                     // Putting the removed tab back as the selected item keeps the user on the page
                     // they were leaving when CheckForChanges returns false.
                     tbUserProfileMainControl.SelectedItem = e.RemovedItems[0];
-                    e.Handled = false;
+                    e.Handled = true;
                 }
                
             }
