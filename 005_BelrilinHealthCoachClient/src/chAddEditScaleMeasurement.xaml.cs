@@ -311,6 +311,7 @@ namespace Belrilin.HealthCoach.Client
                 if (!txtWeight.Text.Trim().Equals(string.Empty))
                 {
                     double val = 0;
+                    int activityLevel;
                     string validationMesage = string.Empty;
 
                     // TryParse uses the current culture, while the BMI conversion below uses the
@@ -337,11 +338,10 @@ namespace Belrilin.HealthCoach.Client
                                     Convert.ToInt32(GeneralDeclaration.currentPatientDetails.HeightInch)).ToString("N1");
 
                                 txtBMR.Text = (GeneralMethods.CalculateBMROnImperialMeasurement(gender, age, GeneralDeclaration.currentPatientDetails.HeightCm.Value, Convert.ToDouble(txtWeight.Text))).ToString();
-                                // AMR needs both BMR and an activity level. Convert.ToInt32 on the
-                                // activity text throws for a decimal entry such as "2.5", even
-                                // though the field's KeyDown allows decimals.
-                                if (txtBMR.Text.Trim() != string.Empty && txtActivityLevel.Text.Trim() != string.Empty)
-                                    txtAMR.Text = (GeneralMethods.CalculateAMR(gender, Convert.ToInt32(txtBMR.Text), Convert.ToInt32(txtActivityLevel.Text))).ToString();
+                                // AMR needs both BMR and a whole activity level; other activity
+                                // text leaves it as it is.
+                                if (txtBMR.Text.Trim() != string.Empty && int.TryParse(txtActivityLevel.Text, out activityLevel))
+                                    txtAMR.Text = (GeneralMethods.CalculateAMR(gender, Convert.ToInt32(txtBMR.Text), activityLevel)).ToString();
 
                             }
                             else
@@ -350,8 +350,8 @@ namespace Belrilin.HealthCoach.Client
                                     Convert.ToInt32(GeneralDeclaration.currentPatientDetails.HeightCm)).ToString("N1");
 
                                 txtBMR.Text = (GeneralMethods.CalculateBMROnMetricMeasurement(gender, age, GeneralDeclaration.currentPatientDetails.HeightCm.Value, Convert.ToDouble(txtWeight.Text))).ToString();
-                                if (txtBMR.Text.Trim() != string.Empty && txtActivityLevel.Text.Trim() != string.Empty)
-                                    txtAMR.Text = (GeneralMethods.CalculateAMR(gender, Convert.ToInt32(txtBMR.Text), Convert.ToInt32(txtActivityLevel.Text))).ToString();
+                                if (txtBMR.Text.Trim() != string.Empty && int.TryParse(txtActivityLevel.Text, out activityLevel))
+                                    txtAMR.Text = (GeneralMethods.CalculateAMR(gender, Convert.ToInt32(txtBMR.Text), activityLevel)).ToString();
                             }
                         }
                     }
@@ -382,16 +382,18 @@ namespace Belrilin.HealthCoach.Client
         }
 
         /// <summary>
-        /// Recomputes AMR from the BMR already shown; if either value is blank, AMR is cleared.
+        /// Recomputes AMR from the BMR already shown; if BMR is blank or the activity level is not a
+        /// whole number, AMR is cleared.
         /// </summary>
         private void txtActivityLevel_LostFocus(object sender, RoutedEventArgs e)
         {
             if (measure.IsAddMode || measure.IsAddedManually)
             {
-                if (txtBMR.Text.Trim() != string.Empty && txtActivityLevel.Text.Trim() != string.Empty)
+                int activityLevel;
+                if (txtBMR.Text.Trim() != string.Empty && int.TryParse(txtActivityLevel.Text, out activityLevel))
                 {
                     Gender gender = (GeneralDeclaration.currentPatientDetails.Gender==(short)Gender.Male) ? Gender.Male : Gender.Female;
-                    txtAMR.Text = (GeneralMethods.CalculateAMR(gender, Convert.ToInt32(txtBMR.Text), Convert.ToInt32(txtActivityLevel.Text))).ToString();
+                    txtAMR.Text = (GeneralMethods.CalculateAMR(gender, Convert.ToInt32(txtBMR.Text), activityLevel)).ToString();
                 }
                 else
                     txtAMR.Text = string.Empty;
@@ -890,9 +892,10 @@ namespace Belrilin.HealthCoach.Client
 
                     if (txtActivityLevel.Text.Trim() != string.Empty)
                     {
-                        // Activity level is not checked with TryParse first, so text that does not
-                        // parse throws here instead of giving a message.
-                        if ((Convert.ToDouble(txtActivityLevel.Text) < 1) || (Convert.ToDouble(txtActivityLevel.Text) > 5))
+                        // Activity level text that does not parse is reported as an invalid value.
+                        if (!Double.TryParse(txtActivityLevel.Text, out val))
+                            validationMesage += "\n" + Application.Current.Resources["ScaleAddEdit_DG_ActivityLevel"].ToString();
+                        else if ((Convert.ToDouble(txtActivityLevel.Text) < 1) || (Convert.ToDouble(txtActivityLevel.Text) > 5))
                         {
                             errorMessage += "\n" + Application.Current.Resources["ScaleAddEdit_DG_ActivityLevel"].ToString() + " " + Application.Current.Resources["Range"];
                             errorMessage = errorMessage.Replace("[val1]", Application.Current.Resources["validActivityRange"].ToString());
