@@ -94,7 +94,7 @@ namespace Belrilin.HealthCoach.Client
         /// <summary>
         /// The value "MemoryUpdate" means the reading came from a device transfer and is not saved
         /// here. Save only hands the values back through OnMemoryUpdate. AskUserToDiscardChange
-        /// overwrites this field with "Add" or "Edit".
+        /// sets this field to "Add" or "Edit" only during its change check, then restores it.
         /// </summary>
         public string operationMode = string.Empty;
         private string validationMessage = string.Empty;
@@ -711,13 +711,15 @@ namespace Belrilin.HealthCoach.Client
 
         /// <summary>
         /// Returns true when the caller may discard: either nothing changed, or the user confirmed.
-        /// This rewrites operationMode to "Add" or "Edit", which GetValuesFromUserControl reads
-        /// afterwards.
+        /// This sets operationMode to "Add" or "Edit" while GetValuesFromUserControl builds the
+        /// values for comparison, then restores the previous mode.
         /// </summary>
         public bool AskUserToDiscardChange()
         {
+            string previousMode = operationMode;
             operationMode = measure.IsAddMode ? "Add" : "Edit";
             bool isChanged = HelperMethods.CheckIfBPMeasurementChanged(measure, GetValuesFromUserControl(), operationMode);
+            operationMode = previousMode;
 
             if (isChanged)
             {
