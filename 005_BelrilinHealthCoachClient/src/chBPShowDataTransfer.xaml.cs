@@ -157,7 +157,7 @@ namespace Belrilin.HealthCoach.Client
 
         private void dataTransferWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Runs on a worker thread, yet SaveMeasurements reads the grid's ItemsSource.
+            // Runs on a worker thread; SaveMeasurements reads the grid's ItemsSource through the dispatcher.
             e.Result = SaveMeasurements();
         }
 
@@ -165,6 +165,12 @@ namespace Belrilin.HealthCoach.Client
         {
             // ShowResult touches UI and DialogResult, so it is marshalled to the dispatcher;
             // e.Result is unboxed to int there.
+            if (e.Error != null)
+            {
+                App.ShowHideBusyIndicator(false);
+                GeneralMethods.HandleError(e.Error);
+                return;
+            }
             this.Dispatcher.BeginInvoke(new Action<int>(ShowResult), e.Result);
         }
         /// <summary>
@@ -239,7 +245,7 @@ namespace Belrilin.HealthCoach.Client
                 // It saves whatever list the grid is bound to, so edits made in the grid are
                 // included; if ItemsSource is not a List<Measurements>, nothing is inserted and
                 // the result is 0.
-                measurementsToInsert = BPDataGrid.dgDataArea.ItemsSource as List<Measurements>;
+                measurementsToInsert = this.Dispatcher.Invoke(new Func<object>(() => BPDataGrid.dgDataArea.ItemsSource)) as List<Measurements>;
 
                 if (measurementsToInsert != null && measurementsToInsert.Count > 0)
                     result = measurementService.InsertMeasurements(measurementsToInsert);
