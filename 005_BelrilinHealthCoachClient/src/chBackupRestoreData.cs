@@ -89,7 +89,14 @@ namespace Belrilin.HealthCoach.Client {
             // This runs back on the UI thread after DoMigration returns. It always ends with the
             // application closing and restarting, so the restored database is opened fresh.
             this.dataMigrationBusyIndicator.IsBusy = false;
-            App.ShowOkMsg(Application.Current.Resources["CloseMessage"].ToString());
+            if (e.Error != null)
+            {
+                App.ShowErrorMsg(Application.Current.Resources["BackUpDataProblem"].ToString(), string.Empty);
+            }
+            else
+            {
+                App.ShowOkMsg(Application.Current.Resources["CloseMessage"].ToString());
+            }
             // The flag is cleared before Shutdown so it already holds false when shutdown handling
             // runs.
             GeneralDeclaration.quitApplicationFromMainForm = false;
@@ -285,9 +292,9 @@ namespace Belrilin.HealthCoach.Client {
                             var allUsers = new List<Patient>();
                             allUsers = App.ucHeader.cmbPatientName.ItemsSource as List<Patient>;
                             // The lookup assumes FullName is the first name, one space, then the
-                            // last name.
-                            var otherPatient = allUsers.Where(patient => patient.FullName == otherUserNameArray[0] + " " + otherUserNameArray[1]).FirstOrDefault();
-                            string otherUserPassword = otherPatient.Password;
+                            // last name, and ignores case as the merge's delete by name does.
+                            var otherPatient = allUsers.Where(patient => patient.FullName.Equals(otherUserNameArray[0] + " " + otherUserNameArray[1], StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
+                            string otherUserPassword = otherPatient != null ? otherPatient.Password : string.Empty;
                             this.firstName = otherUserNameArray[0];
                             this.lastName = otherUserNameArray[1];
                             // A user without a password is merged without any prompt.
