@@ -292,6 +292,7 @@ namespace Belrilin.HealthCoach.Client
             }
             catch (Exception ex)
             {
+                e.Result = new List<Medication>();
                 GeneralMethods.HandleError(ex);
             }
         }
