@@ -126,9 +126,8 @@ namespace Belrilin.HealthCoach.Client
         private void dataTransferWorker_DoWork(object sender, DoWorkEventArgs e)
         {
 
-            // This runs on a worker thread but reads dgDataArea.ItemsSource inside the Save
-            // methods. Any change that touches further UI state from there must be marshalled to
-            // the dispatcher.
+            // This runs on a worker thread; the Save methods read dgDataArea.ItemsSource through
+            // the dispatcher, as any further UI state touched from there must be.
             if (datatransferDeviceClass == DataTransferDeviceClass.DiagnosticScale)
                 e.Result = SaveScaleMeasurements();
             else if (datatransferDeviceClass == DataTransferDeviceClass.BloodPresure)
@@ -143,9 +142,15 @@ namespace Belrilin.HealthCoach.Client
         /// <param name="e">The <see cref="System.ComponentModel.RunWorkerCompletedEventArgs"/> instance containing the event data.</param>
         private void dataTransferWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Result is a boxed int and is unboxed by ShowResult. If DoWork threw, reading
-            // e.Result throws the same error here. If neither device branch ran, it is null and
+            // Result is a boxed int and is unboxed by ShowResult. If DoWork threw, the error is
+            // reported and the busy indicator hidden. If neither device branch ran, it is null and
             // ShowResult gets no valid int.
+            if (e.Error != null)
+            {
+                App.ShowHideBusyIndicator(false);
+                GeneralMethods.HandleError(e.Error);
+                return;
+            }
             this.Dispatcher.BeginInvoke(new Action<int>(ShowResult), e.Result);
         }
 
@@ -163,10 +168,9 @@ namespace Belrilin.HealthCoach.Client
                 if ((sender as CheckBox).IsChecked == true)
                 {
                     AllUsersScaleTransferedData scaleTransferedData = new AllUsersScaleTransferedData();
-                    // The clicked row is taken from the grid's selection rather than from the
-                    // sender's DataContext. This relies on the click having selected the row
-                    // first. The new instance created on the line above is discarded.
-                    scaleTransferedData = dgDataArea.SelectedItem as AllUsersScaleTransferedData;
+                    // The clicked row is taken from the sender's DataContext rather than from the
+                    // grid's selection. The new instance created on the line above is discarded.
+                    scaleTransferedData = (sender as CheckBox).DataContext as AllUsersScaleTransferedData;
                     // A user who requires a password must confirm it once. After a valid entry
                     // AskForPassword is cleared, so later checks of the same row skip the prompt.
                     if (scaleTransferedData.AskForPassword == true)
@@ -198,7 +202,7 @@ namespace Belrilin.HealthCoach.Client
                 if ((sender as CheckBox).IsChecked == true)
                 {
                     AllUsersBloodPresureTransferedData bpTransferedData = new AllUsersBloodPresureTransferedData();
-                    bpTransferedData = dgDataArea.SelectedItem as AllUsersBloodPresureTransferedData;
+                    bpTransferedData = (sender as CheckBox).DataContext as AllUsersBloodPresureTransferedData;
                     if (bpTransferedData.AskForPassword == true)
                     {
                         userCredentials = new chUserCredentials();
@@ -464,19 +468,21 @@ namespace Belrilin.HealthCoach.Client
             // This counts rows whose checkbox is disabled. When every row is disabled (the count
             // equals the row count), nothing can be picked and -2 is returned. For 3 rows with 3
             // disabled, the result is -2.
-            int noCheckedCheckBox = (from d in (dgDataArea.ItemsSource as List<AllUsersScaleTransferedData>)
+            List<AllUsersScaleTransferedData> items = this.Dispatcher.Invoke(new Func<object>(() => dgDataArea.ItemsSource)) as List<AllUsersScaleTransferedData>;
+            int noCheckedCheckBox = (from d in items
                                      where (!d.IsCheckBoxEnabled)
                                      select d).ToList().Count;
-            if (noCheckedCheckBox != (dgDataArea.ItemsSource as List<AllUsersScaleTransferedData>).ToList().Count)
+            if (noCheckedCheckBox != items.ToList().Count)
             {
-                scaleTransferedMeasurementsToSave = (from d in (dgDataArea.ItemsSource as List<AllUsersScaleTransferedData>)
+                scaleTransferedMeasurementsToSave = (from d in items
                                                      where d.IsChecked == true
                                                      select d).ToList();
-                // Checked rows with no readings are skipped. Only the result of the last insert is
-                // kept, so an earlier failure is hidden by a later success. If every checked row
+                // Checked rows with no readings are skipped. Every checked user's batch is
+                // inserted, and a failed insert is the result reported. If every checked row
                 // is empty, the result stays 0.
                 if (scaleTransferedMeasurementsToSave != null && scaleTransferedMeasurementsToSave.Count > 0)
                 {
+                    bool insertFailed = false;
                     foreach (AllUsersScaleTransferedData scaleTransferedData in scaleTransferedMeasurementsToSave)
                     {
                         if (scaleTransferedData.ScaleMeasurements != null && scaleTransferedData.ScaleMeasurements.Count > 0)
@@ -484,8 +490,11 @@ namespace Belrilin.HealthCoach.Client
                             // A new service instance is made for each user's batch.
                             scaleMeasurementService = new ScaleMeasurementService();
                             result = scaleMeasurementService.InsertScaleMeasurement(scaleTransferedData.ScaleMeasurements, scaleTransferedData.UserDetails);
+                            insertFailed |= result < 1;
                         }
                     }
+                    if (insertFailed)
+                        result = 0;
                 }
                 else
                 {
@@ -536,27 +545,32 @@ namespace Belrilin.HealthCoach.Client
             int result = 0;
             // If every row's checkbox is disabled, -2 is returned. Otherwise the checked rows are
             // saved.
-            int noCheckedCheckBox = (from d in (dgDataArea.ItemsSource as List<AllUsersBloodPresureTransferedData>)
+            List<AllUsersBloodPresureTransferedData> items = this.Dispatcher.Invoke(new Func<object>(() => dgDataArea.ItemsSource)) as List<AllUsersBloodPresureTransferedData>;
+            int noCheckedCheckBox = (from d in items
                                      where ((!d.IsCheckBoxEnabled))
                                      select d).ToList().Count;
-            if (noCheckedCheckBox != (dgDataArea.ItemsSource as List<AllUsersBloodPresureTransferedData>).ToList().Count)
+            if (noCheckedCheckBox != items.ToList().Count)
             {
-                BPTransferedMeasurementsToSave = (from d in (dgDataArea.ItemsSource as List<AllUsersBloodPresureTransferedData>)
+                BPTransferedMeasurementsToSave = (from d in items
                                                   where d.IsChecked == true
                                                   select d)
                                                   .ToList();
-                // Each checked user's readings are inserted in turn. The returned value reflects
-                // only the last non-empty batch, and stays 0 when every checked batch is empty.
+                // Each checked user's readings are inserted in turn. A failed insert is the
+                // result reported, and it stays 0 when every checked batch is empty.
                 if (BPTransferedMeasurementsToSave != null && BPTransferedMeasurementsToSave.Count > 0)
                 {
+                    bool insertFailed = false;
                     foreach (AllUsersBloodPresureTransferedData bpTransferedData in BPTransferedMeasurementsToSave)
                     {
                         if (bpTransferedData.BPMeasurements != null && bpTransferedData.BPMeasurements.Count > 0)
                         {
                             measurementService = new MeasurementsService();
                             result = measurementService.InsertMeasurements(bpTransferedData.BPMeasurements);
+                            insertFailed |= result < 1;
                         }
                     }
+                    if (insertFailed)
+                        result = 0;
                 }
                 else
                 {

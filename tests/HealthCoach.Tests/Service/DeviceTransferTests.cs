@@ -256,15 +256,19 @@ namespace HealthCoach.Tests.Service
         }
 
         // chSaveScaleAllUserTransferredData's Save (SaveBPMeasurements, SaveScaleMeasurements): -2 when no box
-        // is enabled, -1 when none is checked, else the last insert of the checked batches.
+        // is enabled, -1 when none is checked, 0 when an insert of the checked batches stored nothing, else the last insert.
         public static int SaveAllUsers<T>(List<T> rows, Func<T, bool> enabled, Func<T, bool> isChecked, Func<T, int> insert)
         {
             if (rows.All(r => !enabled(r)))
                 return -2;
             int result = rows.Any(isChecked) ? 0 : -1;
+            bool insertFailed = false;
             foreach (T row in rows.Where(isChecked))
+            {
                 result = insert(row);
-            return result;
+                insertFailed |= result < 1;
+            }
+            return insertFailed ? 0 : result;
         }
     }
 }
