@@ -120,6 +120,13 @@ namespace Belrilin.HealthCoach.Client
 
         private void dataTransferWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                App.ShowHideBusyIndicator(false);
+                this.Cursor = Cursors.Arrow;
+                GeneralMethods.HandleError(e.Error);
+                return;
+            }
             // Queues ShowResult on the window's dispatcher so it runs on the UI thread.
             Dispatcher.BeginInvoke(new Action<int>(ShowResult), e.Result);
         }
@@ -186,7 +193,7 @@ namespace Belrilin.HealthCoach.Client
             int result = 0;
             // Re-reads the grid's source so edits made in the grid are saved. If it is not a List
             // of ScaleMeasurement, or is empty, nothing is inserted and 0 is returned.
-            newScaleMeasurementList = scaleDataGrid.dgDataArea.ItemsSource as List<ScaleMeasurement>;
+            newScaleMeasurementList = this.Dispatcher.Invoke(new Func<object>(() => scaleDataGrid.dgDataArea.ItemsSource)) as List<ScaleMeasurement>;
             if (newScaleMeasurementList != null && newScaleMeasurementList.Count > 0)
             {
                 scaleMeasurementService = new ScaleMeasurementService();
