@@ -184,6 +184,9 @@ namespace Belrilin.HealthCoach.Client
                                         IsAddedManually = detailsData.IsAddedManually,
                                         IsUpdatedManually = detailsData.IsUpdatedManually,
                                         Comment = detailsData.Comment,
+                                        CommentWithMedication = detailsData.CommentWithMedication,
+                                        MeasurementMedicationRefToInsert = detailsData.MeasurementMedicationRefToInsert,
+                                        DeviceId = detailsData.DeviceId,
                                         IsChecked = false
                                     }).ToList()
                                 })
@@ -243,8 +246,8 @@ namespace Belrilin.HealthCoach.Client
                                 updatedAMReadingresult = new ASMeasurements();
 
                                 // This id exists only to key the new day inside this list. It is
-                                // Count + 1, so with 4 days the new day gets id 5.
-                                updatedAMReadingresult.ASMeasurementId = (lstASMeasurements.Count + 1);
+                                // one above the highest id in the list, so with ids up to 4 the new day gets id 5.
+                                updatedAMReadingresult.ASMeasurementId = (lstASMeasurements.Max(m => m.ASMeasurementId) + 1);
                                 updatedAMReadingresult.PatientID = oASMeasurementDetail.PatientID;
                                 updatedAMReadingresult.MeasurementDate = ASDataGrid.addEditASMeasurement.asMeasurementUpdate.MeasurementDate;
                                 updatedAMReadingresult.TotalStepsRun = oASMeasurementDetail.StepRun;
@@ -416,6 +419,13 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         private void insertMeasurementsWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                App.ShowHideBusyIndicator(false);
+                this.Cursor = Cursors.Arrow;
+                GeneralMethods.HandleError(e.Error);
+                return;
+            }
             // Marshals the result display onto the window's dispatcher thread.
             this.Dispatcher.BeginInvoke(new Action<int>(this.showResult), e.Result);
         }
