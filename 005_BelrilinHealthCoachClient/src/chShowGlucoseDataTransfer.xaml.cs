@@ -223,6 +223,13 @@ namespace Belrilin.HealthCoach.Client
 
         private void dataTransferWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                App.ShowHideBusyIndicator(false);
+                Cursor = Cursors.Arrow;
+                GeneralMethods.HandleError(e.Error);
+                return;
+            }
             this.Dispatcher.BeginInvoke(new Action<int>(showResult), e.Result);
         }
         #endregion
@@ -267,7 +274,7 @@ namespace Belrilin.HealthCoach.Client
                 glucoseMeasurementsToInsert = new List<GlucoseMeasurement>();
                 // It saves the list the grid is bound to, which after an edit is the rebuilt list
                 // from glucoseDataGrid_OnGlucoseUpdate.
-                glucoseMeasurementsToInsert = glucoseDataGrid.dgGlucoseMeasurement.ItemsSource as List<GlucoseMeasurement>;
+                glucoseMeasurementsToInsert = this.Dispatcher.Invoke(new Func<object>(() => glucoseDataGrid.dgGlucoseMeasurement.ItemsSource)) as List<GlucoseMeasurement>;
 
                 if (glucoseMeasurementsToInsert != null)
                 {
