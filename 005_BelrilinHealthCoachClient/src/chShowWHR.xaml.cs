@@ -311,7 +311,9 @@ namespace Belrilin.HealthCoach.Client
 
             // The count of checked ids picks the singular or plural message; e.Result holds the
             // number the service returned, already turned into a string.
-            if (whrToDelete.Count == 1)
+            if (e.Error != null)
+                GeneralMethods.HandleError(e.Error);
+            else if (whrToDelete.Count == 1)
                 App.ShowOkMsg(e.Result + " " + Application.Current.Resources["SingleMeasurementDelete"].ToString());
             else
                 App.ShowOkMsg(e.Result + " " + Application.Current.Resources["MultipleMeasurementDelete"].ToString());
