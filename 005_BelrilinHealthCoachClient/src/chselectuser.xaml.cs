@@ -23,6 +23,7 @@ namespace Belrilin.HealthCoach.Client
     public partial class chSelectUser : Window
     {
         private PatientService patientService;
+        private bool profilePageOpened;
         public chSelectUser()
         {
             InitializeComponent(); 
@@ -40,6 +41,8 @@ namespace Belrilin.HealthCoach.Client
         /// <param name="e">Evennt Args</param>
         private void chSelectUser_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (profilePageOpened)
+                return;
             ucHomePage ucHome = new ucHomePage();
             NavigateToPage(ucHome);
         }
@@ -58,6 +61,7 @@ namespace Belrilin.HealthCoach.Client
             {
                 ucUserProfileTabControl ucProfile = new ucUserProfileTabControl();
                 NavigateToPage(ucProfile);
+                profilePageOpened = true;
             }
             else if (lstPatient.Count == 1)
             {
