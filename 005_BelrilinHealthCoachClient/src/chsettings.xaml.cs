@@ -126,7 +126,12 @@ namespace Belrilin.HealthCoach.Client
             if (cmbLanguage.ItemsSource != null && cmbLanguage.Items.Count > 0 && cmbLanguage.SelectedValue != null)
             {
                 if (GeneralDeclaration.settings.Language.Equals(cmbLanguage.SelectedValue.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                {
+                    FillDateFormats(GeneralDeclaration.settings.Language);
+                    FillTimeFormats(GeneralDeclaration.settings.Language);
+                    FillMetricFormat(GeneralDeclaration.settings.Language);
                     FillControls();
+                }
                 else
                 {
                     FillDateFormats(cmbLanguage.SelectedValue.ToString());
