@@ -578,6 +578,7 @@ namespace Belrilin.HealthCoach.Client
 
                     if (checkBox.IsChecked == true)
                     {
+                        this.dictionaryComboBox.Remove(Convert.ToInt32(cmbBox.Tag));
                         cmbBox.IsEnabled = true;
                         cmbBox.Visibility = Visibility.Visible;
                         // Checking a box clears the slot choice, so the user has to pick a slot
@@ -639,6 +640,10 @@ namespace Belrilin.HealthCoach.Client
                                 }
                                 this.isDefault.Add(Convert.ToInt32(chkDeviceUserName.Tag));
                             }
+                            else
+                            {
+                                this.isDefault.Remove(Convert.ToInt32(chkDeviceUserName.Tag));
+                            }
                         }
                     }
                 }
@@ -685,6 +690,8 @@ namespace Belrilin.HealthCoach.Client
 
                                 RadioButton rb = stkPanel as RadioButton;
                                 rb.Visibility = System.Windows.Visibility.Visible;
+                                if (rb.IsChecked == true)
+                                    this.deviceUserRadioButton_Checked(rb, e);
                             }
                             else
                             {
