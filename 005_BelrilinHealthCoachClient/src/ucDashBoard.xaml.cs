@@ -34,6 +34,7 @@ namespace Belrilin.HealthCoach.Client
         private ASMeasurements lastASMeasurement;
         private List<GlucoseMeasurement> lastGlucoseMeasurement;
         private DateTime currentDateInDatePicker;
+        private bool loadRequestedWhileBusy;
         #endregion
 
         #region Constructor
@@ -228,6 +229,12 @@ namespace Belrilin.HealthCoach.Client
         {
             try
             {
+                if (loadRequestedWhileBusy)
+                {
+                    loadRequestedWhileBusy = false;
+                    fillMeasurementWorker.RunWorkerAsync();
+                    return;
+                }
                 // Runs on the UI thread after DoWork; e.Result is the int from
                 // GetLastMeasurementData, 1 on success and -1 on failure. If DoWork threw before
                 // setting the result, e.Result rethrows here and the catch below handles it, so
@@ -341,17 +348,17 @@ namespace Belrilin.HealthCoach.Client
         /// <param name="result">The result.</param>
         private void FillLastMeasurementDetails(int result)
         {
-            // Only a positive result fills the tiles and hides the busy indicator. On -1 every
-            // tile keeps its earlier text and the indicator is left showing.
+            // Only a positive result fills the tiles. On -1 every tile keeps its earlier text.
+            // The busy indicator is hidden in both cases.
             if (result > 0)
             {
                 FillBloodPressureDetails();
                 FillScaleMeasurementDetails();
                 FillGlucoseMeasurementDetails();
                 FillASMeausrements();
-
-                App.ShowHideBusyIndicator(false);
             }
+
+            App.ShowHideBusyIndicator(false);
         }
 
         /// <summary>
@@ -652,14 +659,16 @@ namespace Belrilin.HealthCoach.Client
         /// </summary>
         private void DisplayLastMeasurements()
         {
-            // The busy indicator is hidden only in FillLastMeasurementDetails on a positive
-            // result, so every path that shows it here depends on that call to clear it.
+            // The busy indicator is hidden only in FillLastMeasurementDetails, so every path
+            // that shows it here depends on that call to clear it.
             App.busyIndicator.BusyContent = Application.Current.Resources["BusyIndicator_Loading"];
             App.ShowHideBusyIndicator(true);
-            // RunWorkerAsync throws InvalidOperationException if the worker is still busy.
-            // DoPageLoad is public, so calling it again before the previous load completes will
-            // fail here.
-            fillMeasurementWorker.RunWorkerAsync();
+            // RunWorkerAsync throws InvalidOperationException if the worker is still busy, so a
+            // load asked for while one is running is run again when that one completes.
+            if (fillMeasurementWorker.IsBusy)
+                loadRequestedWhileBusy = true;
+            else
+                fillMeasurementWorker.RunWorkerAsync();
 
         }
 
