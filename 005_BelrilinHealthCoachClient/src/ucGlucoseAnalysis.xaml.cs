@@ -569,12 +569,12 @@ namespace Belrilin.HealthCoach.Client
                 #region Set result to label and tooltip to stack panel created by label and image
 
                 txtblkMeasurement.Text = maxValueToBeDisplayed;
-                // The short date is cut to its first five characters, leaving day and month (for
-                // example "03/14" out of "03/14/2024" in a month-first culture) with no year. This
-                // assumes the short date pattern begins with a two-digit day and month. The time
+                // The date is shown with the culture's short date pattern minus its year part,
+                // leaving day and month (for example "3/14" out of "3/14/2024" in a month-first
+                // culture) with no year. The time
                 // is formatted with the English culture, so it does not follow the culture that
                 // was set on the worker thread.
-                txtblkDate.Text = Convert.ToDateTime(sortedListOfMeasurements[0].MeasurementDate).ToShortDateString().Substring(0, 5) + dateTimeSeperator + Convert.ToDateTime(sortedListOfMeasurements[0].MeasurementTime).ToString(
+                txtblkDate.Text = HelperMethods.GetShortDayMonth(Convert.ToDateTime(sortedListOfMeasurements[0].MeasurementDate)) + dateTimeSeperator + Convert.ToDateTime(sortedListOfMeasurements[0].MeasurementTime).ToString(
                         GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo);
 
                 // The comment image is shown when the single matching reading has a comment, or

@@ -840,6 +840,16 @@ namespace Belrilin.HealthCoach.Core
         }
 
         /// <summary>
+        /// Returns the date in the current culture's short date pattern without its year part
+        /// </summary>
+        public static string GetShortDayMonth(DateTime date)
+        {
+            string pattern = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
+            string dayMonthPattern = System.Text.RegularExpressions.Regex.Replace(pattern, @"[^dM]*y+[^dM]*", string.Empty);
+            return date.ToString(dayMonthPattern);
+        }
+
+        /// <summary>
         /// GetFromDate method to get fromDate by subtracting given number of days from current date
         /// </summary>
         /// <param name="days">Days to be subtracted from current date</param>
