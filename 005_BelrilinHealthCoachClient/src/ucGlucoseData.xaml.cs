@@ -212,7 +212,7 @@ namespace Belrilin.HealthCoach.Client
         private void DataDeleteWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             App.ShowHideBusyIndicator(false);
-            var message = e.Result.ToString();
+            var message = Convert.ToString(e.Result);
             
             // The count comes from the list captured when delete was confirmed. It picks the
             // singular or plural message, so this list must not be replaced before the worker
