@@ -165,11 +165,16 @@ namespace Belrilin.HealthCoach.Client
                 seriesPieChart.ItemLabelFormat = "#DATAITEM.GlucoseTargetsGradeValue\n#%{p0}";
 
               
-                // With patient id 0, SetVisibility is not called, so the busy indicator stays up
-                // and the tabs stay disabled.
+                // With patient id 0, SetVisibility is not called, but the busy indicator and the
+                // tab lock are still cleared.
                 if (patientId != 0)
                 {
                     SetVisibility(itemSource.Count);
+                }
+                else
+                {
+                    App.ShowHideBusyIndicator(false);
+                    EnableLoadControls();
                 }
             }         
         }
