@@ -232,7 +232,8 @@ namespace Belrilin.HealthCoach.Client
                         cmbUserDevices.SelectedIndex = 2;
                     else if (GeneralDeclaration.CurrentSelectedDeviceClassName == DeviceClassName.ActivitySensor)
                         cmbUserDevices.SelectedIndex = 3;
-                    App.profileTabControl.LoadUserControl(App.profileTabControl.tbUserProfileMainControl.SelectedIndex);
+                    if (App.profileTabControl != null)
+                        App.profileTabControl.LoadUserControl(App.profileTabControl.tbUserProfileMainControl.SelectedIndex);
                 }
                 else if (GeneralDeclaration.currentSelectedTabCategory == TabControlCatagory.HomePage)
                 {
