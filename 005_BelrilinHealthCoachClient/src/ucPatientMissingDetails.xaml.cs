@@ -98,9 +98,9 @@ namespace Belrilin.HealthCoach.Client
         {
             if (Patient.DOB == null)
                 if (dpDOB.SelectedDate != null) Patient.DOB = dpDOB.SelectedDate;
-            // The height is re-read if any one of the three height fields is zero or null, so a
-            // stored centimetre value alone is still overwritten from the boxes.
-            if (Patient.HeightCm == 0 || Patient.HeightFeet == 0 || Patient.HeightInch == 0 || Patient.HeightCm == null || Patient.HeightFeet == null || Patient.HeightInch == null)
+            // The height is re-read only when none of the three height fields is positive, which
+            // is exactly when the height row is shown.
+            if (!((Patient.HeightCm != null && Patient.HeightCm > 0) || (Patient.HeightFeet != null && Patient.HeightFeet > 0) || (Patient.HeightInch != null && Patient.HeightInch > 0)))
             {
                 if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, "Imperial"))
                 {
@@ -193,9 +193,9 @@ namespace Belrilin.HealthCoach.Client
                         GeneralDeclaration.InvalidAgeForUsers = GeneralDeclaration.InvalidAgeForUsers + Patient.FullName + "\n";
                 }
             }
-            // This uses the same any-field-empty test as GetValuesFromUserControl, so height is
+            // This uses the same no-stored-height test as GetValuesFromUserControl, so height is
             // checked exactly when it would be re-read there.
-            if (Patient.HeightCm == 0 || Patient.HeightFeet == 0 || Patient.HeightInch == 0 || Patient.HeightCm == null || Patient.HeightFeet == null || Patient.HeightInch == null)
+            if (!((Patient.HeightCm != null && Patient.HeightCm > 0) || (Patient.HeightFeet != null && Patient.HeightFeet > 0) || (Patient.HeightInch != null && Patient.HeightInch > 0)))
             {
                 if (HelperMethods.CheckStringEquality(GeneralDeclaration.settings.MetricFormat, "Imperial"))
                 {
