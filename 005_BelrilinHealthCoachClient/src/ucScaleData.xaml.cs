@@ -67,10 +67,11 @@ namespace Belrilin.HealthCoach.Client
             deleteScaleDataWorker.DoWork += new DoWorkEventHandler(deleteScaleDataWorker_DoWork);
             deleteScaleDataWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(deleteScaleDataWorker_RunWorkerCompleted);
 
-            // This check reads UserLevel with no null guard on currentPatientDetails, unlike
+            // This check reads UserLevel only when currentPatientDetails is set, like
             // CheckAdvanceUser. It only decides the medication icon; DoPageLoad runs
             // CheckAdvanceUser, which sets both the medication and WHR icons again.
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (GeneralDeclaration.currentPatientDetails != null
+                && GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 imgAddMedication.Visibility = Visibility.Visible;
             }
@@ -471,7 +472,9 @@ namespace Belrilin.HealthCoach.Client
             // The count of selected IDs picks the singular or plural message. The number shown
             // comes from the service result in e.Result, which can differ from the number
             // selected.
-            if (measurementsToDelete.Count == 1)
+            if (e.Error != null)
+                GeneralMethods.HandleError(e.Error);
+            else if (measurementsToDelete.Count == 1)
                 App.ShowOkMsg(e.Result + " " + Application.Current.Resources["SingleMeasurementDelete"].ToString());
             else
                 App.ShowOkMsg(e.Result + " " + Application.Current.Resources["MultipleMeasurementDelete"].ToString());
