@@ -867,6 +867,7 @@ namespace Belrilin.HealthCoach.Client
             // filled before it is printed.
             if (isPrintLayout)
             {
+                isMonth = HelperMethods.GetDateDiff(this.fromDate.Date, this.toDate.Date) + 1 > 730;
                 UpdateChartDataSource(PrepareDataForChart());
             }
             else
