@@ -287,6 +287,8 @@ namespace Belrilin.HealthCoach.Client
                             {
                                 var rb = obj as RadioButton;
                                 rb.Visibility = Visibility.Visible;
+                                if (rb.IsChecked == true && sp.Visibility == Visibility.Visible)
+                                    deviceUserRadioButton_Checked(rb, e);
                             }
                             else
                             {
