@@ -127,7 +127,10 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
                     {
                          // User indexes go out on the wire starting at 0, so for 3 users the loop
                          // asks for users 0, 1 and 2. A user whose record count fails or is zero
-                         // is skipped without changing dtobj.
+                         // is skipped without changing dtobj, which stays NoDataFound unless
+                         // some user's records are read.
+                         dtobj.connStatus = Enums.Enums.ConnectionStatus.Failure;
+                         dtobj.connErrorCode = Enums.Enums.ConnectionErrorCode.NoDataFound;
                          int i = 0;
                         do
                         {
@@ -1006,6 +1009,10 @@ namespace Belrilin.DeviceCommunicator.SerialSupportLib
             InitializeAllObjects(GeneralEnums.DeviceClass.Glucose);
             DataTransferDetails dtobj = new DataTransferDetails();
             DeviceConnInfo returnObj = SetCurrentPortForGlucose();
+            if (returnObj.connStatus == ConnectionStatus.Success)
+            {
+                CloseAllConnection();
+            }
             return returnObj.connStatus == ConnectionStatus.Success;
         }
         #endregion
