@@ -77,6 +77,16 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure
             // Remains an empty dictionary when the connection or the transfer fails before
             // parsing.
             Dictionary<int, List<BloodPressure>> observation = new Dictionary<int, List<BloodPressure>>();
+            additionalZeroSignals = 0;
+            currentIndex = 0;
+            Array.Clear(dataOfBothMemoryZone, 0, dataOfBothMemoryZone.Length);
+            ObservationOfMemoryZone1.Clear();
+            ObservationOfMemoryZone2.Clear();
+            connectionStatus = ConnectionStatus.Success;
+            connectionErrorCode = default(ConnectionErrorCode);
+            recievedMessage = string.Empty;
+            errorMessage = string.Empty;
+            stackTrace = string.Empty;
             Initialize();
             // Each step runs only if every earlier step left the status at Success.
             if (connectionStatus == ConnectionStatus.Success)
@@ -267,6 +277,8 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure
                 if (CheckIfDeviceIsConnected())
                 {
                     HelperMethods.WriteIntoMemoryLog("Device found and trying to read data");
+                    ((HIDDevice)(GeneralDeclaration.usb.SpecifiedDevice)).OnDeviceRemoved -= new EventHandler(usb_OnSpecifiedDeviceRemoved);
+                    GeneralDeclaration.usb.SpecifiedDevice.DataRecieved -= new DataRecievedEventHandler(usb_OnDataRecieved);
                     ((HIDDevice)(GeneralDeclaration.usb.SpecifiedDevice)).OnDeviceRemoved += new EventHandler(usb_OnSpecifiedDeviceRemoved);
                     GeneralDeclaration.usb.SpecifiedDevice.DataRecieved += new DataRecievedEventHandler(usb_OnDataRecieved);
                 }
@@ -306,9 +318,10 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure
                 SendMessage(byteSignal5A);
                 HelperMethods.WriteIntoMemoryLog("5A Signal Sent and Sending FF signal till all data received");
 
-                // The poll ends only after 25 empty replies in a row. The data handler updates the
-                // counter on the device's event thread, and any data reply resets it to zero.
-                while (additionalZeroSignals < 25)
+                // The poll ends after 25 empty replies in a row, or once a send fails. The data
+                // handler updates the counter on the device's event thread, and any data reply
+                // resets it to zero.
+                while (additionalZeroSignals < 25 && connectionStatus == ConnectionStatus.Success)
                 {
 
                     // Spins for about 16 ms between polls rather than sleeping.
@@ -550,8 +563,8 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.BloodPressure
 
                 // Keys 1 and 2 are the memory zone numbers. Both keys are present even when a zone
                 // is empty.
-                observation.Add(1, ObservationOfMemoryZone1);
-                observation.Add(2, ObservationOfMemoryZone2);
+                observation.Add(1, new List<BloodPressure>(ObservationOfMemoryZone1));
+                observation.Add(2, new List<BloodPressure>(ObservationOfMemoryZone2));
             }
             catch (Exception ex)
             {
