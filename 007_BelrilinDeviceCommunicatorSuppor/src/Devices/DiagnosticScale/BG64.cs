@@ -159,7 +159,7 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale
         /// Keyed by 1-based user number, the same keys as AllObservations, so the two maps line up
         /// user for user.
         /// </summary>
-        private readonly Dictionary<int, UserDetail> allUserDetails = new Dictionary<int, UserDetail>();
+        private Dictionary<int, UserDetail> allUserDetails = new Dictionary<int, UserDetail>();
         #endregion
 
         #endregion
@@ -176,6 +176,7 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale
 
             // dictionary for storing generated data(weight,body fat etc.)
             Dictionary<int, List<Measure.DiagnosticScale>> allObservations = new Dictionary<int, List<Measure.DiagnosticScale>>();
+            ResetReadState();
 
             #endregion
 
@@ -343,6 +344,34 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale
 
         private static void DeviceRemovedHandler()
         {
+        }
+
+        /// <summary>
+        /// Clears indexes, row tables, status and user map before a new read
+        /// </summary>
+        private void ResetReadState()
+        {
+            currentDataIndexTemp = 0;
+            currentUserDetailsIndex = 0;
+            currentDataIndex = 0;
+            currentUserDataStartIndex = 0;
+            currentUserDataEndIndex = 0;
+            dataOfAllMemoryZoneTempIndex = 0;
+            Array.Clear(dataOfAllMemoryZone, 0, dataOfAllMemoryZone.Length);
+            Array.Clear(userDetails, 0, userDetails.Length);
+            Array.Clear(dataOfAllMemoryZoneTemp, 0, dataOfAllMemoryZoneTemp.Length);
+            connectionStatus = ConnectionStatus.Success;
+            connectionErrorCode = default(ConnectionErrorCode);
+            recievedMessage = string.Empty;
+            errorMessage = string.Empty;
+            stackTrace = string.Empty;
+            deviceName = string.Empty;
+            systemDate = null;
+            unit = default(Entity.General.Unit);
+            language = default(Language);
+            guestMode = false;
+            IsDataAvailableOnDevice = false;
+            allUserDetails = new Dictionary<int, UserDetail>();
         }
 
         /// <summary>
