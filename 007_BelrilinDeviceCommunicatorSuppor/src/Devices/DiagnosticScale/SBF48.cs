@@ -34,6 +34,7 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale
 		/// </summary>
 		private readonly int[,] dataOfAllMemoryZone = new int[5000, 8];
 		private readonly int[,] userDetails = new int[10, 8];
+		private readonly int[] userDetailSlots = new int[10];
 
 		/// <summary>
 		/// Raw dump with one row per report, in arrival order. Rows 992-1001 hold profiles, and
@@ -296,12 +297,13 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale
 							dataOfAllMemoryZoneTemp[currentDataIndexTemp, i] = ConversionMethods.ConvertToInt32(bytes[i]);
 							// Rows 992-1001 are ten profile slots. Empty slots are skipped and the
 							// index advances only for filled ones, so profiles are packed in slot
-							// order.
+							// order, each with its slot kept beside it.
 							if (currentDataIndexTemp >= 992 && currentDataIndexTemp <= 1001)
 							{
 								if (decimalString != ConstantSignal00 && decimalString != ConstantSignalFF00FF)
 								{
 									userDetails[currentUserDetailsIndex, i] = ConversionMethods.ConvertToInt32(bytes[i]);
+									userDetailSlots[currentUserDetailsIndex] = currentDataIndexTemp - 992;
 									userDetailsFound = true;
 								}
 								else
@@ -392,14 +394,16 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale
 						userDetail.RemainingObservations = userDetails[i, 6];
 						userDetail.TargetWeight = userDetails[i, 7];
 					}
+					// Each profile slot owns a fixed 96-row block of the dump.
+					dataOfAllMemoryZoneTempIndex = userDetailSlots[i] * 96;
 					var data = GetCurrentUserData(userDetail.NoOfObservations);
 					// Must follow GetCurrentUserData, which reads up to the end it just set. The
 					// next user starts there.
 					currentUserDataStartIndex = currentUserDataEndIndex;
 					
-					// Users are keyed from 1, in packed profile order.
-					allObservations.Add(i + 1, data);
-					allUserDetails.Add(i + 1, userDetail);
+					// Users are keyed by their profile slot, from 1.
+					allObservations.Add(userDetailSlots[i] + 1, data);
+					allUserDetails.Add(userDetailSlots[i] + 1, userDetail);
 
 					if (userDetail.NoOfObservations > 0)
 						IsDataAvailableOnDevice = true;
