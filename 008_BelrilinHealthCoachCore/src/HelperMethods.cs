@@ -1658,6 +1658,7 @@ namespace Belrilin.HealthCoach.Core
                             || (MeasureMusclePct != MeasurementMusslePct)
                             || (MeasureMusclePctUpper != MeasurementMusslePctUpper)
                             || (MeasureMusclePctLower != MeasurementMusslePctLower)
+                            || (Math.Round(measure.BoneMassKg.Value, 1) != Math.Round(measurement.BoneMassKg.Value, 1))
                             || (measure.ActivityGrade != measurement.ActivityGrade)
                             ))
                             {
@@ -1778,12 +1779,12 @@ namespace Belrilin.HealthCoach.Core
                     // Check for Existing Reading Modification
                     if (measure != null && asDetails != null)
                     {
-                        // Matching either the normal or the intensive duration is enough. The
+                        // Both the normal and the intensive duration must match. The
                         // durations are read with .Value, so neither may be null.
                         if (measure.MeasurementDate == asDetails.MeasurementDate
                         && (measure.MeasurementTime.Value.TimeOfDay == asDetails.MeasurementTime.Value.TimeOfDay
                         && ((measure.NormalDuration.Value == asDetails.NormalDuration.Value)
-                        || (measure.IntensiveDuration.Value == asDetails.IntensiveDuration.Value)))
+                        && (measure.IntensiveDuration.Value == asDetails.IntensiveDuration.Value)))
                         && (measure.IncludeInGraph == asDetails.IncludeInGraph)
                         && (measure.StepWalked == asDetails.StepWalked && measure.StepRun == asDetails.StepRun)
                         && HelperMethods.CheckStringEquality(measure.Comment, asDetails.Comment))
