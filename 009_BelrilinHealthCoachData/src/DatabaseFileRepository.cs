@@ -86,6 +86,7 @@ namespace Belrilin.HealthCoach.Data
                     {
                         if (registryKey.OpenSubKey(subKeyName).SubKeyCount > 0)
                         {
+                            databasePaths = Search_For_Registry_Value(registryKey.OpenSubKey(subKeyName), searchValue);
                             // The return value is ignored here because matches build up in the
                             // databasePaths field.
                             Search_For_Registry_Keys(registryKey.OpenSubKey(subKeyName), searchValue);
