@@ -319,7 +319,8 @@ namespace Belrilin.HealthCoach.Data
 
                 // Only readings not yet deleted are stamped. The result is the number newly
                 // soft-deleted in the range.
-                string sqlCommand = "Update Measurements set IsDeleted = true, DeletedDate = '" + DateTime.Now.ToString(GeneralDeclaration.UserMachineCultureInfo) + "' where PatientId = " + patientId + " And " + addCondition + " And IsDeleted = false";
+                if (!string.IsNullOrWhiteSpace(addCondition)) addCondition += " And ";
+                string sqlCommand = "Update Measurements set IsDeleted = true, DeletedDate = '" + DateTime.Now.ToString(GeneralDeclaration.UserMachineCultureInfo) + "' where PatientId = " + patientId + " And " + addCondition + "IsDeleted = false";
                 return oConnectionClass.ExecuteNonQuery(sqlCommand);
             }
             catch (Exception ex)
