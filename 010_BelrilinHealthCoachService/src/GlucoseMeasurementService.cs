@@ -83,7 +83,7 @@ namespace Belrilin.HealthCoach.Service
             foreach (GlucoseMeasurement gm in glucoseMeasurements)
             {
                 // The comparison ignores case. When the stored unit matches the settings unit, the
-                // mg/dL value is copied as is. When it differs, the value is converted from the
+                // value in that unit is copied as is. When it differs, the value is converted from the
                 // stored unit.
                 if (!gm.Unit.Equals(GeneralDeclaration.GlucoseMeasurementUnit, StringComparison.InvariantCultureIgnoreCase))
                 {
@@ -93,7 +93,7 @@ namespace Belrilin.HealthCoach.Service
                         gm.SugarLevelForSettingsUnit = GeneralMethods.ConvertMMOLtoMGDL(gm.SugarLevelMMOLL);
                 }
                 else
-                    gm.SugarLevelForSettingsUnit = gm.SugarLevelMgDL;
+                    gm.SugarLevelForSettingsUnit = gm.Unit.Equals(GlucoseUnit.mmol_L.ToString(), StringComparison.InvariantCultureIgnoreCase) ? gm.SugarLevelMMOLL : gm.SugarLevelMgDL;
 
                 // The display unit is set only for readings that carry a non-blank unit; others
                 // keep whatever UnitDisplayText they already had.
@@ -102,8 +102,8 @@ namespace Belrilin.HealthCoach.Service
                     gm.UnitDisplayText = GeneralDeclaration.GlucoseMeasurementUnit;
                 }
                 
-                // The target image is chosen using the reading's stored unit.
-                gm.GlucoseTargetImage = GeneralMethods.GetGlucoseTargetImage(gm.SugarLevelForSettingsUnit, gm.Unit);
+                // The target image is chosen using the patient's settings unit.
+                gm.GlucoseTargetImage = GeneralMethods.GetGlucoseTargetImage(gm.SugarLevelForSettingsUnit, GeneralDeclaration.GlucoseMeasurementUnit);
             }
 
             return glucoseMeasurements;
