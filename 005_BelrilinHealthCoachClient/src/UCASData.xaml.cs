@@ -142,7 +142,9 @@ namespace Belrilin.HealthCoach.Client
             App.ShowHideBusyIndicator(false);
             // The wording depends on how many IDs were sent for deletion, not on the count the
             // service returns. e.Result carries that returned count as a string.
-            if (measurementsToDelete.Count == 1)
+            if (e.Error != null)
+                GeneralMethods.HandleError(e.Error);
+            else if (measurementsToDelete.Count == 1)
                 App.ShowOkMsg(e.Result + " " + Application.Current.Resources["SingleMeasurementDelete"].ToString());
             else
                 App.ShowOkMsg(e.Result + " " + Application.Current.Resources["MultipleMeasurementDelete"].ToString());

@@ -470,7 +470,9 @@ namespace Belrilin.HealthCoach.Client
 
             // Chooses the singular or plural message from how many IDs were sent, not from the
             // count the service returned, which is only shown as text in front of the message.
-            if (measurementsToDelete.Count == 1)
+            if (e.Error != null)
+                GeneralMethods.HandleError(e.Error);
+            else if (measurementsToDelete.Count == 1)
                 App.ShowOkMsg((string)e.Result + " " + Application.Current.Resources["SingleMeasurementDelete"].ToString());
             else
                 App.ShowOkMsg((string)e.Result + " " + Application.Current.Resources["MultipleMeasurementDelete"].ToString());
