@@ -94,6 +94,26 @@ namespace HealthCoach.Tests.Service
         }
 
         [Fact]
+        public void MmolReadingsOfAnMmolMeterAreListedInMmolAndGradedByTheMmolTargets()
+        {
+            int id = Screen.AddUser("MmolMeter");
+            Screen.ChooseDevices(id, Devices.GL44);
+            GlucoseMeasurementService glucose = new GlucoseMeasurementService();
+            glucose.InsertGlucoseMeasurement(new DataTransferService().PrepareMeasurementsFromRecivedGlucoseData(new List<BloodGlucose>
+            {
+                new BloodGlucose { Date = Oct7, Time = Oct7.AddHours(8), SugarInmgdL = 168, SugarInmmolL = 9.33m, MeasurementType = General.MeasurementType.After_Meal },
+            }, (int)Devices.GL44, "mmol_L"));
+            glucose.InsertGlucoseMeasurement(new DataTransferService().PrepareMeasurementsFromRecivedGlucoseData(new List<BloodGlucose>
+            {
+                new BloodGlucose { Date = Oct7, Time = Oct7.AddHours(11), SugarInmgdL = 120, SugarInmmolL = 6.66m, MeasurementType = General.MeasurementType.Before_Meal },
+            }, (int)Devices.GL44_mgdL, "mg_dL"));
+
+            List<GlucoseMeasurement> listed = glucose.GetAllGlucoseMeasurementByPatientId(id).OrderBy(g => g.MeasurementTime).ToList();
+            Assert.Equal(new[] { 9.3m, 6.7m }, listed.Select(g => g.SugarLevelForSettingsUnit));
+            Assert.Equal(new[] { GeneralMethods.GetGlucoseTargetImage(9.3m, "mmol_L"), GeneralMethods.GetGlucoseTargetImage(6.7m, "mmol_L") }, listed.Select(g => g.GlucoseTargetImage));
+        }
+
+        [Fact]
         public void ActivityDaysKeepTheirActiveHoursAndAreStoredOnce()
         {
             int id = Screen.AddUser("Sensor");
