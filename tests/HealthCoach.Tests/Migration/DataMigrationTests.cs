@@ -85,6 +85,18 @@ order by 1, 2";
             Assert.False(File.Exists(Path.Combine(dir, "Temp", "Belrilin.mdb")));
         }
 
+        [Fact]
+        public void Installer_DoDataMigration_PassesOnAFailure_SuchAsALeftoverTempCopy()
+        {
+            string live = NewDatabase(Path.Combine(dir, "Database", "Belrilin.mdb"), OldUsers);
+            string template = NewDatabase(Path.Combine(dir, "template.mdb"));
+            Directory.CreateDirectory(Path.Combine(dir, "Temp"));
+            File.WriteAllText(Path.Combine(dir, "Temp", "Belrilin.mdb"), "");
+
+            Assert.ThrowsAny<IOException>(() => global::DataMigration.DataMigration.DoDataMigration(dir + @"\Database\Belrilin.mdb*" + template + "*true"));
+            Assert.Equal("1.2", Rows(live, "select Vesrion from Settings").Single());
+        }
+
         // Migration (installer and start-up) fills the template's copy, restore replaces the live
         // users and settings, merge adds the backup's user to the live ones.
         [Theory]
