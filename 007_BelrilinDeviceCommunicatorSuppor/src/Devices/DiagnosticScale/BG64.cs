@@ -67,6 +67,8 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale
         private readonly int[,] dataOfAllMemoryZone = new int[5000, 8];
         //2 dim array for the users data
         private readonly int[,] userDetails = new int[10, 8];
+        //profile slot of each user row
+        private readonly int[] userDetailSlots = new int[10];
         //2 dim array for the temp data
         private readonly int[,] dataOfAllMemoryZoneTemp = new int[5000, 8];
 
@@ -504,10 +506,11 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale
                             if (currentDataIndexTemp >= 992 && currentDataIndexTemp <= 1001) //992 to 1001 is the number of rows which consists user details
                             {
                                 // Rows equal to either blank pattern are not counted, so users are
-                                // numbered by the non-blank rows in order.
+                                // packed by the non-blank rows in order, each with its slot kept.
                                 if (decimalString != ConstantSignal00 && decimalString != ConstantSignalFF00FF)
                                 {
                                     userDetails[currentUserDetailsIndex, i] = dataStrings[i].ConvertToInt32();
+                                    userDetailSlots[currentUserDetailsIndex] = currentDataIndexTemp - 992;
                                     toIncreaseUserDetailsIndex = true;
                                 }
                                 else
@@ -636,10 +639,12 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.DiagnosticScale
                     // Must run before the start index moves. It reads from
                     // currentUserDataStartIndex, and its skip step sets the end index that becomes
                     // the next user's start.
+                    // Each profile slot owns a fixed 96-row block of the dump.
+                    dataOfAllMemoryZoneTempIndex = userDetailSlots[i] * 96;
                     List<Measure.DiagnosticScale> dataList = GetCurrentUserData(userDetail.NoOfObservations);
                     currentUserDataStartIndex = currentUserDataEndIndex;
-                    allObservations.Add(i + 1, dataList);
-                    allUserDetails.Add(i + 1, userDetail);
+                    allObservations.Add(userDetailSlots[i] + 1, dataList);
+                    allUserDetails.Add(userDetailSlots[i] + 1, userDetail);
                     if (userDetail.NoOfObservations > 0) IsDataAvailableOnDevice = true;
                 }
                 // No user with observations counts as a failure, even though users and settings
