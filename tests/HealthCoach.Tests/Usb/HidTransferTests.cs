@@ -70,6 +70,20 @@ namespace HealthCoach.Tests.Usb
             Assert.Equal(4, new ScaleMeasurementService().GetAllScaleMeasurementByPatientId(dan)[0].ActivityGrade);
         }
 
+        // Each user slot owns its own block of the scale's memory, so an empty slot 1 shifts no one.
+        [Theory]
+        [InlineData(Devices.SBF48, "sbf48", "BF480", "2,2025-02-03T07:45,82.3,19.8,58.2,41.5", "2025-02-03 07:45 82.3 kg 19.8 58.2 41.5")]
+        [InlineData(Devices.BG64, "bg64", "BG64", "2,2025-03-10,70.5,25.1,55.0,35.2,2.9,27.0,23.4,33.1,37.0,1520,2280", "2025-03-10 00:00 70.5 kg 25.1 55.0 35.2")]
+        public void ScaleUserOnSlotTwoGetsItsReadingsWhenSlotOneIsEmpty(Devices model, string kind, string name, string reading, string stored)
+        {
+            int gus = Screen.AddUser("Gus");
+            Screen.ChooseDevices(gus, 2, model);
+            using (new HidLink("04D9-8010", kind, name, "2=182,1975-09-30,m,4,80", reading))
+                SaveScaleReadings(model == Devices.SBF48 ? new SBF48().ReadData() : new BG64().ReadData(), model);
+
+            Assert.Equal(new[] { stored }, ScaleReadings(gus));
+        }
+
         // The BG64 keeps a date without a time: a later transfer's new day, or new weighing of a stored day, is not
         // taken for the stored one.
         [Fact]
