@@ -103,6 +103,7 @@ namespace HealthCoach.Tests.Serial
             using (var line = kind == "gl32" ? new SerialLine(kind, "2024-05-01T07:00,100") : new SerialLine(kind, SerialLine.MonitorName))
             {
                 Assert.True(kind == "gl32" ? new GL32().CheckIfDeviceIsConnected() : new BM47().CheckIfDeviceIsConnected(line.Port));
+                Assert.False(Belrilin.DeviceCommunicator.SerialSupportLib.Utility.GeneralDeclaration.SpManager._serialPort.IsOpen);
             }
         }
 
