@@ -582,6 +582,7 @@ namespace Belrilin.HealthCoach.Client
 
                     if (checkboxSender.IsChecked == true)
                     {
+                        dictionaryComboBox.Remove(Convert.ToInt32(userCombo.Tag));
                         userCombo.IsEnabled = true;
                         userCombo.Visibility = Visibility.Visible;
                         // Clearing the selection to -1 raises SelectionChanged with a null value,
@@ -690,6 +691,8 @@ namespace Belrilin.HealthCoach.Client
                             {
                                 RadioButton radio = obj as RadioButton;
                                 radio.Visibility = Visibility.Visible;
+                                if (radio.IsChecked == true)
+                                    deviceUserRadioButton_Checked(radio, e);
                             }
                             else
                             {

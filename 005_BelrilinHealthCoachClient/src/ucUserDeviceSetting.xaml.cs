@@ -183,6 +183,7 @@ namespace Belrilin.HealthCoach.Client
                     // the user must pick a slot before saving.
                     if ((bool)checkBox.IsChecked)
                     {
+                        dictionaryComboBox.Remove(Convert.ToInt32(cmb.Tag));
                         cmb.IsEnabled = true;
                         cmb.SelectedIndex = -1;
                         cmb.Visibility = Visibility.Visible;

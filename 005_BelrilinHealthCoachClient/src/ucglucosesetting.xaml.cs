@@ -986,6 +986,8 @@ namespace Belrilin.HealthCoach.Client
                             {
                                 var rad = cntrl as RadioButton;
                                 rad.Visibility = Visibility.Visible;
+                                if (rad.IsChecked == true && stk.Visibility == Visibility.Visible)
+                                    deviceUserRadioButton_Checked(rad, e);
                             }
                             else
                             {
