@@ -502,9 +502,8 @@ namespace Belrilin.HealthCoach.Client
             measSystolic = lstMeasurement.OrderByDescending(data => data.MeasurementDate).Where(data => data.Systolic == maxSystolic).FirstOrDefault();
 
             string sysDate = string.Empty;
-            // Only the first five characters of the short date are kept, the day and month part
-            // under day-first formats. Example: 24.03.2014 gives 24.03.
-            sysDate = Convert.ToDateTime(measSystolic.MeasurementDate).ToShortDateString().Substring(0, 5);
+            // The short date is kept without its year part. Example: 24.03.2014 gives 24.03.
+            sysDate = HelperMethods.GetShortDayMonth(Convert.ToDateTime(measSystolic.MeasurementDate));
             string sysTime = string.Empty;
             // The time is formatted with the English culture and the app's TimeFormat, so it looks
             // the same whatever the thread culture.
@@ -516,7 +515,7 @@ namespace Belrilin.HealthCoach.Client
             measDiastolic = lstMeasurement.OrderByDescending(data => data.MeasurementDate).Where(data => data.Diastolic == maxDiastolic).FirstOrDefault();
 
             string diaDate = string.Empty;
-            diaDate = Convert.ToDateTime(measDiastolic.MeasurementDate).ToShortDateString().Substring(0, 5);
+            diaDate = HelperMethods.GetShortDayMonth(Convert.ToDateTime(measDiastolic.MeasurementDate));
             string diaTime = string.Empty;
             diaTime = Convert.ToDateTime(measDiastolic.MeasurementTime).ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo);
 
@@ -525,7 +524,7 @@ namespace Belrilin.HealthCoach.Client
             measPulse = lstMeasurement.OrderByDescending(data => data.MeasurementDate).Where(data => data.Pulse == maxPulse).FirstOrDefault();
 
             string pulDate = string.Empty;
-            pulDate = Convert.ToDateTime(measPulse.MeasurementDate).ToShortDateString().Substring(0, 5);
+            pulDate = HelperMethods.GetShortDayMonth(Convert.ToDateTime(measPulse.MeasurementDate));
             string pulTime = string.Empty;
             pulTime = Convert.ToDateTime(measPulse.MeasurementTime).ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo);
 
@@ -593,7 +592,7 @@ namespace Belrilin.HealthCoach.Client
             measSystolic = lstMeasurement.OrderByDescending(data => data.MeasurementDate).Where(data => data.Systolic == minSystolic).FirstOrDefault();
 
             string sysDate = string.Empty;
-            sysDate = Convert.ToDateTime(measSystolic.MeasurementDate).ToShortDateString().Substring(0, 5);
+            sysDate = HelperMethods.GetShortDayMonth(Convert.ToDateTime(measSystolic.MeasurementDate));
             string sysTime = string.Empty;
             sysTime = Convert.ToDateTime(measSystolic.MeasurementTime).ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo);
 
@@ -603,7 +602,7 @@ namespace Belrilin.HealthCoach.Client
             measDiastolic = lstMeasurement.OrderByDescending(data => data.MeasurementDate).Where(data => data.Diastolic == minDiastolic).FirstOrDefault();
 
             string diaDate = string.Empty;
-            diaDate = Convert.ToDateTime(measDiastolic.MeasurementDate).ToShortDateString().Substring(0, 5);
+            diaDate = HelperMethods.GetShortDayMonth(Convert.ToDateTime(measDiastolic.MeasurementDate));
             string diaTime = string.Empty;
             diaTime = Convert.ToDateTime(measDiastolic.MeasurementTime).ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo);
 
@@ -612,7 +611,7 @@ namespace Belrilin.HealthCoach.Client
             measPulse = lstMeasurement.OrderByDescending(data => data.MeasurementDate).Where(data => data.Pulse == minPulse).FirstOrDefault();
 
             string pulDate = string.Empty;
-            pulDate = Convert.ToDateTime(measPulse.MeasurementDate).ToShortDateString().Substring(0, 5);
+            pulDate = HelperMethods.GetShortDayMonth(Convert.ToDateTime(measPulse.MeasurementDate));
             string pulTime = string.Empty;
             pulTime = Convert.ToDateTime(measPulse.MeasurementTime).ToString(GeneralMethods.TimeFormat(), GeneralDeclaration.englishCultureInfo);
 
