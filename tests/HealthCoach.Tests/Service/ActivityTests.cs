@@ -8,7 +8,7 @@ using Xunit;
 
 namespace HealthCoach.Tests.Service
 {
-    // Activity settings, entries and chart data (J25-J27).
+    // Activity settings, entries and chart data.
     [Collection("Database")]
     public class ActivityTests
     {

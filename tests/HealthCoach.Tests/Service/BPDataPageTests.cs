@@ -6,7 +6,7 @@ using Xunit;
 namespace HealthCoach.Tests.Service
 {
     // The BP data page (ucBPDataGrid.GetFilteredData) lists the chosen range with each reading's
-    // WHO signal, as the patient's other reading lists carry it (J13).
+    // WHO signal, as the patient's other reading lists carry it.
     [Collection("Database")]
     public class BPDataPageTests
     {

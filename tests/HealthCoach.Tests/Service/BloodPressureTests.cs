@@ -9,7 +9,7 @@ using Xunit;
 
 namespace HealthCoach.Tests.Service
 {
-    // Blood pressure settings, readings and analysis (J12-J14).
+    // Blood pressure settings, readings and analysis.
     [Collection("Database")]
     public class BloodPressureTests
     {

@@ -15,7 +15,7 @@ using Gender = Belrilin.HealthCoach.Core.Enums.Gender;
 
 namespace HealthCoach.Tests.Service
 {
-    // The header's device transfer (J15, J20, J24) from the stand-in serial devices: StartDataTransfer
+    // The header's device transfer from the stand-in serial devices: StartDataTransfer
     // reads the device and runs Process*Data, dataTransferWorker_RunWorkerCompleted drops the stored
     // readings (RemoveExisting*Data) and opens a save window. The header is WPF, so Header below makes
     // its steps with the same 007/010 calls in the same order.

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace HealthCoach.Tests.Service
 {
-    // Glucose settings, readings and analysis (J21-J23).
+    // Glucose settings, readings and analysis.
     [Collection("Database")]
     public class GlucoseTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace HealthCoach.Tests.Service
 {
-    // The medication list and its links to measurements (J29, J30).
+    // The medication list and its links to measurements.
     [Collection("Database")]
     public class MedicationTests
     {

@@ -10,7 +10,7 @@ using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
 
 namespace HealthCoach.Tests.Service
 {
-    // Scale settings, measurements, chart, target weight and waist-hip ratio (J16-J19).
+    // Scale settings, measurements, chart, target weight and waist-hip ratio.
     [Collection("Database")]
     public class ScaleTests
     {

@@ -11,7 +11,7 @@ using Devices = Belrilin.HealthCoach.Core.Enums.Devices;
 
 namespace HealthCoach.Tests.Service
 {
-    // Readings transferred from a device turned into stored measurements (J15, J20, J24, J28),
+    // Readings transferred from a device turned into stored measurements,
     // the way the header's Process* methods and the transfer windows' save buttons call the services.
     [Collection("Database")]
     public class TransferTests
