@@ -52,9 +52,9 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         /// <returns>Returns RadDocument object.</returns>
         public static RadDocument CreateMedicationDocument(RadDocument document)
         {
-            PDFExportMedications _objActivityMeasurements = null;
-            _objActivityMeasurements = new PDFExportMedications();
-            _objActivityMeasurements.MasterMedications = populateMedicationGridData();
+            PDFExportMedications _objMedicationMeasurements = null;
+            _objMedicationMeasurements = new PDFExportMedications();
+            _objMedicationMeasurements.MasterMedications = populateMedicationGridData();
             // The medication content is appended to the last existing section so it follows
             // whatever was already exported; a section is created only when the document has none.
             Section currentSection = document.Sections.LastOrDefault<Section>();
@@ -70,7 +70,7 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
             // The branch decides between a count line followed by the table and a bold title
             // followed by the no-data message; populateMedicationGridData never returns null, so
             // Any() is what separates the two cases.
-            if (_objActivityMeasurements.MasterMedications != null && _objActivityMeasurements.MasterMedications.Any())
+            if (_objMedicationMeasurements.MasterMedications != null && _objMedicationMeasurements.MasterMedications.Any())
             {
 
                 Paragraph internalParagraph = new Paragraph();
@@ -81,14 +81,14 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
                 Span count = new Span();
                 // The count text is the resource label, a space, the number of rows and a trailing
                 // space, e.g. label + " 3 " for three medications.
-                count.Text = Application.Current.Resources["Medication_TB_DataCount"].ToString() + " " + _objActivityMeasurements.MasterMedications.Count.ToString() + " ";
+                count.Text = Application.Current.Resources["Medication_TB_DataCount"].ToString() + " " + _objMedicationMeasurements.MasterMedications.Count.ToString() + " ";
                 count.ForeColor = Color.FromRgb(95, 95, 95);
                 count.FontFamily = new FontFamily("Verdana");
                 count.FontSize = 10;
                 internalParagraph.Inlines.Add(count);
                 // The grid looks up the last section again itself, so it lands after the count
                 // paragraph just added to that same section.
-                CreateActivityGridDocument(document, _objActivityMeasurements, true);
+                CreateMedicationGridDocument(document, _objMedicationMeasurements, true);
             }
             else
             {
@@ -138,12 +138,12 @@ namespace Belrilin.HealthCoach.Client.HelperClasses
         }
 
         /// <summary>
-        /// Method to generate Activity Grid document for PDF Export.
+        /// Method to generate Medication Grid document for PDF Export.
         /// </summary>
         /// <param name="document">RadDocument.</param>
         /// <param name="medicationMeasurements">Medication Model with details for PDF export.</param>
         /// <param name="isShowColumnHeaders">To check whether the column headers are to be displayed or not.</param>
-        public static void CreateActivityGridDocument(RadDocument document, PDFExportMedications medicationMeasurements, bool isShowColumnHeaders = true)
+        public static void CreateMedicationGridDocument(RadDocument document, PDFExportMedications medicationMeasurements, bool isShowColumnHeaders = true)
         {
             // Same rule as CreateMedicationDocument: reuse the last section, create one only if
             // the document has none, so the table follows earlier content.
