@@ -282,9 +282,9 @@ namespace Belrilin.HealthCoach.Client {
                     {
                         // "[User]" in the resource text is replaced by the backup's user name,
                         // shown with a space instead of '#'.
-                        string metro = Application.Current.Resources["BackUpDataAsOtherUser"].ToString().Replace("[User]", otherUserName.Replace("#", " "));
+                        string otherUserMessage = Application.Current.Resources["BackUpDataAsOtherUser"].ToString().Replace("[User]", otherUserName.Replace("#", " "));
 
-                        if (App.ShowYesNoMsg(metro, string.Empty))
+                        if (App.ShowYesNoMsg(otherUserMessage, string.Empty))
                         {
                             // Index 0 is the first name and index 1 is the last name, as written
                             // by the backup.
