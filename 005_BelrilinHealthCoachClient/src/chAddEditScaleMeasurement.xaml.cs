@@ -895,7 +895,7 @@ namespace Belrilin.HealthCoach.Client
                         // Activity level text that does not parse is reported as an invalid value.
                         if (!Double.TryParse(txtActivityLevel.Text, out val))
                             validationMesage += "\n" + Application.Current.Resources["ScaleAddEdit_DG_ActivityLevel"].ToString();
-                        else if ((Convert.ToDouble(txtActivityLevel.Text) < 1) || (Convert.ToDouble(txtActivityLevel.Text) > 5))
+                        else if ((val < 1) || (val > 5))
                         {
                             errorMessage += "\n" + Application.Current.Resources["ScaleAddEdit_DG_ActivityLevel"].ToString() + " " + Application.Current.Resources["Range"];
                             errorMessage = errorMessage.Replace("[val1]", Application.Current.Resources["validActivityRange"].ToString());

@@ -173,11 +173,8 @@ namespace Belrilin.HealthCoach.Client
         /// <param name="e">KeyEventArgs</param>
         private void txtHipCircumference_PreviewKeyUp(object sender, KeyEventArgs e)
         {
-            double waist, hip;
-            if (this.txtWaistCircumference.Text.Trim() != string.Empty && this.txtHipCircumference.Text.Trim() != string.Empty && this.txtWaistCircumference.Text.Trim() != "0" && this.txtHipCircumference.Text.Trim() != "0" && double.TryParse(this.txtWaistCircumference.Text, out waist) && double.TryParse(this.txtHipCircumference.Text, out hip))
-                this.txtWHR.Text = (waist / hip).ToString("N2", GeneralDeclaration.CurrentAppCultureInfo);
-            else
-                this.txtWHR.Text = string.Empty;
+            // Either box recomputes the ratio from both.
+            txtWaistCircumference_PreviewKeyUp(sender, e);
         }
 
      

@@ -157,7 +157,8 @@ namespace Belrilin.HealthCoach.Client
 
         private void dataTransferWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Runs on a worker thread; SaveMeasurements reads the grid's ItemsSource through the dispatcher.
+            // Runs on a worker thread; SaveMeasurements reads the grid's ItemsSource through the
+            // dispatcher.
             e.Result = SaveMeasurements();
         }
 
