@@ -60,11 +60,11 @@ namespace Belrilin.HealthCoach.Client
             this.MeasurementDate_SubHeader = Application.Current.Resources["ASActivity_PDF_Detail_MeasurementDate"].ToString();
             this.ImageForIsManually_SubHeader = Application.Current.Resources["ASActivity_PDF_ABR_Manual"].ToString();
             // This check decides the final comment heading and replaces the value set just above.
-            // Basic accounts get the "ASActivity_PDF_Comment" text and all other levels get
+            // Advanced accounts get the "ASActivity_PDF_Comment" text and all other levels get
             // "ASActivity_PDF_CommentBasic". The match against the enum name ignores case, so
-            // "basic" and "BASIC" both count as Basic. A null UserLevel throws here, before any
-            // sizes or alignments are set.
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Basic.ToString(), System.StringComparison.InvariantCultureIgnoreCase))
+            // "advanced" and "ADVANCED" both count as Advanced. A null UserLevel throws here,
+            // before any sizes or alignments are set.
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), System.StringComparison.InvariantCultureIgnoreCase))
             {
                 Comment_SubHeader = Application.Current.Resources["ASActivity_PDF_Comment"].ToString();
             }

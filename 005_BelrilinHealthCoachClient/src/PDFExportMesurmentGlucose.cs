@@ -70,9 +70,10 @@ namespace Belrilin.HealthCoach.Client
             ImageForIsManually_Header = Application.Current.Resources["Glucose_DG_ABR_Manual"].ToString();
             IncludeInGraph_Header = Application.Current.Resources["Glucose_PDF_ABR_IncludedinAnalysis"].ToString(); 
             // UserLevel is stored as text and compared with the enum member's name, ignoring case
-            // under invariant culture. Any other value, including an unknown level, takes the else
-            // branch. A null UserLevel throws here.
-            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Basic.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            // under invariant culture. Advanced users get the comment and medication heading; any
+            // other value, including an unknown level, takes the else branch. A null UserLevel
+            // throws here.
+            if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 Comment_Header = Application.Current.Resources["Scale_DG_Comment"].ToString();
             }

@@ -49,7 +49,7 @@ namespace Belrilin.HealthCoach.Client
         {
             try
             {
-                if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Basic.ToString(), StringComparison.InvariantCultureIgnoreCase))
+                if (GeneralDeclaration.currentPatientDetails.UserLevel.Equals(UserLevel.Advanced.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     dgComment.Header = (Application.Current.Resources["Scale_DG_Comment"]).ToString();
                 else
                     dgComment.Header = (Application.Current.Resources["Scale_DG_CommentBasic"]).ToString();
