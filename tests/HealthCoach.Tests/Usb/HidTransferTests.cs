@@ -130,15 +130,23 @@ namespace HealthCoach.Tests.Usb
         [Fact]
         public void ME80DownloadGivesEachRecording()
         {
+            ME80 recorder = new ME80();
             using (new HidLink("10C4-EA80", "me80", "2025-05-06T08:30:15,72,100,-200", "2025-05-07T21:05:00,104"))
             {
-                ECGObservations observations = new ME80().Download();
+                ECGObservations observations = recorder.Download();
 
                 Assert.Equal(General.ConnectionStatus.Success, observations.ConnectionStatus);
                 Assert.Equal(new[] { "2025-05-06 08:30:15 72", "2025-05-07 21:05:00 104" },
                     observations.ECGMeasurements.Select(m => $"{m.MeasurementDate:yyyy-MM-dd} {m.MeasurementTime:HH:mm:ss} {m.HeartRate}"));
                 Assert.Equal(new short[] { 100, -200, 0 }, new[] { 0, 2, 4 }.Select(i => BitConverter.ToInt16(observations.ECGMeasurements[0].RawData, i)));
+
+                // A second download on the same instance opens the device again and gives each recording once.
+                observations = recorder.Download();
+                Assert.Equal((General.ConnectionStatus.Success, 2), (observations.ConnectionStatus, observations.ECGMeasurements.Count));
             }
+            ECGObservations unplugged = recorder.Download();
+            Assert.Equal((General.ConnectionStatus.Failure, General.ConnectionErrorCode.NoDeviceDetected), (unplugged.ConnectionStatus, unplugged.ConnectionErrorCode));
+            Assert.Empty(unplugged.ECGMeasurements);
         }
 
         // The header's scale steps (ProcessDiagnosticScaleData, RemoveExistingDiagnosticScaleData) and

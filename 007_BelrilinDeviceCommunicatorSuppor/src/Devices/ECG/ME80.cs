@@ -79,6 +79,7 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
         {
             // Order matters here. The configuration is read before the recordings, and
             // StopDownload runs last because it closes the handle.
+            ecgMeasurements = new List<ECGMeasurement>();
             InitializeConnection();
 
             if (connectionStatus == General.ConnectionStatus.Success)
@@ -115,6 +116,7 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
             // case.
             ECGConfigData config = DownLoadConfigurationDataFromDevice();
             HIDUARTNativeMethods.HidUart_Close(devicePointer);
+            devicePointer = IntPtr.Zero;
             return config;
         }
 
@@ -181,6 +183,7 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
                 configByte[22] = Convert.ToByte(deviceSettings.HeartbeatBeep);
                 SendData(configByte, writeLength);
                 HIDUARTNativeMethods.HidUart_Close(devicePointer);
+                devicePointer = IntPtr.Zero;
             }
         }
 
@@ -212,6 +215,7 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
 
                 SendData(configurationBuffer, writeLength);
                 HIDUARTNativeMethods.HidUart_Close(devicePointer);
+                devicePointer = IntPtr.Zero;
             }
         }
 
@@ -305,7 +309,8 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
         private void SetUARTConfiguration()
         {
             // Each step runs only if every earlier step succeeded, starting from the status
-            // returned by HidUart_Open. Any failure closes the handle at the end.
+            // returned by HidUart_Open. Any failure closes the handle at the end and fails the
+            // connection.
             if (resultStatus == (int)HIDUARTNativeMethods.HidUart_Status.HID_UART_SUCCESS)
                 resultStatus = HIDUARTNativeMethods.HidUart_SetUartConfig(devicePointer, baudrate, data_Bits, parity, stop_Bits, flow_Control);
 
@@ -326,7 +331,12 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
                 resultStatus = HIDUARTNativeMethods.HidUart_SetTimeouts(devicePointer, deviceReadTimeOut, deviceWriteTimeOut);
 
             if (resultStatus != (int)HIDUARTNativeMethods.HidUart_Status.HID_UART_SUCCESS)
+            {
                 HIDUARTNativeMethods.HidUart_Close(devicePointer);
+                devicePointer = IntPtr.Zero;
+                connectionStatus = General.ConnectionStatus.Failure;
+                connectionErrorCode = General.ConnectionErrorCode.DataTransferFailure;
+            }
         }
 
         /// <summary>
@@ -348,17 +358,21 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
             HIDUARTNativeMethods.HidUart_SetTimeouts(devicePointer, TimeOut, 500);
 
             uint length = (uint)buffer.Length;
-            // Loops until the requested byte count has arrived. An error or a zero-byte read
-            // closes the handle and marks the connection as failed.
+            // Loops until the requested byte count has arrived, each chunk placed after the one
+            // before. An error or a zero-byte read closes the handle and marks the connection as
+            // failed.
             while (length > 0)
             {
-                int readStatus = HIDUARTNativeMethods.HidUart_Read(devicePointer, buffer, length, ref bytesRead);
+                byte[] chunk = new byte[length];
+                int readStatus = HIDUARTNativeMethods.HidUart_Read(devicePointer, chunk, length, ref bytesRead);
                 if (readStatus != (int)HIDUARTNativeMethods.HidUart_Status.HID_UART_SUCCESS || bytesRead == 0)
                 {
                     HIDUARTNativeMethods.HidUart_Close(devicePointer);
+                    devicePointer = IntPtr.Zero;
                     connectionStatus = General.ConnectionStatus.Failure;
                     return;
                 }
+                Array.Copy(chunk, 0, buffer, buffer.Length - length, bytesRead);
                 length -= bytesRead;
             }
         }
@@ -460,8 +474,10 @@ namespace Belrilin.DeviceCommunicator.SupportLib.Devices.ECG
             configurationBuffer = HelperMethods.ConvertRequestToBytes(usbRequest);
 
             SendData(configurationBuffer, writeLength);
-            // The handle is always closed here, so a Download leaves no handle open.
+            // The handle is always closed here, so a Download leaves no handle open, and the next
+            // call opens a new one.
             HIDUARTNativeMethods.HidUart_Close(devicePointer);
+            devicePointer = IntPtr.Zero;
         }
     }
 }
