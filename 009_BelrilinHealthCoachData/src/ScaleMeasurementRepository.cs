@@ -1341,8 +1341,8 @@ namespace Belrilin.HealthCoach.Data
                 oConnectionClass = new ConnectionClass();
                 // The subquery finds the latest TargetDate for the patient that falls on or after
                 // startDate and strictly before targetDate, compared by day. The outer query then
-                // reads TargetWeightKg from the first row with that TargetDate.
-                string strQuery = "SELECT TargetWeightKg FROM UserTargetWeight  WHERE (TargetDate IN "+
+                // reads TargetWeightKg from the patient's live row with that TargetDate.
+                string strQuery = "SELECT TargetWeightKg FROM UserTargetWeight  WHERE PatientId = ? and IsDeleted = false and (TargetDate IN "+
  "(SELECT MAX(TargetDate) AS DT "+
            "FROM UserTargetWeight U "+
            "WHERE PatientId = " + patientId + " and "+
@@ -1351,7 +1351,7 @@ namespace Belrilin.HealthCoach.Data
                    " Format(TargetDate,'yyyyMMdd')  >= '" + startDate.ToString("yyyyMMdd", GeneralDeclaration.UserMachineCultureInfo) + "' and  IsDeleted = false))";
 
                 DataTable dt = new DataTable();
-                dt = oConnectionClass.ExecuteQuery(strQuery).Tables[0];
+                dt = oConnectionClass.ExecuteQuery(strQuery, new System.Data.OleDb.OleDbParameter("@patientId", patientId)).Tables[0];
                 // Convert.ToDecimal on a DBNull throws, so a Null TargetWeightKg ends in the catch
                 // and returns 0.
                 decimal result = dt.Rows.Count > 0 ? Convert.ToDecimal(dt.Rows[0]["TargetWeightKg"]) : 0;

@@ -119,6 +119,11 @@ namespace HealthCoach.Tests.Service
             Assert.Equal("summer plan", scale.GetUsertargetWeightByPatientId(id).Single().Comment);
             Assert.Equal(1, scale.DeleteUsertargetWeightList(new List<int> { stored.TargetWeightId }));
             Assert.Empty(scale.GetUsertargetWeightByPatientId(id));
+
+            // The target before a date is the patient's live one, not the deleted one nor another patient's ending that day.
+            scale.InsertUserTargetWeight(new UserTargetWeight { PatientId = Screen.AddUser("Other"), TargetStartDate = June3, TargetDate = June3.AddDays(30), CurrentWeightPound = 200, CurrentWeightKg = 90.7m, TargetWeightPound = 190, TargetWeightKg = 86.2m, Comment = "", CreatedDate = DateTime.Now });
+            scale.InsertUserTargetWeight(new UserTargetWeight { PatientId = id, TargetStartDate = June3.AddDays(5), TargetDate = June3.AddDays(30), CurrentWeightPound = 158, CurrentWeightKg = 71.7m, TargetWeightPound = 145, TargetWeightKg = 65.8m, Comment = "", CreatedDate = DateTime.Now });
+            Assert.Equal(65.8m, new Belrilin.HealthCoach.Data.ScaleMeasurementRepository().GetPreviousTargetWeightByDateandPatientId(id, June3.AddDays(31), June3));
         }
 
         [Fact]
