@@ -159,7 +159,7 @@ namespace Belrilin.HealthCoach.Client
 
         /// <summary>
         /// The load tabs are disabled before the search filter loads, so the user cannot switch
-        /// tabs until setAnalysis enables them again.
+        /// tabs until setAnalysis, or FillData when it drops the load, enables them again.
         /// </summary>
         public void DoPageLoad()
         {
@@ -371,7 +371,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // A refresh starts only when neither this worker nor the app-wide busy indicator is
             // running. Calls made during a load are dropped, not queued, so the screen keeps the
-            // first result.
+            // first result; one dropped for the indicator unlocks the tabs, as no worker will.
             if (!getAnalysisDataWorker.IsBusy)
             {
                 if (!App.busyIndicator.IsBusy)
@@ -383,6 +383,8 @@ namespace Belrilin.HealthCoach.Client
                     App.ShowHideBusyIndicator(true);
                     getAnalysisDataWorker.RunWorkerAsync();
                 }
+                else
+                    EnableLoadControls();
             }
         }
 

@@ -58,6 +58,9 @@ namespace Belrilin.HealthCoach.Client
                 App.ShowHideBusyIndicator(true);
                 fillChartWorker.RunWorkerAsync();
             }
+            // A load dropped for the global indicator unlocks the tabs, as no worker will.
+            else if (!fillChartWorker.IsBusy)
+                EnableLoadControls();
         }
 
         void fillChartWorker_DoWork(object sender, DoWorkEventArgs e)

@@ -139,6 +139,7 @@ namespace Belrilin.HealthCoach.Client
         {
             // The busy indicator is shown here and hidden only in SetVisibility; when either the
             // worker or the global indicator is busy the request is dropped and nothing reloads.
+            // A load dropped for the global indicator unlocks the tabs, as no worker will.
             if (!fillChartWorker.IsBusy)
             {
                 if (!App.busyIndicator.IsBusy)
@@ -146,6 +147,8 @@ namespace Belrilin.HealthCoach.Client
                     App.ShowHideBusyIndicator(true);
                     fillChartWorker.RunWorkerAsync();
                 }
+                else
+                    EnableLoadControls();
             }            
         }
 
