@@ -688,8 +688,8 @@ namespace Belrilin.HealthCoach.Client
                 // not the insert succeeded.
                 UserImageData = null;
 
-                // The follow-up refresh, including selecting the new user in the header and
-                // storing roles, runs only when showSuccessmsg is true.
+                // The follow-up refresh, including selecting the new user in the header, runs only
+                // when showSuccessmsg is true; the roles are stored either way.
                 if (userInsertcount != 0)
                 {
                     if (showSuccessmsg)
@@ -745,6 +745,12 @@ namespace Belrilin.HealthCoach.Client
                             }
                         }
                     }
+                    else
+                    {
+                        // Without the refresh, the roles take the new patient's id from the insert.
+                        patientobj.UserRoles.ForEach(userInRole => userInRole.PatientId = userInsertcount);
+                        patientService.InsertUpdateForUserInRole(patientobj.UserRoles);
+                    }
                 }
                 else
                 {
@@ -793,11 +799,11 @@ namespace Belrilin.HealthCoach.Client
 
                 if (userUpdatecount != 0)
                 {
+                    InsertInUserInRole(patientobj);
                     if (showSuccessmsg)
                     {
-                        // Roles are written and the header refreshed only on a successful update
-                        // with showSuccessmsg true.
-                        InsertInUserInRole(patientobj);
+                        // The header is refreshed only on a successful update with
+                        // showSuccessmsg true; the roles are written above either way.
                         App.ShowOkMsg(Application.Current.Resources["UserDataUpdateSuccess"].ToString());
                         operationMode = OperationMode.Edit;
 
