@@ -208,9 +208,10 @@ namespace Belrilin.HealthCoach.Client
                 }
                 catch (Exception ex)
                 {
-                    // Export errors are only logged here. RunWorkerCompleted still runs and tries
-                    // to open the file.
+                    // Export errors are logged here and passed on, so RunWorkerCompleted shows
+                    // the error instead of opening the file.
                     HelperMethods.ExcelErrorLog(GeneralDeclaration.excelErrorLogFileName.ToString(), ex, "");
+                    throw;
                 }
             }
         }
@@ -234,6 +235,12 @@ namespace Belrilin.HealthCoach.Client
                 // The progress window is closed first, so it does not stay open when opening the
                 // file fails.
                 dataTransferProgressWindow.Close();
+                // A failed export wrote no file, so its error is shown instead of the saved path.
+                if (e.Error != null)
+                {
+                    App.ShowErrorMsg(Application.Current.Resources["ErrorOccurForExcel"].ToString(), string.Empty);
+                    return;
+                }
                 try
                 {
                     objExcelReport.OpenExcelFile(excelFileName);

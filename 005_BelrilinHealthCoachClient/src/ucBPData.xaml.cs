@@ -386,7 +386,9 @@ namespace Belrilin.HealthCoach.Client
                 }
                 catch (Exception ex)
                 {
+                    // Logged here and passed on, so RunWorkerCompleted shows the error.
                     HelperMethods.ExcelErrorLog(GeneralDeclaration.excelErrorLogFileName.ToString(), ex, "");
+                    throw;
                 }
             }
         }
@@ -418,8 +420,14 @@ namespace Belrilin.HealthCoach.Client
             try
             {
                 // The progress window opened by the click handler is closed whether the export
-                // succeeded or not, since DoWork swallows its own errors.
+                // succeeded or not.
                 dataTransferProgressWindow.Close();
+                // A failed export wrote no file, so its error is shown instead of the saved path.
+                if (e.Error != null)
+                {
+                    App.ShowErrorMsg(Application.Current.Resources["ErrorOccurForExcel"].ToString(), string.Empty);
+                    return;
+                }
 
                 try
                 {

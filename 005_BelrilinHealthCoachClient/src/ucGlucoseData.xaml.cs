@@ -188,6 +188,12 @@ namespace Belrilin.HealthCoach.Client
             try
             {
                 dataTransferProgressWindow.Close();
+                // A failed export wrote no file, so its error is shown instead of the saved path.
+                if (e.Error != null)
+                {
+                    App.ShowErrorMsg(App.Current.Resources["ErrorOccurForExcel"].ToString(), string.Empty);
+                    return;
+                }
                 try
                 {
                     // Opening the file is tried on its own so that a failure to launch Excel still

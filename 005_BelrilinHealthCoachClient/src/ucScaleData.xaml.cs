@@ -447,6 +447,12 @@ namespace Belrilin.HealthCoach.Client
                 // The progress window is closed first so it does not stay open if opening the file
                 // fails.
                 dataTransferProgressWindow.Close();
+                // A failed export wrote no file, so its error is shown instead of the saved path.
+                if (e.Error != null)
+                {
+                    App.ShowErrorMsg(App.Current.Resources["ErrorOccurForExcel"].ToString(), string.Empty);
+                    return;
+                }
                 try
                 {
                     // If Excel cannot open the file, the user is told the saved path instead. The
