@@ -613,7 +613,8 @@ namespace CustomControlsLib
                     }
                   
                 }
-            set { MaxValidTime = value; }
+            // The value follows the time format, so a set keeps nothing.
+            set { }
         }
 
         /// Gets/sets the minimum time.
@@ -627,7 +628,7 @@ namespace CustomControlsLib
         public static TimeSpan MinValidTime
         {
             get {return new TimeSpan(0, 0, 0);}
-            set { MinValidTime = value ;}
+            set { }
         }
 
         /// Gets/sets the selected time.
